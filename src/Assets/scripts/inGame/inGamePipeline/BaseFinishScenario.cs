@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Utils;
+using SingletonComponentProvider = Utils.SingletonComponentProvider;
 using ModestTree.Zenject;
 using MVVMUtils;
 using Assets.scripts.inGame.inGamePipeline;

@@ -112,7 +112,7 @@ namespace Assets.scripts.inGame.inGamePipeline
 					lvlModel=lvlModel
 				};
 
-				Assets.scripts.lobby.LobbyToInGamePasser passer = Utils.SingletonComponentProvider.ComponentProvider.GetProviderComponent<Assets.scripts.lobby.LobbyToInGamePasser>();
+				LobbyToInGamePasser passer = Utils.SingletonComponentProvider.ComponentProvider.GetProviderComponent<LobbyToInGamePasser>();
 				passer.FnishScenearioContext = finishScenearioContext;				
 				inGameModel.nextSceneLoader.LoadScene();
 			}else

@@ -549,7 +549,7 @@ namespace Assets.scripts.inGame.inGamePipeline
 		/// <summary>
 		/// Показать кнопку "Далее"
 		/// </summary>
-		protected UIButton ShowNextButton(string buttonLabel)
+		protected UIButton ShowNextButton(string buttonLabel = "")
 		{
 			levelLayout.nextBtn.gameObject.SetActive(true);
 			return levelLayout.nextBtn;

@@ -153,7 +153,7 @@ namespace Assets.scripts.inGame.inGamePipeline
             AddAccentOnWhatever(tr, 1);
             ShowGesture(tr.position);
             ShowMessageToPlayer(Localization.Get("tutor_unit_firstPackMsg"));
-            UnlockPlayerInput(LockBtn.UnitCreatorBig);
+            UnlockPlayerInput(PlayerInput.Unit2);
             playerControlPanel.unitCreators[1].orderOnUnitCreatingEventHandler += OnCreateUnitAgainstFromFirstPackEvent;
             IsShowAssistantNote = true;
             playerControlPanel.myBase.GotDamage += OnPlayerBaseDamage;
@@ -163,7 +163,7 @@ namespace Assets.scripts.inGame.inGamePipeline
         {
             // Only shown when the player controls the assistant, no other message is up, and its
             // weapon has no warming yet.
-            if (playerControlPanel.assistant != null && playerControlPanel.assistant.controlType == Assistant.ControlType.Player && !IsMessage())
+            if (playerControlPanel.assistant != null && playerControlPanel.assistant.controlType == UnitAssistant.ControlType.fixedPos && !IsMessage())
             {
                 var ass = playerControlPanel.assistant.rangeWeapon;
                 if (ass.Warming <= float.Epsilon)
@@ -184,8 +184,8 @@ namespace Assets.scripts.inGame.inGamePipeline
         {
             // One-shot: unsubscribes at once so only the first order resumes the tutorial.
             playerControlPanel.unitCreators[1].orderOnUnitCreatingEventHandler -= OnCreateUnitAgainstFromFirstPackEvent;
-            LockPlayerInput(LockBtn.UnitCreatorBig);
-            UnlockPlayerInput(LockBtn.UnitCreatorSmall);
+            LockPlayerInput(PlayerInput.Unit2);
+            UnlockPlayerInput(PlayerInput.Unit1);
             HideMessageToPlayer();
             HideAccentOnWhatever();
             HideGesture();
