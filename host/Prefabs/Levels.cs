@@ -1,0 +1,127 @@
+// The host's part: the InGameModel level prefabs the level buttons name (what Unity would load
+// from the level prefab assets in a Resources folder).
+using System.Collections.Generic;
+using System.Linq;
+using Assets.scripts.inGame.inGamePipeline;
+using Assets.scripts.lobby;
+using UnityEngine;
+
+namespace Host
+{
+    public static class Levels
+    {
+        public const string SurvivalName = "Level_survival";
+
+        /// <summary>
+        /// The five lessons, played in this order, then a plain battle whose win completes the tutorial
+        /// level (lvl_0_1) and unlocks the story.
+        /// </summary>
+        public static readonly string[] TutorialNames =
+        {
+            "Tutorial_1_Unit", "Tutorial_2_Skill", "Tutorial_3_Assistant", "Tutorial_4_UltraSkill", "Tutorial_5_Runner", "Tutorial_6_Battle"
+        };
+
+        /// <summary>Story levels: lvl_1_1 .. lvl_3_6 and lvl_4_1, the last one before the credits.</summary>
+        public static readonly List<string> StoryLevelIds =
+            Enumerable.Range(1, 3).SelectMany(chapter => Enumerable.Range(1, 6).Select(n => "lvl_" + chapter + "_" + n))
+                .Concat(new[] { "lvl_4_1" }).ToList();
+
+        public static string StoryPrefabName(string levelId)
+        {
+            return "Level_" + levelId.Substring(4);
+        }
+
+        public static void Register()
+        {
+            for (var i = 0; i < StoryLevelIds.Count; i++)
+                Game.Register(StoryPrefabName(StoryLevelIds[i]), StoryLevel(StoryPrefabName(StoryLevelIds[i]), i, i == StoryLevelIds.Count - 1));
+            Game.Register(SurvivalName, SurvivalLevel());
+
+            var lessons = new TutorialProcessingScenario[] { Lesson<UnitTutorialProcessingScenario>(), Lesson<SkillTutorialProcessingScenario>(),
+                Lesson<AssistantTutorialProcessingScenario>(), Lesson<UltraSkillTutorialProcessingScenario>(), Lesson<RunnerTutorialProcessingScenario>() };
+            for (var i = 0; i < lessons.Length; i++)
+                Game.Register(TutorialNames[i], TutorialLevel(TutorialNames[i], lessons[i], TutorialNames[i + 1]));
+            var final = Model(TutorialNames[5], Catalog.Player(false, "rocketSkill", "healSkill"), Catalog.AI<StupidAIControlPanelModel>(0.8f, 600));
+            Game.Register(TutorialNames[5], final.gameObject);
+        }
+
+        private static InGameModel Model(string name, params ControlPanelModel[] sides)
+        {
+            var model = Kit.Add<InGameModel>(Kit.Prefab(name));
+            model.sceneName = "inGame";
+            model.controlPanelModels = sides.ToList();
+            return model;
+        }
+
+        /// <summary>
+        /// Story level n (0-based): the AI grows stronger and uses more skills; the player picks skills
+        /// and pet in the upgrades popup. The last one hands its win over to the credits scene.
+        /// </summary>
+        private static GameObject StoryLevel(string name, int n, bool last)
+        {
+            var skills = new[] { "rocketSkill", "healSkill", "fly", "bumpAndBuffSkill" }.Take(n / 4).ToArray();
+            var ai = Catalog.AI<StupidAIControlPanelModel>(1f + 0.1f * n, 800 + 50 * n, skills);
+            ai.stupidChance = Mathf.Max(0.3f - 0.015f * n, 0.02f);
+            if (n >= 6)
+                ai.assistantUnitModel = Catalog.AIPet();
+            if (n >= 10)
+                ai.switchAssistantControlType = true;
+            ai.minSwitchAssistantControlTypeT = 10f;
+            ai.maxSwitchAssistantControlTypeT = 20f;
+            var model = Model(name, Catalog.Player(true), ai);
+            if (last)
+            {
+                var credits = Kit.Add<SceneLoaderController>(Kit.Go("NextScene", model.gameObject));
+                credits._sceneName = CreditsScene.Name;
+                credits._hint = true;
+                model.nextSceneLoader = credits;
+            }
+            return model.gameObject;
+        }
+
+        /// <summary>Waves of a survival AI that grows resources and unit power, with a mini-boss every third wave.</summary>
+        private static GameObject SurvivalLevel()
+        {
+            var ai = Catalog.AI<SurvivalAIControlPanelModel>(1f, 1500, "rocketSkill");
+            ai.MiniBossModel = Catalog.MiniBoss();
+            ai.MiniBossWave = 3;
+            ai.WavePeriod = 30f;
+            ai.gameDurationLimit = 0f;
+            var player = Catalog.Player(true);
+            player.gameDurationLimit = 0f;
+            return Model(SurvivalName, player, ai).gameObject;
+        }
+
+        /// <summary>
+        /// A lesson: the player has all the tools it teaches (rocket and heal skills, the base's jump in slot 4,
+        /// the ultra skill and a pet), the AI side is driven by the lesson and holds a base killer for the runner.
+        /// </summary>
+        private static GameObject TutorialLevel(string name, BaseProcessingScenario lesson, string next)
+        {
+            var player = Catalog.Player(false, "rocketSkill", "healSkill");
+            player.skillSlotModels[2].skill = null;
+            player.skillSlotModels.Add(new SkillSlotModel { skill = Catalog.BaseFly(new Vector3(0, 2.5f, 0)), power = 1f });
+            player.assistantUnitModel = Catalog.Pet("corrodeArmorAssistant");
+            var ai = Catalog.AI<StupidAIControlPanelModel>(0.7f, 600);
+            ai.additionalVisibleUnitModels.Add(Catalog.Sniper());
+            var model = Model(name, player, ai);
+            model.nextInGameModelPrefabName = next;
+            lesson.transform.parent = model.transform;
+            return model.gameObject;
+        }
+
+        private static T Lesson<T>() where T : TutorialProcessingScenario
+        {
+            var lesson = Kit.Add<T>(Kit.Prefab(typeof(T).Name));
+            lesson._accent = BattlePrefabs.Accent();
+            lesson._finger = BattlePrefabs.Finger();
+            var unitLesson = lesson as UnitTutorialProcessingScenario;
+            if (unitLesson != null)
+            {
+                unitLesson._roboDiagramPrefab = Kit.Animator(Kit.Prefab("RoboDiagram"), "destroy");
+                unitLesson._rightSound = new AudioClip { name = "right" };
+            }
+            return lesson;
+        }
+    }
+}

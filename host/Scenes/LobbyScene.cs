@@ -1,0 +1,141 @@
+// The host's part: the "lobby" scene (what Unity would load from lobby.unity): cameras, the NGUI root,
+// the menu rows, the level selector, settings buttons, popup openers and the first-run hints.
+using System.Collections.Generic;
+using Assets.scripts.lobby;
+using Assets.scripts.ZenviTia.Controllers;
+using UnityEngine;
+
+namespace Host
+{
+    public static class LobbyScene
+    {
+        /// <summary>The level buttons of the selector: level id and the InGameModel prefab it starts.</summary>
+        public static readonly string[][] LevelButtons = BuildLevelList();
+
+        public static void Build()
+        {
+            Cameras.MainCamera();
+            var ui = Cameras.UIRoot();
+            Kit.Add<LocalizationSelector>(Kit.Root("LocalizationSelector"));
+            Kit.Add<LobbyToInGamePasserCleaner>(Kit.Root("PasserCleaner"));
+            Kit.Add<DataTest>(Kit.Root("DataTest"));
+
+            var lobby = Kit.Add<LobbyController>(Kit.Go("Lobby", ui));
+            lobby._titleAnimator = Kit.Animator(Kit.Go("Title", ui), "show", "hidePrevLvlSelector", "showAfterLvlSelector");
+            var caption = Kit.Add<TextMesh>(Kit.Go("Caption", lobby.gameObject));
+            Kit.Set(Kit.Add<TextMeshLocalize>(caption.gameObject), "stringKey", "lobby_title");
+            lobby._startShowTitleDelay = 0.5f;
+            lobby._startShowFirstRowDelay = 1f;
+            lobby._publicShowRowDelay = 0.3f;
+            lobby._publicHideRowDelay = 0f;
+            lobby._prevLvlSelectorHideRowDelay = 0f;
+            lobby._afterLvlSelectorShowRowDelay = 0.3f;
+            lobby._showLvlSelectorDelay = 0.3f;
+            lobby._hideLvlSelectorDelay = 0f;
+
+            // Back works on every row (and quits from the first one).
+            Kit.Button(ui, "BackBtn", lobby.onBackBtn);
+
+            var mainRow = Row(ui, "MainRow");
+            var storyBtn = Kit.Button(mainRow, "StoryBtn", lobby.onStoryBtn);
+            Kit.Button(mainRow, "VersusBtn", lobby.onVersusBtn);
+            SettingsButtons(mainRow);
+            PopupButtons(mainRow);
+
+            var versusRow = Row(ui, "VersusRow");
+            Kit.Button(versusRow, "VsBotBtn", lobby.onVsBotBtn);
+            Kit.Label(versusRow, "VersusTitle", "versus");
+
+            var vsBotRow = Row(ui, "VsBotRow");
+            Kit.Label(vsBotRow, "VsBotTitle", "vs bot");
+
+            lobby._lobbyRowTweeners = new UITweener[] { Kit.Fade(mainRow, 0.3f), Kit.Fade(versusRow, 0.3f), Kit.Fade(vsBotRow, 0.3f) };
+
+            var selector = Kit.Go("LevelSelector", ui);
+            lobby._lvlSelectorTweener = Kit.Fade(selector, 0.3f);
+            var loading = Kit.Add<StoryInGameLoadingController>(selector);
+            loading._inGameLoadingTriggers = new List<InGameLoadingTrigger>();
+            foreach (var level in LevelButtons)
+                loading._inGameLoadingTriggers.Add(LevelButton(selector, level[0], level[1]));
+
+            // The first-run hints start once the first menu row has shown.
+            var hints = Kit.Add<LobbyHintController>(Kit.Go("LobbyHints", ui));
+            var blackout = Kit.Go("Blackout", hints.gameObject);
+            Kit.Set(hints, "blackoutAnim", Kit.Fade(blackout, 0.3f, 0f, 0.7f));
+            Kit.Set(hints, "hint0", HintObject(hints.gameObject, "Hint0", "hint_lobby_story"));
+            Kit.Set(hints, "storyModeButton", storyBtn);
+            Kit.Set(hints, "hint1", HintObject(hints.gameObject, "Hint1", "hint_lobby_level"));
+            Kit.Set(hints, "levelButton", loading._inGameLoadingTriggers[0].GetComponent<UIButton>());
+            lobby._lobbyRowTweeners[0].AddOnFinished(new EventDelegate(hints.TryShowHint));
+
+            Kit.ActivateRoots();
+        }
+
+        private static string[][] BuildLevelList()
+        {
+            var list = new List<string[]> { new[] { "lvl_0_1", Levels.TutorialNames[0] } };
+            foreach (var id in Levels.StoryLevelIds)
+                list.Add(new[] { id, Levels.StoryPrefabName(id) });
+            list.Add(new[] { "lvl_survival", Levels.SurvivalName });
+            return list.ToArray();
+        }
+
+        private static GameObject Row(GameObject ui, string name)
+        {
+            return Kit.Go(name, ui);
+        }
+
+        private static GameObject HintObject(GameObject parent, string name, string key)
+        {
+            var hint = Kit.Hidden(name, parent);
+            Kit.Label(hint, "Text", Localization.Get(key));
+            return hint;
+        }
+
+        private static void SettingsButtons(GameObject row)
+        {
+            var music = Kit.Add<MusicButtonController>(Kit.Go("MusicBtn", row));
+            music._isMusicToggle = Kit.Add<UIToggle>(music.gameObject);
+            Kit.Add<UIButton>(music.gameObject).onClick.Add(new EventDelegate(music.onButton));
+
+            var sound = Kit.Add<SoundButtonController>(Kit.Go("SoundBtn", row));
+            sound._isSoundToggle = Kit.Add<UIToggle>(sound.gameObject);
+            Kit.Add<UIButton>(sound.gameObject).onClick.Add(new EventDelegate(sound.onButton));
+        }
+
+        private static void PopupButtons(GameObject row)
+        {
+            var howToPlay = Kit.Add<ShowConcretePopupController>(Kit.Go("HowToPlayBtn", row));
+            howToPlay._popupName = Popups.HowToPlay;
+            Kit.Add<UIButton>(howToPlay.gameObject).onClick.Add(new EventDelegate(howToPlay.onButton));
+
+            var about = Kit.Set(Kit.Add<PopupOpener>(Kit.Go("AboutBtn", row)), "popupName", Popups.About);
+            Kit.Add<UIButton>(about.gameObject).onClick.Add(new EventDelegate(about.OpenPopup));
+
+            var rate = Kit.Go("RateBtn", row);
+            Kit.Add<UIButton>(rate);
+            Kit.Set(Kit.Add<OpenURLButton>(rate), "url", "https://play.google.com/store/apps");
+        }
+
+        /// <summary>
+        /// A level button: lock and stars from saved progress, and a trigger that starts the level's model.
+        /// Non-story levels also get the locker that disables them when only story levels may run.
+        /// </summary>
+        private static InGameLoadingTrigger LevelButton(GameObject selector, string levelId, string prefabName)
+        {
+            var go = Kit.Go("Level_" + levelId, selector);
+            Kit.Add<UIButton>(go);
+            Kit.Add<LvlModelPointer>(go)._lvlModelName = levelId;
+            var data = DataStorage.Instance != null ? DataStorage.Instance.GetData<LevelData>(levelId) : null;
+            Kit.Label(go, "Title", data != null ? data.Title : levelId);
+            var button = Kit.Add<StoryLevelButton>(go);
+            Kit.Set(button, "lockToggle", Kit.Toggle(go, "Lock"));
+            Kit.Set(button, "starToggles", new[] { Kit.Toggle(go, "Star1"), Kit.Toggle(go, "Star2"), Kit.Toggle(go, "Star3") });
+            if (!Levels.StoryLevelIds.Contains(levelId))
+                Kit.Add<LevelButtonLocker>(go);
+            var trigger = Kit.Add<InGameLoadingTrigger>(go);
+            trigger._inGameModelPrefabName = prefabName;
+            return trigger;
+        }
+    }
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Description of a product made by IProductExample: its type key and init extras.
+/// </summary>
+public class ProductDesc<TypeT, ExtrasT>
+{
+}

@@ -1,0 +1,154 @@
+// Stands in for UnityEngine.GameObject: components, activation and the messages sent on it.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public sealed class GameObject : Object
+    {
+        internal readonly List<Component> components = new List<Component>();
+        internal Transform transformComponent;
+        internal bool isAsset;
+        internal bool dontDestroyOnLoad;
+        bool active = true;
+
+        public GameObject() : this("New Game Object") { }
+
+        public GameObject(string name)
+        {
+            this.name = name;
+            isAsset = Engine.creatingAsset;
+            transformComponent = new Transform();
+            transformComponent.owner = this;
+            components.Add(transformComponent);
+            if (!isAsset) Engine.live.Add(this);
+        }
+
+        public GameObject(string name, params Type[] components) : this(name)
+        {
+            foreach (Type t in components) AddComponent(t);
+        }
+
+        public Transform transform { get { return transformComponent; } }
+        public GameObject gameObject { get { return this; } }
+        public string tag { get; set; } = "Untagged";
+        public int layer { get; set; }
+        public bool activeSelf { get { return active; } }
+
+        public bool activeInHierarchy
+        {
+            get
+            {
+                Transform p = transformComponent.parent;
+                return active && (p == null || p.gameObject.activeInHierarchy);
+            }
+        }
+
+        public bool CompareTag(string t) { return tag == t; }
+
+        public void SetActive(bool value)
+        {
+            if (active == value) return;
+            List<GameObject> subtree = transformComponent.Subtree().Select(t => t.gameObject).ToList();
+            bool[] was = subtree.Select(g => g.activeInHierarchy).ToArray();
+            active = value;
+            for (int i = 0; i < subtree.Count; i++)
+            {
+                GameObject g = subtree[i];
+                bool now = g.activeInHierarchy;
+                if (now == was[i] || g.destroyed || g.isAsset) continue;
+                if (now) Engine.Activate(g); else Engine.Deactivate(g);
+            }
+        }
+
+        #region Components
+        public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
+
+        public Component AddComponent(Type componentType)
+        {
+            foreach (RequireComponent rc in componentType.GetCustomAttributes(typeof(RequireComponent), true))
+                foreach (Type req in new[] { rc.m_Type0, rc.m_Type1 })
+                    if (req != null && !req.IsAbstract && GetComponent(req) == null) AddComponent(req);
+            if (typeof(Transform).IsAssignableFrom(componentType))
+                return componentType == transformComponent.GetType() ? transformComponent : ReplaceTransform(componentType);
+            Component c = (Component)Activator.CreateInstance(componentType, true);
+            c.owner = this;
+            components.Add(c);
+            if (!isAsset && activeInHierarchy) Engine.Wake(c);
+            return c;
+        }
+
+        Component ReplaceTransform(Type type)
+        {
+            Transform old = transformComponent;
+            Transform t = (Transform)Activator.CreateInstance(type, true);
+            t.owner = this;
+            t.CopyFrom(old);
+            old.destroyed = true;
+            components[0] = transformComponent = t;
+            return t;
+        }
+
+        public T GetComponent<T>() { return components.OfType<T>().FirstOrDefault(); }
+
+        public Component GetComponent(Type type) { return components.FirstOrDefault(type.IsInstanceOfType); }
+
+        public T[] GetComponents<T>() { return components.OfType<T>().ToArray(); }
+
+        public Component[] GetComponents(Type type) { return components.Where(type.IsInstanceOfType).ToArray(); }
+
+        public T GetComponentInChildren<T>(bool includeInactive = false) { return GetComponentsInChildren<T>(includeInactive).FirstOrDefault(); }
+
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
+        {
+            return transformComponent.Subtree()
+                .Where(t => includeInactive || t.gameObject.activeInHierarchy)
+                .SelectMany(t => t.gameObject.components.OfType<T>()).ToArray();
+        }
+
+        public T GetComponentInParent<T>()
+        {
+            for (Transform t = transformComponent; t != null; t = t.parent)
+            {
+                if (!t.gameObject.activeInHierarchy) continue;
+                T c = t.gameObject.GetComponent<T>();
+                if (c != null) return c;
+            }
+            return default(T);
+        }
+        #endregion
+
+        #region Messages
+        public void SendMessage(string methodName) { SendMessage(methodName, Messages.NoArg, SendMessageOptions.RequireReceiver); }
+
+        public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
+
+        public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, Messages.NoArg, options); }
+
+        public void SendMessage(string methodName, object value, SendMessageOptions options)
+        {
+            if (destroyed || !activeInHierarchy) return;
+            bool received = false;
+            foreach (MonoBehaviour mb in components.OfType<MonoBehaviour>().ToList())
+                received |= Messages.Call(mb, methodName, value);
+            if (!received && options == SendMessageOptions.RequireReceiver)
+                Debug.LogError("SendMessage " + methodName + " has no receiver!");
+        }
+        #endregion
+
+        #region Find
+        public static GameObject Find(string name)
+        {
+            return Engine.live.FirstOrDefault(g => !g.destroyed && g.name == name && g.activeInHierarchy);
+        }
+
+        public static GameObject[] FindGameObjectsWithTag(string tag)
+        {
+            return Engine.live.Where(g => !g.destroyed && g.tag == tag && g.activeInHierarchy).ToArray();
+        }
+
+        public static GameObject FindWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
+        #endregion
+    }
+}

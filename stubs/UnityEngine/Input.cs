@@ -1,0 +1,116 @@
+// Stands in for UnityEngine.Input, Touch and TouchPhase: values are fed by host/ or tests.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public enum TouchPhase
+    {
+        Began = 0,
+        Moved = 1,
+        Stationary = 2,
+        Ended = 3,
+        Canceled = 4
+    }
+
+    public struct Touch
+    {
+        public int fingerId { get; set; }
+        public TouchPhase phase { get; set; }
+        public Vector2 position { get; set; }
+
+        // stand-in only
+        public Touch(int fingerId, TouchPhase phase, Vector2 position) : this()
+        {
+            this.fingerId = fingerId;
+            this.phase = phase;
+            this.position = position;
+        }
+    }
+
+    public static class Input
+    {
+        class ButtonState
+        {
+            public bool held, pendingDown, pendingUp;
+            public int downFrame = -1, upFrame = -1;
+        }
+
+        static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
+        static readonly Dictionary<string, ButtonState> buttons = new Dictionary<string, ButtonState>();
+        static Touch[] currentTouches = new Touch[0];
+
+        public static Vector3 mousePosition { get; set; } // setter: stand-in only
+
+        public static float GetAxis(string axisName)
+        {
+            float v;
+            return axes.TryGetValue(axisName, out v) ? v : 0f;
+        }
+
+        public static float GetAxisRaw(string axisName) { return GetAxis(axisName); }
+
+        public static bool GetButton(string buttonName)
+        {
+            ButtonState s;
+            return buttons.TryGetValue(buttonName, out s) && s.held;
+        }
+
+        public static bool GetButtonDown(string buttonName)
+        {
+            ButtonState s;
+            return buttons.TryGetValue(buttonName, out s) && s.downFrame == Time.frameCount;
+        }
+
+        public static bool GetButtonUp(string buttonName)
+        {
+            ButtonState s;
+            return buttons.TryGetValue(buttonName, out s) && s.upFrame == Time.frameCount;
+        }
+
+        public static bool GetMouseButton(int button) { return GetButton(MouseKey(button)); }
+        public static bool GetMouseButtonDown(int button) { return GetButtonDown(MouseKey(button)); }
+        public static bool GetMouseButtonUp(int button) { return GetButtonUp(MouseKey(button)); }
+
+        public static int touchCount { get { return currentTouches.Length; } }
+        public static Touch GetTouch(int index) { return currentTouches[index]; }
+        public static Touch[] touches { get { return (Touch[])currentTouches.Clone(); } }
+
+        static string MouseKey(int button) { return "\u0001mouse" + button; }
+
+        #region stand-in only: input feeding
+        public static void SetAxis(string axisName, float value) { axes[axisName] = value; }
+
+        /// <summary>GetButtonDown/Up are true on the next frame stepped after the change.</summary>
+        public static void SetButton(string buttonName, bool down)
+        {
+            ButtonState s;
+            if (!buttons.TryGetValue(buttonName, out s)) buttons[buttonName] = s = new ButtonState();
+            if (s.held == down) return;
+            s.held = down;
+            if (down) s.pendingDown = true; else s.pendingUp = true;
+        }
+
+        public static void SetMouseButton(int button, bool down) { SetButton(MouseKey(button), down); }
+
+        public static void SetTouches(params Touch[] touches) { currentTouches = touches ?? new Touch[0]; }
+
+        internal static void BeginFrame()
+        {
+            foreach (ButtonState s in buttons.Values)
+            {
+                if (s.pendingDown) s.downFrame = Time.frameCount;
+                if (s.pendingUp) s.upFrame = Time.frameCount;
+                s.pendingDown = s.pendingUp = false;
+            }
+        }
+
+        internal static void Reset()
+        {
+            axes.Clear();
+            buttons.Clear();
+            currentTouches = new Touch[0];
+            mousePosition = Vector3.zero;
+        }
+        #endregion
+    }
+}
