@@ -63,16 +63,17 @@ namespace Host
             switch (cmd)
             {
                 case "click":
-                    NGUIHost.Click(Find(Arg(a, 0)));
+                    NGUIHost.Click(Require(Arg(a, 0)));
                     return Frames(1);
                 case "press":
-                    NGUIHost.Press(Find(Arg(a, 0)), true);
+                    NGUIHost.Press(Require(Arg(a, 0)), true);
                     return Frames(1);
                 case "release":
-                    NGUIHost.Press(Find(Arg(a, 0)), false);
+                    NGUIHost.Press(Require(Arg(a, 0)), false);
                     return Frames(1);
                 case "drag":
-                    NGUIHost.Drag(Find(Arg(a, 0)), Find(Arg(a, 1)));
+                    if (!NGUIHost.Drag(Require(Arg(a, 0)), Require(Arg(a, 1))))
+                        throw new CommandException(a[0] + " can not be dragged");
                     return Frames(1);
                 case "touch":
                     return Touch(a);
@@ -186,17 +187,20 @@ namespace Host
 
         /// <summary>
         /// The first active object with that name, breadth-first over the scene roots;
-        /// "A/B" asks for a B whose parent is named A.
+        /// "A/B" asks for a B whose parent is named A. Null when there is none.
         /// </summary>
         public static GameObject Find(string path)
         {
             var parts = path.Split('/');
-            foreach (var go in ActiveObjects())
-            {
-                if (go.name == parts[parts.Length - 1] && ParentsMatch(go.transform, parts))
-                    return go;
-            }
-            throw new CommandException("no active object " + path);
+            return ActiveObjects().FirstOrDefault(go => go.name == parts[parts.Length - 1] && ParentsMatch(go.transform, parts));
+        }
+
+        private static GameObject Require(string path)
+        {
+            var go = Find(path);
+            if (go == null)
+                throw new CommandException("no active object " + path);
+            return go;
         }
 
         private static bool ParentsMatch(Transform t, string[] parts)
@@ -262,8 +266,8 @@ namespace Host
 
         /// <summary>
         /// One line an object, children indented; only objects the player sees something of (a label, toggle,
-        /// bar, button, text or unit, on it or below it). A widget whose children are all leaves (a button with
-        /// its label and toggles) gets them on its own line in braces. A faded-out object shows as "(hidden)".
+        /// bar, button, text or unit, on it or below it). An object whose children are all leaves (a button with
+        /// its label and toggles, a row of buttons) gets them on its own line in braces. A faded-out object shows as "(hidden)".
         /// </summary>
         private static void ShowObject(StringBuilder sb, GameObject go, int depth)
         {
@@ -273,7 +277,7 @@ namespace Host
             if (Transparent(go))
                 return;
             var children = Children(go).Where(HasContent).ToList();
-            if (children.Count > 0 && Describe(go).Length > 0 && children.All(c => Children(c).Count(HasContent) == 0))
+            if (children.Count > 0 && children.All(c => Children(c).Count(HasContent) == 0))
             {
                 sb.Append(" {");
                 foreach (var child in children)
@@ -324,6 +328,10 @@ namespace Host
                     sb.AppendFormat(" [text \"{0}\"]", ((TextMesh)c).text);
                 else if (c is Unit)
                     sb.Append(DescribeUnit((Unit)c));
+                else if (c is Folower && c.transform.localScale.x > 0)
+                    sb.Append(" [highlight]");
+                else if (c is ResourceFactory)
+                    sb.AppendFormat(Inv, " [resources {0:0}/{1}]", ((ResourceFactory)c).Value, ((ResourceFactory)c).ResourceLimit);
             }
             return sb.ToString();
         }
@@ -332,8 +340,10 @@ namespace Host
         private static string DescribeUnit(Unit unit)
         {
             var pos = unit.transform.position;
-            return string.Format(Inv, " [{0} {1} group {2} health {3}/{4} at ({5:0.0}, {6:0.0})]", unit.GetType().Name,
-                unit.unitModel != null ? unit.unitModel.unitViewType : "", unit.groupId, unit.health, unit.startHealth, pos.x, pos.y);
+            var baseUnit = unit as BaseUnit;
+            return string.Format(Inv, " [{0} {1} group {2} health {3}/{4} at ({5:0.0}, {6:0.0}){7}]", unit.GetType().Name,
+                unit.unitModel != null ? unit.unitModel.unitViewType : "", unit.groupId, unit.health, unit.startHealth, pos.x, pos.y,
+                baseUnit != null && baseUnit.IsAccent ? " highlighted" : "");
         }
 
         #endregion

@@ -79,10 +79,7 @@ namespace Host
         {
             var player = Kit.Add<ControlPanelView>(Kit.Prefab("PlayerPanelView"));
             var ai = Kit.Add<HiddenControlPanelView>(Kit.Prefab("AIPanelView"));
-            var helper = Kit.Add<HelperControlPanelView>(Kit.Prefab("HelperPanelView"));
-            helper.arrow = Kit.Go("Arrow", helper.gameObject).transform;
-            helper.arrowPosShift = new Vector3(0, 0.2f, 0);
-            return new[] { Named("player", player.gameObject), Named("ai", ai.gameObject), Named("helper", helper.gameObject) };
+            return new[] { Named("player", player.gameObject), Named("ai", ai.gameObject) };
         }
 
         #endregion
@@ -115,7 +112,7 @@ namespace Host
             var healthBar = HealthBar();
             var hit = HitMark();
             var sniper = View<UnitView>("sniper", healthBar, hit);
-            var debug = Kit.Add<UnitDebugInfo>(Kit.Go("DebugInfo", sniper));
+            var debug = Kit.Add<UnitDebugInfo>(sniper);
             Kit.Set(debug, "widgetPrefab", DebugWidget());
 
             var baseView = View<BigAssView>("base", healthBar, hit);

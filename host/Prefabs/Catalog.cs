@@ -109,7 +109,7 @@ namespace Host
                     return new BumpAndBuffSkillModel { skillViewType = "enrage", cooldown = 20f, radius = 2.5f, bumpDistance = 0f,
                         buffModel = new BuffModel { duration = 6f, isEnrage = true, damageMultiplier = 1.5f } };
                 case "slowdownSkill":
-                    // Friends near the point take less damage for a while.
+                    // Friends near the point take half damage for a while.
                     return new BumpAndBuffSkillModel { skillViewType = "slowdown", cooldown = 18f, radius = 2.5f, bumpDistance = 0.5f,
                         buffModel = new BuffModel { duration = 6f, incomingDamageMultiplier = 0.5f } };
             }
@@ -119,7 +119,7 @@ namespace Host
         /// <summary>A base's jump by shift (the AI's forward, the player's aside in the runner lesson).</summary>
         public static BaseUnitFlySkillModel BaseFly(Vector3 shift)
         {
-            return new BaseUnitFlySkillModel { skillViewType = "fly", cooldown = 20f, shift = shift,
+            return new BaseUnitFlySkillModel { skillViewType = "fly", cooldown = 8f, shift = shift,
                 leftBottomLimit = new Vector3(-8f, -3.5f, 0), rightTopLimit = new Vector3(8f, 3.5f, 0) };
         }
 
@@ -140,16 +140,16 @@ namespace Host
             switch (id)
             {
                 case "corrodeArmorAssistant": return Pet(60, Bullet(4, 0, 0, 6, 10f));
-                case "stanBulletAssistant": return Pet(60, Bullet(8, 0, 0, 0, 10f), new BuffModel { duration = 1f, speedMultiplier = 0f });
-                case "healerAssistant": return Pet(50, Bullet(0, 0, 0, 0, 10f, -10));
+                case "stanBulletAssistant": return Pet(60, Bullet(14, 0, 0, 0, 10f));
+                case "healerAssistant": return Pet(90, Bullet(6, 0, 0, 0, 10f));
                 case "resourceUpAssistant": return Pet(70, Bullet(6, 0, 0, 0, 10f));
                 case "throughtBulletAssistant": return Pet(60, Bullet(12, 0, 0, 0, 14f));
-                case "freezeAssistant": return Pet(60, Bullet(0, 0, 0, 8, 10f), new BuffModel { duration = 2f, speedMultiplier = 0.4f });
+                case "freezeAssistant": return Pet(60, Bullet(0, 0, 0, 12, 10f));
             }
             return null;
         }
 
-        private static UnitAssistantModel Pet(int health, BulletModel bullet, BuffModel hitBuff = null)
+        private static UnitAssistantModel Pet(int health, BulletModel bullet)
         {
             var pet = Unit<UnitAssistantModel>("pet", health, 2f, 4f, Gun(1f, 1f, Bullet(5, 0, 0, 0, 0f)), Armor(10, 10, 10, 10), 0.3f);
             pet.rangeWeaponModel = new AssistantWeaponModel { radius = 6f, cooldown = 0.5f, bulletModel = bullet };

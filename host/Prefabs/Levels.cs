@@ -26,6 +26,9 @@ namespace Host
             Enumerable.Range(1, 3).SelectMany(chapter => Enumerable.Range(1, 6).Select(n => "lvl_" + chapter + "_" + n))
                 .Concat(new[] { "lvl_4_1" }).ToList();
 
+        /// <summary>Quick battles against the bot, by growing strength.</summary>
+        public static readonly string[] BotLevels = { "lvl_pve_easy", "lvl_pve_medium", "lvl_pve_hard" };
+
         public static string StoryPrefabName(string levelId)
         {
             return "Level_" + levelId.Substring(4);
@@ -36,6 +39,8 @@ namespace Host
             for (var i = 0; i < StoryLevelIds.Count; i++)
                 Game.Register(StoryPrefabName(StoryLevelIds[i]), StoryLevel(StoryPrefabName(StoryLevelIds[i]), i, i == StoryLevelIds.Count - 1));
             Game.Register(SurvivalName, SurvivalLevel());
+            for (var i = 0; i < BotLevels.Length; i++)
+                Game.Register(StoryPrefabName(BotLevels[i]), BotLevel(StoryPrefabName(BotLevels[i]), i));
 
             var lessons = new TutorialProcessingScenario[] { Lesson<UnitTutorialProcessingScenario>(), Lesson<SkillTutorialProcessingScenario>(),
                 Lesson<AssistantTutorialProcessingScenario>(), Lesson<UltraSkillTutorialProcessingScenario>(), Lesson<RunnerTutorialProcessingScenario>() };
@@ -60,7 +65,7 @@ namespace Host
         private static GameObject StoryLevel(string name, int n, bool last)
         {
             var skills = new[] { "rocketSkill", "healSkill", "fly", "bumpAndBuffSkill" }.Take(n / 4).ToArray();
-            var ai = Catalog.AI<StupidAIControlPanelModel>(1f + 0.1f * n, 800 + 50 * n, skills);
+            var ai = Catalog.AI<StupidAIControlPanelModel>(1f + 0.03f * n, 800 + 20 * n, skills);
             ai.stupidChance = Mathf.Max(0.3f - 0.015f * n, 0.02f);
             if (n >= 6)
                 ai.assistantUnitModel = Catalog.AIPet();
@@ -79,6 +84,14 @@ namespace Host
             return model.gameObject;
         }
 
+        /// <summary>A quick battle: the player with rocket and heal against a bot of strength n (0 easy .. 2 hard).</summary>
+        private static GameObject BotLevel(string name, int n)
+        {
+            var bot = Catalog.AI<StupidAIControlPanelModel>(0.8f + 0.3f * n, 800 + 200 * n, new[] { "rocketSkill", "healSkill", "fly" }.Take(n + 1).ToArray());
+            bot.stupidChance = 0.2f - 0.08f * n;
+            return Model(name, Catalog.Player(false, "rocketSkill", "healSkill"), bot).gameObject;
+        }
+
         /// <summary>Waves of a survival AI that grows resources and unit power, with a mini-boss every third wave.</summary>
         private static GameObject SurvivalLevel()
         {
@@ -93,17 +106,19 @@ namespace Host
         }
 
         /// <summary>
-        /// A lesson: the player has all the tools it teaches (rocket and heal skills, the base's jump in slot 4,
-        /// the ultra skill and a pet), the AI side is driven by the lesson and holds a base killer for the runner.
+        /// A lesson: the player has all the tools it teaches (rocket and heal skills, the base's jump in slot 4 of 5,
+        /// the ultra skill and a pet); the AI side is driven by the lesson and holds a base killer in the runner.
         /// </summary>
         private static GameObject TutorialLevel(string name, BaseProcessingScenario lesson, string next)
         {
             var player = Catalog.Player(false, "rocketSkill", "healSkill");
             player.skillSlotModels[2].skill = null;
             player.skillSlotModels.Add(new SkillSlotModel { skill = Catalog.BaseFly(new Vector3(0, 2.5f, 0)), power = 1f });
+            player.skillSlotModels.Add(new SkillSlotModel { power = 1f });
             player.assistantUnitModel = Catalog.Pet("corrodeArmorAssistant");
             var ai = Catalog.AI<StupidAIControlPanelModel>(0.7f, 600);
-            ai.additionalVisibleUnitModels.Add(Catalog.Sniper());
+            if (lesson is RunnerTutorialProcessingScenario)
+                ai.additionalVisibleUnitModels.Add(Catalog.Sniper());
             var model = Model(name, player, ai);
             model.nextInGameModelPrefabName = next;
             lesson.transform.parent = model.transform;

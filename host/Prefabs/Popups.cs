@@ -128,17 +128,17 @@ namespace Host
             Kit.Set(popup, "contentScrollView", Kit.Add<UIScrollView>(content));
             Kit.Set(popup, "mainTabRoot", main);
             Kit.Set(popup, "tabRoot", tabRoot);
-            Kit.Set(popup, "tabs", new List<HowToPlayPopup.HowToPlayTab> { Tab(main, content, "Units"), Tab(main, content, "Skills") });
+            Kit.Set(popup, "tabs", new List<HowToPlayPopup.HowToPlayTab> { Tab(main, content, "Units", 1), Tab(main, content, "Skills", 2) });
             return go;
         }
 
-        private static HowToPlayPopup.HowToPlayTab Tab(GameObject main, GameObject content, string name)
+        private static HowToPlayPopup.HowToPlayTab Tab(GameObject main, GameObject content, string name, int n)
         {
             var page = Kit.Hidden(name + "Page", content);
-            Kit.Label(page, "Text", "how_to_play_" + name.ToLowerInvariant() + "_text");
+            Kit.Label(page, "Text", Localization.Get("howto_tab" + n + "_text"));
             return new HowToPlayPopup.HowToPlayTab
             {
-                Title = "how_to_play_" + name.ToLowerInvariant(),
+                Title = "howto_tab" + n + "_title",
                 Content = page,
                 Button = Kit.Button(main, name + "TabBtn")
             };
@@ -148,7 +148,7 @@ namespace Host
         private static GameObject AboutPopup()
         {
             var popup = Root<BaseNGUIPopup>(About, "About");
-            Kit.Label(popup.gameObject, "Text", "about_text");
+            Kit.Label(popup.gameObject, "Text", "A battle of two bases. Build units, use skills, bring your pet.");
             Kit.Button(popup.gameObject, "CloseBtn", popup, "onCloseButton");
             return popup.gameObject;
         }

@@ -22,8 +22,6 @@ namespace Host
 
             var lobby = Kit.Add<LobbyController>(Kit.Go("Lobby", ui));
             lobby._titleAnimator = Kit.Animator(Kit.Go("Title", ui), "show", "hidePrevLvlSelector", "showAfterLvlSelector");
-            var caption = Kit.Add<TextMesh>(Kit.Go("Caption", lobby.gameObject));
-            Kit.Set(Kit.Add<TextMeshLocalize>(caption.gameObject), "stringKey", "lobby_title");
             lobby._startShowTitleDelay = 0.5f;
             lobby._startShowFirstRowDelay = 1f;
             lobby._publicShowRowDelay = 0.3f;
@@ -36,23 +34,28 @@ namespace Host
             // Back works on every row (and quits from the first one).
             Kit.Button(ui, "BackBtn", lobby.onBackBtn);
 
-            var mainRow = Row(ui, "MainRow");
+            var mainRow = Kit.Go("MainRow", ui);
             var storyBtn = Kit.Button(mainRow, "StoryBtn", lobby.onStoryBtn);
             Kit.Button(mainRow, "VersusBtn", lobby.onVersusBtn);
             SettingsButtons(mainRow);
             PopupButtons(mainRow);
 
-            var versusRow = Row(ui, "VersusRow");
+            var versusRow = Kit.Go("VersusRow", ui);
             Kit.Button(versusRow, "VsBotBtn", lobby.onVsBotBtn);
             Kit.Label(versusRow, "VersusTitle", "versus");
 
-            var vsBotRow = Row(ui, "VsBotRow");
+            var vsBotRow = Kit.Go("VsBotRow", ui);
             Kit.Label(vsBotRow, "VsBotTitle", "vs bot");
+            foreach (var level in Levels.BotLevels)
+                BotLevelButton(vsBotRow, level);
 
             lobby._lobbyRowTweeners = new UITweener[] { Kit.Fade(mainRow, 0.3f), Kit.Fade(versusRow, 0.3f), Kit.Fade(vsBotRow, 0.3f) };
 
             var selector = Kit.Go("LevelSelector", ui);
             lobby._lvlSelectorTweener = Kit.Fade(selector, 0.3f);
+            var caption = Kit.Go("Caption", selector);
+            Kit.Add<TextMesh>(caption);
+            Kit.Set(Kit.Add<TextMeshLocalize>(caption), "stringKey", "lvl_0_1_dscr");
             var loading = Kit.Add<StoryInGameLoadingController>(selector);
             loading._inGameLoadingTriggers = new List<InGameLoadingTrigger>();
             foreach (var level in LevelButtons)
@@ -62,9 +65,9 @@ namespace Host
             var hints = Kit.Add<LobbyHintController>(Kit.Go("LobbyHints", ui));
             var blackout = Kit.Go("Blackout", hints.gameObject);
             Kit.Set(hints, "blackoutAnim", Kit.Fade(blackout, 0.3f, 0f, 0.7f));
-            Kit.Set(hints, "hint0", HintObject(hints.gameObject, "Hint0", "hint_lobby_story"));
+            Kit.Set(hints, "hint0", HintObject(hints.gameObject, "Hint0", "Tap Story to choose a level"));
             Kit.Set(hints, "storyModeButton", storyBtn);
-            Kit.Set(hints, "hint1", HintObject(hints.gameObject, "Hint1", "hint_lobby_level"));
+            Kit.Set(hints, "hint1", HintObject(hints.gameObject, "Hint1", "Start with the tutorial"));
             Kit.Set(hints, "levelButton", loading._inGameLoadingTriggers[0].GetComponent<UIButton>());
             lobby._lobbyRowTweeners[0].AddOnFinished(new EventDelegate(hints.TryShowHint));
 
@@ -80,15 +83,10 @@ namespace Host
             return list.ToArray();
         }
 
-        private static GameObject Row(GameObject ui, string name)
-        {
-            return Kit.Go(name, ui);
-        }
-
-        private static GameObject HintObject(GameObject parent, string name, string key)
+        private static GameObject HintObject(GameObject parent, string name, string text)
         {
             var hint = Kit.Hidden(name, parent);
-            Kit.Label(hint, "Text", Localization.Get(key));
+            Kit.Label(hint, "Text", text);
             return hint;
         }
 
@@ -117,21 +115,33 @@ namespace Host
             Kit.Set(Kit.Add<OpenURLButton>(rate), "url", "https://play.google.com/store/apps");
         }
 
+        /// <summary>A quick battle against the bot: loads its model straight into the battle (no upgrades popup).</summary>
+        private static void BotLevelButton(GameObject row, string levelId)
+        {
+            var go = Kit.Go("Level_" + levelId, row);
+            Kit.Label(go, "Title", Localization.Get(levelId + "_title"));
+            var loader = Kit.Add<SceneLoaderController>(go);
+            loader._inGameModelPrefabName = Levels.StoryPrefabName(levelId);
+            loader._lvlModelName = levelId;
+            loader._hint = true;
+            Kit.Add<UIButton>(go).onClick.Add(new EventDelegate(loader.LoadInGame));
+            Kit.Add<LevelButtonLocker>(go);
+        }
+
         /// <summary>
         /// A level button: lock and stars from saved progress, and a trigger that starts the level's model.
-        /// Non-story levels also get the locker that disables them when only story levels may run.
+        /// Survival also gets the locker that disables it when only story levels may run.
         /// </summary>
         private static InGameLoadingTrigger LevelButton(GameObject selector, string levelId, string prefabName)
         {
             var go = Kit.Go("Level_" + levelId, selector);
             Kit.Add<UIButton>(go);
             Kit.Add<LvlModelPointer>(go)._lvlModelName = levelId;
-            var data = DataStorage.Instance != null ? DataStorage.Instance.GetData<LevelData>(levelId) : null;
-            Kit.Label(go, "Title", data != null ? data.Title : levelId);
+            Kit.Label(go, "Title", Localization.Get(levelId + "_title"));
             var button = Kit.Add<StoryLevelButton>(go);
             Kit.Set(button, "lockToggle", Kit.Toggle(go, "Lock"));
             Kit.Set(button, "starToggles", new[] { Kit.Toggle(go, "Star1"), Kit.Toggle(go, "Star2"), Kit.Toggle(go, "Star3") });
-            if (!Levels.StoryLevelIds.Contains(levelId))
+            if (prefabName == Levels.SurvivalName)
                 Kit.Add<LevelButtonLocker>(go);
             var trigger = Kit.Add<InGameLoadingTrigger>(go);
             trigger._inGameModelPrefabName = prefabName;
