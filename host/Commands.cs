@@ -329,11 +329,28 @@ namespace Host
                 else if (c is Unit)
                     sb.Append(DescribeUnit((Unit)c));
                 else if (c is Folower && c.transform.localScale.x > 0)
-                    sb.Append(" [highlight]");
+                    sb.AppendFormat(" [highlight on {0} at {1}]", Private<Transform>(c, "target") != null ? Private<Transform>(c, "target").name : "", OnScreen(c.transform.position));
+                else if (c is FingerStates && ((FingerStates)c).Shown)
+                    sb.Append(((FingerStates)c).drag ? " [finger drags from " + OnScreen(Private<Vector3>(c.GetComponent<Finger>(), "fingerSrc")) + " to " + OnScreen(Private<Vector3>(c.GetComponent<Finger>(), "fingerDst")) + "]"
+                        : " [finger taps at " + OnScreen(c.transform.position) + "]");
                 else if (c is ResourceFactory)
                     sb.AppendFormat(Inv, " [resources {0:0}/{1}]", ((ResourceFactory)c).Value, ((ResourceFactory)c).ResourceLimit);
+                else if (c is Buff)
+                    sb.AppendFormat(Inv, " [buff at {0:0.0#}]", c.transform.localPosition.x);
             }
             return sb.ToString();
+        }
+
+        /// <summary>The screen point (as touch takes it) of a point on the UI.</summary>
+        private static string OnScreen(Vector3 uiPoint)
+        {
+            var p = UICamera.mainCamera.WorldToScreenPoint(uiPoint);
+            return string.Format(Inv, "{0:0} {1:0}", p.x, p.y);
+        }
+
+        private static T Private<T>(object target, string field)
+        {
+            return (T)target.GetType().GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(target);
         }
 
         /// <summary>Kind, side, health and place of a unit.</summary>

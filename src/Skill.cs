@@ -20,6 +20,9 @@ public class Skill : MonoBehaviour, IModelView
     [Inject(InGameCompositonContext.ContextVar.myGroupBit)]
     protected int myGroupBit;
 
+    [Inject(InGameConstants.UnitFieldMarker.unvisibleField)]
+    protected Transform unvisibleField;
+
     float _power = 1f;
     bool isPowerApplied;
     #endregion fields
@@ -149,13 +152,13 @@ public class Skill : MonoBehaviour, IModelView
 
     /// <summary>
     /// Living units of this skill's side (friends) or of the other sides, nearest to the point
-    /// first, within radius.
+    /// first, within radius; units in the hidden field (a pet parked on its arc) are out of reach.
     /// </summary>
     protected List<Unit> unitsNear(Vector3 point, float radius, bool friends)
     {
         point.z = 0;
         return unitSet.units
-            .Where(u => u != null && !u.IsDead && ((u.groupId & myGroupBit) != 0) == friends)
+            .Where(u => u != null && !u.IsDead && ((u.groupId & myGroupBit) != 0) == friends && u.transform.parent != unvisibleField)
             .Select(u => new { unit = u, dist = Vector2.Distance(u.transform.position, point) })
             .Where(p => p.dist <= radius)
             .OrderBy(p => p.dist)

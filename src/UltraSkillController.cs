@@ -7,7 +7,7 @@ using UnityEngine;
 /// <summary>
 /// Ultra skill of a side. It charges with the health enemy units lose (to anything but the strike
 /// itself) since its last use; when full, a press on its button strikes every living enemy unit
-/// except the bases.
+/// except the bases and a pet parked in the hidden field.
 /// </summary>
 public class UltraSkillController : Skill
 {
@@ -95,7 +95,7 @@ public class UltraSkillController : Skill
     {
         float dmg = UpgradableModule.effectOnPowerLinear(power, ultraSkillControllerModel.damage, ultraSkillControllerModel.damageOnPowerLinearK);
         List<Unit> targets = unitSet.units
-            .Where(u => u != null && !u.IsDead && (u.groupId & myGroupBit) == 0 && !(u is BaseUnit))
+            .Where(u => u != null && !u.IsDead && (u.groupId & myGroupBit) == 0 && !(u is BaseUnit) && u.transform.parent != unvisibleField)
             .ToList();
 
         isStriking = true;

@@ -237,8 +237,10 @@ public class Unit : MonoBehaviour, IModelView
 		this.initModule(this.armor);
 		this.initModule(this.weapon);
 
+		// Damage taken between creation and Start (a lesson's weakened units) is kept.
+		int lost = this.startHealth - this.health;
 		this.updateStartHealth();
-		this.health = this.startHealth;
+		this.health = this.startHealth - lost;
 		this.isStarted = true;
 
 		this._Start();

@@ -269,6 +269,9 @@ public class UnitView : MonoBehaviour, IView
             // is.
             lastHitOnTargetPerfomance = -1;
         }
+
+        // Without an Animator no fire animation carries the kick event, so the kick lands at once.
+        if (animator == null) onKick();
     }
 
     protected virtual void OnDestroyEvent(Unit sender)

@@ -159,11 +159,10 @@ namespace Host
             return bar;
         }
 
-        /// <summary>Where a hit landed; its legacy animation plays the hit clip.</summary>
+        /// <summary>Where a hit landed; with no hit clip (and its end event) it goes back to the pool at once.</summary>
         private static HitOnUnitView HitMark()
         {
             var go = Kit.Prefab("HitMark");
-            Kit.Add<Animation>(go);
             return Kit.Add<HitOnUnitView>(go);
         }
 
@@ -232,6 +231,7 @@ namespace Host
             var finger = Kit.Add<Finger>(go);
             Kit.Set(finger, "animator", Kit.Animator(go, "show1", "show2", "hide", "touchDown", "touchUp"));
             Kit.Set(finger, "cachedTransform", go.transform);
+            Kit.Add<FingerStates>(go);
             return finger;
         }
 
@@ -249,6 +249,43 @@ namespace Host
         public static InGameCompositonContext.NamedPrefab Named(string name, GameObject prefab)
         {
             return new InGameCompositonContext.NamedPrefab { name = name, prefab = prefab };
+        }
+    }
+
+    /// <summary>
+    /// What the finger's animator controller would do: "show1" (a tap) and "show2" (a drag) show the finger, "hide" hides
+    /// it; each trigger is taken once, as a transition takes it.
+    /// </summary>
+    public class FingerStates : MonoBehaviour
+    {
+        public bool drag;
+        private bool shown;
+
+        public bool Shown { get { Update(); return shown; } }
+
+        private void Update()
+        {
+            var animator = GetComponent<Animator>();
+            if (Take(animator, "hide"))
+                shown = false;
+            if (Take(animator, "show1"))
+            {
+                shown = true;
+                drag = false;
+            }
+            if (Take(animator, "show2"))
+            {
+                shown = true;
+                drag = true;
+            }
+        }
+
+        private static bool Take(Animator animator, string trigger)
+        {
+            if (!animator.GetBool(trigger))
+                return false;
+            animator.ResetTrigger(trigger);
+            return true;
         }
     }
 }

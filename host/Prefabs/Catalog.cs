@@ -92,9 +92,9 @@ namespace Host
             switch (id)
             {
                 case "healSkill":
-                    // Heals friends near the point (negative health damage).
+                    // Heals every friend near the point (negative health damage): no weapon cooldown within one use.
                     return new WeaponSkillModel { skillViewType = "heal", cooldown = 12f, targetsFriends = true, targetRadius = 2f,
-                        weaponModel = Gun(50f, 0.1f, Bullet(0, 0, 0, 0, 0f, -40)) };
+                        weaponModel = Gun(50f, 0f, Bullet(0, 0, 0, 0, 0f, -40)) };
                 case "rocketSkill":
                     return new WeaponSkillModel { skillViewType = "rocket", cooldown = 10f, targetRadius = 1.5f,
                         weaponModel = new RocketSpawnerModel { radius = 50f, cooldown = 0.1f, rocketSpawnT = 0.3f, bulletModel = Bullet(0, 0, 60, 0, 6f) } };

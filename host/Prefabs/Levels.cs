@@ -98,7 +98,7 @@ namespace Host
             var ai = Catalog.AI<SurvivalAIControlPanelModel>(1f, 1500, "rocketSkill");
             ai.MiniBossModel = Catalog.MiniBoss();
             ai.MiniBossWave = 3;
-            ai.WavePeriod = 30f;
+            ai.WavePeriod = 20f;
             ai.gameDurationLimit = 0f;
             var player = Catalog.Player(true);
             player.gameDurationLimit = 0f;

@@ -110,8 +110,10 @@ namespace Host
             var about = Kit.Set(Kit.Add<PopupOpener>(Kit.Go("AboutBtn", row)), "popupName", Popups.About);
             Kit.Add<UIButton>(about.gameObject).onClick.Add(new EventDelegate(about.OpenPopup));
 
+            // NGUI's "OnClick" message already reaches OpenURLButton.OnClick; its required UIButton is left
+            // unchecked so the onClick list (where OpenURLButton adds OnClick again) does not open the link twice.
             var rate = Kit.Go("RateBtn", row);
-            Kit.Add<UIButton>(rate);
+            Kit.Add<UIButton>(rate).enabled = false;
             Kit.Set(Kit.Add<OpenURLButton>(rate), "url", "https://play.google.com/store/apps");
         }
 

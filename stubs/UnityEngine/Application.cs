@@ -68,7 +68,7 @@ namespace UnityEngine
             {
                 Assembly game = AppDomain.CurrentDomain.GetAssemblies().FirstOrDefault(a => a.GetName().Name == "Game")
                     ?? typeof(Application).Assembly;
-                return Path.GetDirectoryName(game.Location);
+                return Path.GetDirectoryName(new Uri(game.CodeBase).LocalPath); // CodeBase: the original folder, also when a test runner shadow-copies
             }
         }
 

@@ -31,7 +31,7 @@ namespace Assets.scripts.inGame.inGamePipeline
 		private void TutorEnter()
 		{
 			SetTimeScale(0);
-			AddAccentOnWhatever(playerControlPanel.assistant.transform, 1);
+			AddAccentOnWhatever(playerControlPanel.assistant.transform, 1, false);
 			ShowMessageToPlayer(Localization.Get("tutor_pet_startMsg"));
 
 			// The Next button appears one second after the message so it is not tapped straight

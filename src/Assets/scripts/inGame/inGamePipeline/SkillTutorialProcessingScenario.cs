@@ -110,7 +110,7 @@ namespace Assets.scripts.inGame.inGamePipeline
 		private void ShowUseAllMessage()
 		{
 			SetTimeScale(0);
-			AddAccentOnWhatever(playerControlPanel.assistant.transform, 1);
+			AddAccentOnWhatever(playerControlPanel.assistant.transform, 1, false);
 
 			AddAccentOnWhatever(levelLayout.playerLevelLayout[0].skillSlotPos[0], 1, true);
 			AddAccentOnWhatever(levelLayout.playerLevelLayout[0].unitCreatorBtn[0].transform, 1.5f, true);

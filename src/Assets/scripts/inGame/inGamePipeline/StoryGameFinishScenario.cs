@@ -124,6 +124,7 @@ namespace Assets.scripts.inGame.inGamePipeline
 
 		private void onPlayerLoss()
 		{
+			availableUpgradePoints = UserDataStorage.Instance.AvailableUpgradePoints;
 			this.showFinishPopup<LossPopup>("LosePopup");
 		}
 
