@@ -1,5 +1,5 @@
 // The host's part: the player's input and the screen as text (what Unity's input system and
-// renderer would do). Program.cs lists the commands.
+// renderer would do).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -11,6 +11,7 @@ namespace Host
 {
     /// <summary>
     /// Runs one command line against the running game and returns its output, ending with "ok" or "error: ...".
+    /// Input actions run one frame afterwards.
     /// </summary>
     public static class Commands
     {
@@ -26,7 +27,8 @@ namespace Host
             "axis <name> <value>            set an input axis\n" +
             "wait <seconds>                 run frames (1/30 s) until that much real time passed\n" +
             "frames <n>                     run n frames\n" +
-            "show                           the screen: active objects, labels, toggles, bars, buttons, units, GUI texts\n" +
+            "show                           the screen: active objects with labels, toggles, bars, buttons, texts, units,\n" +
+            "                               a lesson's highlight and finger, buffs, resources; GUI texts\n" +
             "gui <text>                     press an OnGUI button by its text\n" +
             "scene                          current scene name\n" +
             "help | quit";
@@ -215,7 +217,7 @@ namespace Host
         }
 
         /// <summary>Active, visible objects, breadth-first.</summary>
-        public static IEnumerable<GameObject> ActiveObjects()
+        private static IEnumerable<GameObject> ActiveObjects()
         {
             var queue = new Queue<GameObject>(EngineHost.SceneRoots().Where(Shown));
             while (queue.Count > 0)
@@ -248,7 +250,7 @@ namespace Host
 
         #region Show
 
-        public static string Show()
+        private static string Show()
         {
             EngineHost.DrawGUI();
             var sb = new StringBuilder();
@@ -329,10 +331,17 @@ namespace Host
                 else if (c is Unit)
                     sb.Append(DescribeUnit((Unit)c));
                 else if (c is Folower && c.transform.localScale.x > 0)
-                    sb.AppendFormat(" [highlight on {0} at {1}]", Private<Transform>(c, "target") != null ? Private<Transform>(c, "target").name : "", OnScreen(c.transform.position));
+                {
+                    var target = Private<Transform>(c, "target");
+                    sb.AppendFormat(" [highlight on {0} at {1}]", target != null ? target.name : "", OnScreen(c.transform.position));
+                }
                 else if (c is FingerStates && ((FingerStates)c).Shown)
-                    sb.Append(((FingerStates)c).drag ? " [finger drags from " + OnScreen(Private<Vector3>(c.GetComponent<Finger>(), "fingerSrc")) + " to " + OnScreen(Private<Vector3>(c.GetComponent<Finger>(), "fingerDst")) + "]"
+                {
+                    var finger = c.GetComponent<Finger>();
+                    sb.Append(((FingerStates)c).drag
+                        ? " [finger drags from " + OnScreen(Private<Vector3>(finger, "fingerSrc")) + " to " + OnScreen(Private<Vector3>(finger, "fingerDst")) + "]"
                         : " [finger taps at " + OnScreen(c.transform.position) + "]");
+                }
                 else if (c is ResourceFactory)
                     sb.AppendFormat(Inv, " [resources {0:0}/{1}]", ((ResourceFactory)c).Value, ((ResourceFactory)c).ResourceLimit);
                 else if (c is Buff)

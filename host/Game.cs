@@ -9,32 +9,26 @@ namespace Host
     /// </summary>
     public static class Game
     {
-        public const string FirstScene = "Preloader";
-
         private static bool isSetUp;
 
-        /// <summary>Registers the scenes and prefabs (once).</summary>
-        public static void Setup()
-        {
-            if (isSetUp)
-                return;
-            isSetUp = true;
-
-            EngineHost.RegisterScene("Preloader", PreloaderScene.Build);
-            EngineHost.RegisterScene("lobby", LobbyScene.Build);
-            EngineHost.RegisterScene("inGame", InGameScene.Build);
-            EngineHost.RegisterScene(CreditsScene.Name, CreditsScene.Build);
-
-            Popups.Register();
-            Levels.Register();
-            Register("NewItemRewardBlob", BattlePrefabs.RewardBlob());
-        }
-
-        /// <summary>Loads the first scene, as the player does on launch, and runs the frame in which it moves on to the lobby.</summary>
+        /// <summary>
+        /// Registers the scenes and prefabs (the first time), loads the first scene, as the player does on launch,
+        /// and runs the frame in which it moves on to the lobby.
+        /// </summary>
         public static void Start()
         {
-            Setup();
-            EngineHost.LoadScene(FirstScene);
+            if (!isSetUp)
+            {
+                isSetUp = true;
+                EngineHost.RegisterScene("Preloader", PreloaderScene.Build);
+                EngineHost.RegisterScene("lobby", LobbyScene.Build);
+                EngineHost.RegisterScene("inGame", InGameScene.Build);
+                EngineHost.RegisterScene(CreditsScene.Name, CreditsScene.Build);
+                Popups.Register();
+                Levels.Register();
+                Register("NewItemRewardBlob", BattlePrefabs.RewardBlob());
+            }
+            EngineHost.LoadScene("Preloader");
             EngineHost.Step(Commands.FrameTime);
         }
 

@@ -1,5 +1,3 @@
-using System.Collections.Generic;
-
 using Assets.scripts.inGame.units.UnitSets;
 
 using ModestTree.Zenject;
@@ -36,42 +34,21 @@ public class AimFinder : UpgradableModule
 
 	#region title=Methods.
 	/// <summary>
-	/// The aim of the owner from where it stands.
+	/// The nearest visible living enemy of the owner within reach, or null.
 	/// </summary>
 	public Unit findAim()
 	{
-		return this.owner != null ? this.findAim(this.owner.transform.position, this.owner.groupId) : null;
-	}
-
-	/// <summary>
-	/// The nearest visible living enemy of groupBit within reach of from, or null.
-	/// </summary>
-	public Unit findAim(Vector3 from, int groupBit)
-	{
+		if (this.owner == null)
+		{
+			return null;
+		}
+		Vector3 from = this.owner.transform.position;
+		float r = this.radius;
 		Unit aim = null;
 		float bestSqr = float.MaxValue;
-		foreach (Unit unit in this.findAims(from, groupBit))
+		foreach (Unit unit in Unit.unitsOf(this.unitSet))
 		{
-			float sqr = sqrDistance2D(from, unit.transform.position);
-			if (sqr < bestSqr)
-			{
-				bestSqr = sqr;
-				aim = unit;
-			}
-		}
-		return aim;
-	}
-
-	/// <summary>
-	/// Every visible living enemy of groupBit within reach of from.
-	/// </summary>
-	public List<Unit> findAims(Vector3 from, int groupBit)
-	{
-		var aims = new List<Unit>();
-		float r = this.radius;
-		foreach (Unit unit in this.units)
-		{
-			if (unit == null || unit.IsDead || (unit.groupId & groupBit) != 0)
+			if (unit == null || unit.IsDead || !this.owner.isEnemyOf(unit))
 			{
 				continue;
 			}
@@ -79,29 +56,16 @@ public class AimFinder : UpgradableModule
 			{
 				continue;
 			}
-			if (r > 0f && sqrDistance2D(from, unit.transform.position) > r * r)
+			float sqr = unit.sqrDistance2D(from);
+			if ((r <= 0f || sqr <= r * r) && sqr < bestSqr)
 			{
-				continue;
+				bestSqr = sqr;
+				aim = unit;
 			}
-			aims.Add(unit);
 		}
-		return aims;
+		return aim;
 	}
 	#endregion
-	#endregion
-
-	#region title=Protected & private methods.
-	private IEnumerable<Unit> units
-	{
-		get { return this.unitSet != null ? this.unitSet.units : Unit.LiveUnits; }
-	}
-
-	private static float sqrDistance2D(Vector3 a, Vector3 b)
-	{
-		float dx = a.x - b.x;
-		float dy = a.y - b.y;
-		return dx * dx + dy * dy;
-	}
 	#endregion
 
 	#region title=Protected & private fields.

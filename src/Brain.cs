@@ -5,7 +5,7 @@
 public class Brain : UpgradableModule
 {
 	#region title=Publiс interfaces.
-	public virtual void decide()
+	public void decide()
 	{
 		Unit unit = this.owner;
 		if (unit == null)

@@ -29,11 +29,6 @@ public class Buff : MonoBehaviour, IModelView
 	public float duration { get; set; }
 
 	public Unit owner { get; private set; }
-
-	public float timeLeft
-	{
-		get { return this.duration > 0f ? Mathf.Max(0f, this.startTime + this.duration - Time.time) : float.PositiveInfinity; }
-	}
 	#endregion
 
 	#region title=Methods.

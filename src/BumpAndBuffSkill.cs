@@ -39,7 +39,6 @@ public class BumpAndBuffSkill : ActionSkill
         base.OnUse();
 
         Vector3 center = targetPoint;
-        center.z = 0;
         foreach (Unit enemy in unitsNear(center, bumpAndBuffSkillModel.radius, false))
         {
             Vector3 away = enemy.transform.position - center;

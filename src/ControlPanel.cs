@@ -217,18 +217,10 @@ public class ControlPanel : MonoBehaviour, IModelView
 
     #region implementation
     /// <summary>
-    /// Living units of the other sides.
-    /// </summary>
-    protected IEnumerable<Unit> enemyUnits
-    {
-        get { return unitSet.units.Where(u => u != null && !u.IsDead && (u.groupId & groupId) == 0); }
-    }
-
-    /// <summary>
     /// A heal goes to the most hurt own unit (not the base); any other skill to the enemy unit nearest
     /// to this side, else the enemy base. False when there is no such target.
     /// </summary>
-    protected virtual bool skillTarget(Skill skill, out Vector3 target)
+    bool skillTarget(Skill skill, out Vector3 target)
     {
         Vector3 from = myBase != null ? myBase.transform.position : transform.position;
         WeaponSkill weaponSkill = skill as WeaponSkill;
@@ -240,7 +232,7 @@ public class ControlPanel : MonoBehaviour, IModelView
         }
         else
         {
-            List<Unit> enemies = enemyUnits.ToList();
+            List<Unit> enemies = unitSet.units.Where(u => u != null && !u.IsDead && (u.groupId & groupId) == 0).ToList();
             unit = enemies.Where(u => !(u is BaseUnit))
                 .OrderBy(u => (u.transform.position - from).sqrMagnitude).FirstOrDefault();
             if (unit == null)

@@ -1,5 +1,3 @@
-using System.Collections.Generic;
-
 using Assets.scripts.inGame.units.UnitSets;
 
 using ModestTree.Zenject;
@@ -78,8 +76,7 @@ public class Engine : UpgradableModule
 	{
 		BaseUnit found = null;
 		float best = float.MaxValue;
-		IEnumerable<Unit> units = this.unitSet != null ? this.unitSet.units : Unit.LiveUnits;
-		foreach (Unit unit in units)
+		foreach (Unit unit in Unit.unitsOf(this.unitSet))
 		{
 			BaseUnit baseUnit = unit as BaseUnit;
 			if (baseUnit == null || baseUnit.IsDead || !this.owner.isEnemyOf(baseUnit))

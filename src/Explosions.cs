@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Linq;
 
 using UnityEngine;
@@ -31,10 +30,9 @@ public static class Explosions
 				break;
 		}
 		// A copy, because moving units must not disturb the registry while it is read.
-		List<Unit> units = Unit.LiveUnits.ToList();
-		foreach (Unit unit in units)
+		foreach (Unit unit in Unit.LiveUnits.ToList())
 		{
-			if (unit == null || unit is BaseUnit)
+			if (unit is BaseUnit)
 			{
 				continue;
 			}

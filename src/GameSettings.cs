@@ -27,29 +27,13 @@ public class GameSettings : MonoBehaviour
     public bool music
     {
         get { return GetFlag(MusicKey, true); }
-        set
-        {
-            if (value == music)
-                return;
-            SetFlag(MusicKey, value);
-            ApplyAudio();
-            if (musicChangeEventHandler != null)
-                musicChangeEventHandler();
-        }
+        set { SetAudioFlag(MusicKey, value, musicChangeEventHandler); }
     }
 
     public bool sound
     {
         get { return GetFlag(SoundKey, true); }
-        set
-        {
-            if (value == sound)
-                return;
-            SetFlag(SoundKey, value);
-            ApplyAudio();
-            if (soundChangeEventHandler != null)
-                soundChangeEventHandler();
-        }
+        set { SetAudioFlag(SoundKey, value, soundChangeEventHandler); }
     }
 
     public bool IsLobbyHintShowed
@@ -68,6 +52,16 @@ public class GameSettings : MonoBehaviour
     {
         get { return GetFlag(WinPopupHintKey, false); }
         set { SetFlag(WinPopupHintKey, value); }
+    }
+
+    private void SetAudioFlag(string key, bool value, Action changed)
+    {
+        if (value == GetFlag(key, true))
+            return;
+        SetFlag(key, value);
+        ApplyAudio();
+        if (changed != null)
+            changed();
     }
 
     private void ApplyAudio()

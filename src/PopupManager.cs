@@ -84,14 +84,13 @@ public class PopupManager : MonoBehaviour
     /// </summary>
     public void CloseAllPopups()
     {
-        var closing = new List<OpenedPopup>(popups);
-        popups.Clear();
-        foreach (var opened in closing)
+        foreach (var opened in popups)
         {
             if (opened.popup == null)
                 continue;
             Debug.Log("Popup closed: " + opened.name);
             Destroy(opened.popup.gameObject);
         }
+        popups.Clear();
     }
 }

@@ -1,5 +1,6 @@
 /// <summary>
-/// Description of a product made by IProductExample: its type key and init extras.
+/// What IProductExample.createProductDesc returns (a product's type key and init extras); no game
+/// class implements IProductExample, so it carries no members.
 /// </summary>
 public class ProductDesc<TypeT, ExtrasT>
 {

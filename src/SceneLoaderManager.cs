@@ -7,8 +7,8 @@ using UnityEngine;
 public class SceneLoaderManager : MonoBehaviour
 {
     /// <summary>
-    /// hint and factory pick the loading screen (a tip, a custom screen); this build has none, so
-    /// the load only logs them.
+    /// hint and factory pick the loading screen (a tip, a custom screen); this build has no loading
+    /// screens, so they go unused.
     /// </summary>
     public void loadScene(string sceneName, bool hint = true, SceneLoaderFactory factory = null)
     {

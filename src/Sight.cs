@@ -81,9 +81,8 @@ public class Sight : MonoBehaviour, IModelView
 		}
 		Vector3 center = this.transform.position;
 		float radiusSqr = this.sightModel.radius * this.sightModel.radius;
-		IEnumerable<Unit> units = this.unitSet != null ? this.unitSet.units : Unit.LiveUnits;
-		var inside = units.Where(unit => unit != null && !unit.IsDead && (unit.groupId & this.groupId) == 0 &&
-			sqrDistance2D(unit.transform.position, center) <= radiusSqr).ToList();
+		var inside = Unit.unitsOf(this.unitSet).Where(unit => unit != null && !unit.IsDead && (unit.groupId & this.groupId) == 0 &&
+			unit.sqrDistance2D(center) <= radiusSqr).ToList();
 
 		// Forgets the units that left, notes the newcomers.
 		foreach (Unit gone in this.seenSince.Keys.Where(unit => !inside.Contains(unit)).ToList())
@@ -101,7 +100,7 @@ public class Sight : MonoBehaviour, IModelView
 		List<Unit> captured = inside
 			.Where(unit => Time.time - this.seenSince[unit] >= this.sightModel.captureTime)
 			.OrderBy(unit => unit is BaseUnit ? 1 : 0)
-			.ThenBy(unit => sqrDistance2D(unit.transform.position, center))
+			.ThenBy(unit => unit.sqrDistance2D(center))
 			.ToList();
 		if (captured.Count > 0 && this.onSuccessCaptureEventHendler != null)
 		{
@@ -125,13 +124,6 @@ public class Sight : MonoBehaviour, IModelView
 		{
 			this.destroyed(this);
 		}
-	}
-
-	private static float sqrDistance2D(Vector3 a, Vector3 b)
-	{
-		float dx = a.x - b.x;
-		float dy = a.y - b.y;
-		return dx * dx + dy * dy;
 	}
 	#endregion
 

@@ -65,8 +65,7 @@ public class SimpleWeapon : Weapon
 		{
 			return false;
 		}
-		Vector3 delta = target.transform.position - this.transform.position;
-		return delta.x * delta.x + delta.y * delta.y <= this.radius * this.radius;
+		return target.sqrDistance2D(this.transform.position) <= this.radius * this.radius;
 	}
 
 	/// <summary>

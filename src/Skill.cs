@@ -151,14 +151,21 @@ public class Skill : MonoBehaviour, IModelView
     }
 
     /// <summary>
-    /// Living units of this skill's side (friends) or of the other sides, nearest to the point
-    /// first, within radius; units in the hidden field (a pet parked on its arc) are out of reach.
+    /// Living units of this skill's side (friends) or of the other sides; units in the hidden field
+    /// (a pet parked on its arc) are out of reach.
+    /// </summary>
+    protected IEnumerable<Unit> unitsOfSide(bool friends)
+    {
+        return unitSet.units
+            .Where(u => u != null && !u.IsDead && ((u.groupId & myGroupBit) != 0) == friends && u.transform.parent != unvisibleField);
+    }
+
+    /// <summary>
+    /// unitsOfSide within radius of the point, nearest first.
     /// </summary>
     protected List<Unit> unitsNear(Vector3 point, float radius, bool friends)
     {
-        point.z = 0;
-        return unitSet.units
-            .Where(u => u != null && !u.IsDead && ((u.groupId & myGroupBit) != 0) == friends && u.transform.parent != unvisibleField)
+        return unitsOfSide(friends)
             .Select(u => new { unit = u, dist = Vector2.Distance(u.transform.position, point) })
             .Where(p => p.dist <= radius)
             .OrderBy(p => p.dist)

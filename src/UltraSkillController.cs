@@ -94,9 +94,7 @@ public class UltraSkillController : Skill
     protected override void OnUse()
     {
         float dmg = UpgradableModule.effectOnPowerLinear(power, ultraSkillControllerModel.damage, ultraSkillControllerModel.damageOnPowerLinearK);
-        List<Unit> targets = unitSet.units
-            .Where(u => u != null && !u.IsDead && (u.groupId & myGroupBit) == 0 && !(u is BaseUnit) && u.transform.parent != unvisibleField)
-            .ToList();
+        List<Unit> targets = unitsOfSide(false).Where(u => !(u is BaseUnit)).ToList();
 
         isStriking = true;
         foreach (Unit target in targets)

@@ -1,8 +1,8 @@
 using System;
 
 /// <summary>
-/// The ultra skill charges with the damage its side deals to enemy units; at targetSumDmg it is
-/// ready and strikes every enemy unit (bases excepted) with damage, which grows with power.
+/// The ultra skill charges with the health enemy units lose; at targetSumDmg it is ready and
+/// strikes every enemy unit (bases excepted) with damage, which grows with power.
 /// </summary>
 [Serializable]
 public class UltraSkillControllerModel : SkillModel

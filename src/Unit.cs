@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 
+using Assets.scripts.inGame.units.UnitSets;
+
 using MVVMUtils;
 
 using UnityEngine;
@@ -140,6 +142,24 @@ public class Unit : MonoBehaviour, IModelView
 	public bool isEnemyOf(Unit other)
 	{
 		return (this.groupId & other.groupId) == 0;
+	}
+
+	/// <summary>
+	/// The units of the set, or every live unit where no set is injected.
+	/// </summary>
+	public static IEnumerable<Unit> unitsOf(IUnitSet unitSet)
+	{
+		return unitSet != null ? unitSet.units : LiveUnits;
+	}
+
+	/// <summary>
+	/// Squared distance from this unit to point on the x-y plane.
+	/// </summary>
+	public float sqrDistance2D(Vector3 point)
+	{
+		float dx = this.transform.position.x - point.x;
+		float dy = this.transform.position.y - point.y;
+		return dx * dx + dy * dy;
 	}
 
 	/// <summary>

@@ -53,7 +53,7 @@ public abstract class UpgradableModule : MonoBehaviour, IModelView
 	#endregion
 
 	#region title=Methods.
-	public virtual void init(Unit owner)
+	public void init(Unit owner)
 	{
 		this.owner = owner;
 	}

@@ -20,7 +20,7 @@ public class UserDataStorage
 
     public static UserDataStorage Instance { get; set; }
 
-    public static string DefaultPath
+    private static string DefaultPath
     {
         get { return Path.Combine(Application.persistentDataPath, "userdata.xml"); }
     }

@@ -124,10 +124,11 @@ namespace Host
             }
 
             var pet = View<UnitAssistantView>("pet", healthBar, hit);
-            Kit.Set(pet.GetComponent<UnitAssistantView>(), "rangeWeaponRoot", Kit.Go("RangeWeapon", pet).transform);
-            Kit.Set(pet.GetComponent<UnitAssistantView>(), "sightViewPrefab", Kit.Prefab("SightView").transform);
-            Kit.Set(pet.GetComponent<UnitAssistantView>(), "petRailPrefab", PetRail());
-            Kit.Set(pet.GetComponent<UnitAssistantView>(), "warmingSound", "petWarm");
+            var petView = pet.GetComponent<UnitAssistantView>();
+            Kit.Set(petView, "rangeWeaponRoot", Kit.Go("RangeWeapon", pet).transform);
+            Kit.Set(petView, "sightViewPrefab", Kit.Prefab("SightView").transform);
+            Kit.Set(petView, "petRailPrefab", PetRail());
+            Kit.Set(petView, "warmingSound", "petWarm");
 
             var views = new List<InGameCompositonContext.NamedPrefab>
             {
@@ -162,8 +163,7 @@ namespace Host
         /// <summary>Where a hit landed; with no hit clip (and its end event) it goes back to the pool at once.</summary>
         private static HitOnUnitView HitMark()
         {
-            var go = Kit.Prefab("HitMark");
-            return Kit.Add<HitOnUnitView>(go);
+            return Kit.Add<HitOnUnitView>(Kit.Prefab("HitMark"));
         }
 
         private static UnitDebugInfoWidget DebugWidget()
@@ -246,7 +246,7 @@ namespace Host
 
         #endregion
 
-        public static InGameCompositonContext.NamedPrefab Named(string name, GameObject prefab)
+        private static InGameCompositonContext.NamedPrefab Named(string name, GameObject prefab)
         {
             return new InGameCompositonContext.NamedPrefab { name = name, prefab = prefab };
         }

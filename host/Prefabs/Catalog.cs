@@ -170,7 +170,7 @@ namespace Host
         #region Sides
 
         /// <summary>Four creators, cheapest first.</summary>
-        public static List<UnitCreatorModel> Creators(float power = 1f)
+        private static List<UnitCreatorModel> Creators(float power)
         {
             return new List<UnitCreatorModel>
             {

@@ -37,24 +37,24 @@ namespace Host
         public static void Register()
         {
             for (var i = 0; i < StoryLevelIds.Count; i++)
-                Game.Register(StoryPrefabName(StoryLevelIds[i]), StoryLevel(StoryPrefabName(StoryLevelIds[i]), i, i == StoryLevelIds.Count - 1));
-            Game.Register(SurvivalName, SurvivalLevel());
+                StoryLevel(StoryPrefabName(StoryLevelIds[i]), i, i == StoryLevelIds.Count - 1);
+            SurvivalLevel();
             for (var i = 0; i < BotLevels.Length; i++)
-                Game.Register(StoryPrefabName(BotLevels[i]), BotLevel(StoryPrefabName(BotLevels[i]), i));
+                BotLevel(StoryPrefabName(BotLevels[i]), i);
 
             var lessons = new TutorialProcessingScenario[] { Lesson<UnitTutorialProcessingScenario>(), Lesson<SkillTutorialProcessingScenario>(),
                 Lesson<AssistantTutorialProcessingScenario>(), Lesson<UltraSkillTutorialProcessingScenario>(), Lesson<RunnerTutorialProcessingScenario>() };
             for (var i = 0; i < lessons.Length; i++)
-                Game.Register(TutorialNames[i], TutorialLevel(TutorialNames[i], lessons[i], TutorialNames[i + 1]));
-            var final = Model(TutorialNames[5], Catalog.Player(false, "rocketSkill", "healSkill"), Catalog.AI<StupidAIControlPanelModel>(0.8f, 600));
-            Game.Register(TutorialNames[5], final.gameObject);
+                TutorialLevel(TutorialNames[i], lessons[i], TutorialNames[i + 1]);
+            Model(TutorialNames[5], Catalog.Player(false, "rocketSkill", "healSkill"), Catalog.AI<StupidAIControlPanelModel>(0.8f, 600));
         }
 
+        /// <summary>A level prefab (registered under its name) with its sides, the player first.</summary>
         private static InGameModel Model(string name, params ControlPanelModel[] sides)
         {
             var model = Kit.Add<InGameModel>(Kit.Prefab(name));
-            model.sceneName = "inGame";
             model.controlPanelModels = sides.ToList();
+            Game.Register(name, model.gameObject);
             return model;
         }
 
@@ -62,7 +62,7 @@ namespace Host
         /// Story level n (0-based): the AI grows stronger and uses more skills; the player picks skills
         /// and pet in the upgrades popup. The last one hands its win over to the credits scene.
         /// </summary>
-        private static GameObject StoryLevel(string name, int n, bool last)
+        private static void StoryLevel(string name, int n, bool last)
         {
             var skills = new[] { "rocketSkill", "healSkill", "fly", "bumpAndBuffSkill" }.Take(n / 4).ToArray();
             var ai = Catalog.AI<StupidAIControlPanelModel>(1f + 0.03f * n, 800 + 20 * n, skills);
@@ -81,19 +81,18 @@ namespace Host
                 credits._hint = true;
                 model.nextSceneLoader = credits;
             }
-            return model.gameObject;
         }
 
         /// <summary>A quick battle: the player with rocket and heal against a bot of strength n (0 easy .. 2 hard).</summary>
-        private static GameObject BotLevel(string name, int n)
+        private static void BotLevel(string name, int n)
         {
             var bot = Catalog.AI<StupidAIControlPanelModel>(0.8f + 0.3f * n, 800 + 200 * n, new[] { "rocketSkill", "healSkill", "fly" }.Take(n + 1).ToArray());
             bot.stupidChance = 0.2f - 0.08f * n;
-            return Model(name, Catalog.Player(false, "rocketSkill", "healSkill"), bot).gameObject;
+            Model(name, Catalog.Player(false, "rocketSkill", "healSkill"), bot);
         }
 
         /// <summary>Waves of a survival AI that grows resources and unit power, with a mini-boss every third wave.</summary>
-        private static GameObject SurvivalLevel()
+        private static void SurvivalLevel()
         {
             var ai = Catalog.AI<SurvivalAIControlPanelModel>(1f, 1500, "rocketSkill");
             ai.MiniBossModel = Catalog.MiniBoss();
@@ -102,14 +101,14 @@ namespace Host
             ai.gameDurationLimit = 0f;
             var player = Catalog.Player(true);
             player.gameDurationLimit = 0f;
-            return Model(SurvivalName, player, ai).gameObject;
+            Model(SurvivalName, player, ai);
         }
 
         /// <summary>
         /// A lesson: the player has all the tools it teaches (rocket and heal skills, the base's jump in slot 4 of 5,
         /// the ultra skill and a pet); the AI side is driven by the lesson and holds a base killer in the runner.
         /// </summary>
-        private static GameObject TutorialLevel(string name, BaseProcessingScenario lesson, string next)
+        private static void TutorialLevel(string name, BaseProcessingScenario lesson, string next)
         {
             var player = Catalog.Player(false, "rocketSkill", "healSkill");
             player.skillSlotModels[2].skill = null;
@@ -122,7 +121,6 @@ namespace Host
             var model = Model(name, player, ai);
             model.nextInGameModelPrefabName = next;
             lesson.transform.parent = model.transform;
-            return model.gameObject;
         }
 
         private static T Lesson<T>() where T : TutorialProcessingScenario

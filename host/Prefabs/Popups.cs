@@ -32,12 +32,7 @@ namespace Host
             var go = Kit.Prefab(name);
             var popup = Kit.Add<T>(go);
             Kit.Label(go, "Title", title);
-            var show = Kit.Add<TweenScale>(go);
-            show.from = new Vector3(0.8f, 0.8f, 1f);
-            show.to = Vector3.one;
-            show.duration = 0.2f;
-            show.enabled = false;
-            Kit.Set(popup, "showTweener", show);
+            Kit.Set(popup, "showTweener", Kit.Pop(go, 0.8f));
             return popup;
         }
 
@@ -59,12 +54,7 @@ namespace Host
             var stars = Kit.Go("Stars", popup.gameObject);
             popup._starToogles = new[] { Kit.Toggle(stars, "Star1"), Kit.Toggle(stars, "Star2"), Kit.Toggle(stars, "Star3") };
             popup._upgradePointLabel = Kit.Label(popup.gameObject, "UpgradePoints", "0");
-            var bump = Kit.Add<TweenScale>(popup._upgradePointLabel.gameObject);
-            bump.from = new Vector3(1.3f, 1.3f, 1f);
-            bump.to = Vector3.one;
-            bump.duration = 0.2f;
-            bump.enabled = false;
-            popup._upgradePointsTweener = bump;
+            popup._upgradePointsTweener = Kit.Pop(popup._upgradePointLabel.gameObject, 1.3f);
             popup._starAnimDelay1 = 0.5f;
             popup._starAnimDelay2 = 0.3f;
             popup._upgradePointsAnimDelay1 = 0.3f;
@@ -73,10 +63,8 @@ namespace Host
             // A first win shows a hint on the upgrade points after a while.
             var hints = Kit.Add<WinPopupHintController>(popup.gameObject);
             Kit.Set(hints, "delay", 5f);
-            Kit.Set(hints, "blackoutAnim", Kit.Fade(Kit.Go("Blackout", popup.gameObject), 0.3f, 0f, 0.7f));
-            var hint = Kit.Hidden("Hint1", popup.gameObject);
-            Kit.Label(hint, "Text", "Spend the new points in the upgrades before the next level");
-            Kit.Set(hints, "hint1", hint);
+            Kit.Set(hints, "blackoutAnim", Kit.Blackout(popup.gameObject));
+            Kit.Set(hints, "hint1", Kit.Hint(popup.gameObject, "Hint1", "Spend the new points in the upgrades before the next level"));
             return popup.gameObject;
         }
 

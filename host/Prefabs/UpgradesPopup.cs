@@ -83,15 +83,11 @@ namespace Host
         private static void Hints(UpgradesPopup2 popup)
         {
             var hints = Kit.Add<UpgradePopupHintController>(popup.gameObject);
-            Kit.Set(hints, "blackoutAnim", Kit.Fade(Kit.Go("Blackout", popup.gameObject), 0.3f, 0f, 0.7f));
+            Kit.Set(hints, "blackoutAnim", Kit.Blackout(popup.gameObject));
             var texts = new[] { "Spend your upgrade points with +", "Drag a skill to the first slot", "Drag a skill to the second slot",
                 "Drag a pet to its slot", "Now go to battle!" };
             for (var i = 0; i < texts.Length; i++)
-            {
-                var hint = Kit.Hidden("Hint" + (i + 1), popup.gameObject);
-                Kit.Label(hint, "Text", texts[i]);
-                Kit.Set(hints, "hint" + (i + 1), hint);
-            }
+                Kit.Set(hints, "hint" + (i + 1), Kit.Hint(popup.gameObject, "Hint" + (i + 1), texts[i]));
         }
     }
 }

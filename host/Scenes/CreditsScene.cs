@@ -10,10 +10,6 @@ namespace Host
     {
         public const string Name = "credits";
 
-        /// <summary>Helper name lists, one name a line, in StreamingAssets (shipped with Host.exe).</summary>
-        public const string EnHelpersFile = "credits_helpers_en.txt";
-        public const string RuHelpersFile = "credits_helpers_ru.txt";
-
         public static void Build()
         {
             Cameras.MainCamera();
@@ -43,8 +39,9 @@ namespace Host
             Kit.Set(cutscene, "helpersDelay", 0.2f);
             Kit.Set(cutscene, "helpersAnim", Kit.Fade(page, 0.3f));
             Kit.Set(cutscene, "helpersTime", 1.5f);
-            Kit.Set(cutscene, "enHelpersFileName", EnHelpersFile);
-            Kit.Set(cutscene, "ruHelpersFileName", RuHelpersFile);
+            // Helper name lists, one name a line, in StreamingAssets (shipped with Host.exe).
+            Kit.Set(cutscene, "enHelpersFileName", "credits_helpers_en.txt");
+            Kit.Set(cutscene, "ruHelpersFileName", "credits_helpers_ru.txt");
 
             // The opening fade plays on load; the captions start when it ends.
             var intro = Kit.Fade(Kit.Go("Intro", credits), 1f);

@@ -9,9 +9,6 @@ namespace Host
 {
     public static class LobbyScene
     {
-        /// <summary>The level buttons of the selector: level id and the InGameModel prefab it starts.</summary>
-        public static readonly string[][] LevelButtons = BuildLevelList();
-
         public static void Build()
         {
             Cameras.MainCamera();
@@ -57,58 +54,43 @@ namespace Host
             Kit.Add<TextMesh>(caption);
             Kit.Set(Kit.Add<TextMeshLocalize>(caption), "stringKey", "lvl_0_1_dscr");
             var loading = Kit.Add<StoryInGameLoadingController>(selector);
-            loading._inGameLoadingTriggers = new List<InGameLoadingTrigger>();
-            foreach (var level in LevelButtons)
-                loading._inGameLoadingTriggers.Add(LevelButton(selector, level[0], level[1]));
+            // The level buttons: the tutorial, the story, survival.
+            loading._inGameLoadingTriggers = new List<InGameLoadingTrigger> { LevelButton(selector, "lvl_0_1", Levels.TutorialNames[0]) };
+            foreach (var id in Levels.StoryLevelIds)
+                loading._inGameLoadingTriggers.Add(LevelButton(selector, id, Levels.StoryPrefabName(id)));
+            loading._inGameLoadingTriggers.Add(LevelButton(selector, "lvl_survival", Levels.SurvivalName));
 
             // The first-run hints start once the first menu row has shown.
             var hints = Kit.Add<LobbyHintController>(Kit.Go("LobbyHints", ui));
-            var blackout = Kit.Go("Blackout", hints.gameObject);
-            Kit.Set(hints, "blackoutAnim", Kit.Fade(blackout, 0.3f, 0f, 0.7f));
-            Kit.Set(hints, "hint0", HintObject(hints.gameObject, "Hint0", "Tap Story to choose a level"));
+            Kit.Set(hints, "blackoutAnim", Kit.Blackout(hints.gameObject));
+            Kit.Set(hints, "hint0", Kit.Hint(hints.gameObject, "Hint0", "Tap Story to choose a level"));
             Kit.Set(hints, "storyModeButton", storyBtn);
-            Kit.Set(hints, "hint1", HintObject(hints.gameObject, "Hint1", "Start with the tutorial"));
+            Kit.Set(hints, "hint1", Kit.Hint(hints.gameObject, "Hint1", "Start with the tutorial"));
             Kit.Set(hints, "levelButton", loading._inGameLoadingTriggers[0].GetComponent<UIButton>());
             lobby._lobbyRowTweeners[0].AddOnFinished(new EventDelegate(hints.TryShowHint));
 
             Kit.ActivateRoots();
         }
 
-        private static string[][] BuildLevelList()
-        {
-            var list = new List<string[]> { new[] { "lvl_0_1", Levels.TutorialNames[0] } };
-            foreach (var id in Levels.StoryLevelIds)
-                list.Add(new[] { id, Levels.StoryPrefabName(id) });
-            list.Add(new[] { "lvl_survival", Levels.SurvivalName });
-            return list.ToArray();
-        }
-
-        private static GameObject HintObject(GameObject parent, string name, string text)
-        {
-            var hint = Kit.Hidden(name, parent);
-            Kit.Label(hint, "Text", text);
-            return hint;
-        }
-
         private static void SettingsButtons(GameObject row)
         {
             var music = Kit.Add<MusicButtonController>(Kit.Go("MusicBtn", row));
             music._isMusicToggle = Kit.Add<UIToggle>(music.gameObject);
-            Kit.Add<UIButton>(music.gameObject).onClick.Add(new EventDelegate(music.onButton));
+            Kit.Clicks(music.gameObject, music.onButton);
 
             var sound = Kit.Add<SoundButtonController>(Kit.Go("SoundBtn", row));
             sound._isSoundToggle = Kit.Add<UIToggle>(sound.gameObject);
-            Kit.Add<UIButton>(sound.gameObject).onClick.Add(new EventDelegate(sound.onButton));
+            Kit.Clicks(sound.gameObject, sound.onButton);
         }
 
         private static void PopupButtons(GameObject row)
         {
             var howToPlay = Kit.Add<ShowConcretePopupController>(Kit.Go("HowToPlayBtn", row));
             howToPlay._popupName = Popups.HowToPlay;
-            Kit.Add<UIButton>(howToPlay.gameObject).onClick.Add(new EventDelegate(howToPlay.onButton));
+            Kit.Clicks(howToPlay.gameObject, howToPlay.onButton);
 
             var about = Kit.Set(Kit.Add<PopupOpener>(Kit.Go("AboutBtn", row)), "popupName", Popups.About);
-            Kit.Add<UIButton>(about.gameObject).onClick.Add(new EventDelegate(about.OpenPopup));
+            Kit.Clicks(about.gameObject, about.OpenPopup);
 
             // NGUI's "OnClick" message already reaches OpenURLButton.OnClick; its required UIButton is left
             // unchecked so the onClick list (where OpenURLButton adds OnClick again) does not open the link twice.
@@ -126,7 +108,7 @@ namespace Host
             loader._inGameModelPrefabName = Levels.StoryPrefabName(levelId);
             loader._lvlModelName = levelId;
             loader._hint = true;
-            Kit.Add<UIButton>(go).onClick.Add(new EventDelegate(loader.LoadInGame));
+            Kit.Clicks(go, loader.LoadInGame);
             Kit.Add<LevelButtonLocker>(go);
         }
 

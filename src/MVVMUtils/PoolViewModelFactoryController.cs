@@ -14,10 +14,6 @@ namespace MVVMUtils
 
 		public V create(IModel model, object[] args = null)
 		{
-			if (model == null)
-			{
-				throw new ArgumentNullException("model", "no model to make a " + typeof(V).Name + " from");
-			}
 			for (Type type = model.GetType(); type != null; type = type.BaseType)
 			{
 				IModelViewFactory<V> factory = this.factories.Find(f => f.modelType == type);
@@ -39,7 +35,7 @@ namespace MVVMUtils
 		#region title=Constructors.
 		public PoolViewModelFactoryController(List<IModelViewFactory<V>> factories)
 		{
-			this.factories = factories ?? new List<IModelViewFactory<V>>();
+			this.factories = factories;
 		}
 		#endregion
 

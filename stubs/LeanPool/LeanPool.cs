@@ -10,19 +10,13 @@ namespace Lean
         private static readonly Dictionary<GameObject, List<GameObject>> despawned = new Dictionary<GameObject, List<GameObject>>();
         private static readonly Dictionary<GameObject, GameObject> prefabOf = new Dictionary<GameObject, GameObject>();
 
-        public static T Spawn<T>(T prefab) where T : Component
-        {
-            GameObject clone = Spawn(prefab.gameObject);
-            return clone.GetComponent<T>();
-        }
-
         /// <summary>
         /// An active clone of prefab at the root: a despawned one if any, else a new instance.
         /// </summary>
-        public static GameObject Spawn(GameObject prefab)
+        public static T Spawn<T>(T prefab) where T : Component
         {
             List<GameObject> free;
-            if (despawned.TryGetValue(prefab, out free))
+            if (despawned.TryGetValue(prefab.gameObject, out free))
             {
                 // Clones destroyed while despawned are skipped.
                 free.RemoveAll(go => go == null);
@@ -32,42 +26,37 @@ namespace Lean
                     free.RemoveAt(free.Count - 1);
                     reused.transform.SetParent(null);
                     reused.SetActive(true);
-                    return reused;
+                    return reused.GetComponent<T>();
                 }
             }
-            GameObject clone = Object.Instantiate(prefab);
-            prefabOf[clone] = prefab;
+            T clone = Object.Instantiate(prefab);
+            prefabOf[clone.gameObject] = prefab.gameObject;
             return clone;
-        }
-
-        public static void Despawn(Component clone)
-        {
-            if (clone != null)
-                Despawn(clone.gameObject);
         }
 
         /// <summary>
         /// Deactivates the clone and keeps it for the next Spawn of its prefab; an object not spawned here is destroyed.
         /// </summary>
-        public static void Despawn(GameObject clone)
+        public static void Despawn(Component clone)
         {
             if (clone == null)
                 return;
+            GameObject go = clone.gameObject;
             GameObject prefab;
-            if (!prefabOf.TryGetValue(clone, out prefab))
+            if (!prefabOf.TryGetValue(go, out prefab))
             {
-                Object.Destroy(clone);
+                Object.Destroy(go);
                 return;
             }
-            clone.SetActive(false);
+            go.SetActive(false);
             List<GameObject> free;
             if (!despawned.TryGetValue(prefab, out free))
             {
                 free = new List<GameObject>();
                 despawned[prefab] = free;
             }
-            if (!free.Contains(clone))
-                free.Add(clone);
+            if (!free.Contains(go))
+                free.Add(go);
         }
     }
 }

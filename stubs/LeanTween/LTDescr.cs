@@ -85,7 +85,7 @@ public class LTDescr
         }
         passed += dt;
         float ratio = time > 0f ? Mathf.Clamp01(passed / time) : 1f;
-        float k = Ease(ratio);
+        float k = ease == LeanTweenType.easeInOutSine ? -0.5f * (Mathf.Cos(Mathf.PI * ratio) - 1f) : ratio;
         if (isMove)
             target.transform.position = moveFrom + (moveTo - moveFrom) * k;
         else if (onUpdate != null)
@@ -95,19 +95,5 @@ public class LTDescr
         if (onComplete != null)
             onComplete();
         return true;
-    }
-
-    private float Ease(float t)
-    {
-        switch (ease)
-        {
-            case LeanTweenType.easeInQuad: return t * t;
-            case LeanTweenType.easeOutQuad: return t * (2f - t);
-            case LeanTweenType.easeInOutQuad: return t < 0.5f ? 2f * t * t : -1f + (4f - 2f * t) * t;
-            case LeanTweenType.easeInSine: return 1f - Mathf.Cos(t * Mathf.PI / 2f);
-            case LeanTweenType.easeOutSine: return Mathf.Sin(t * Mathf.PI / 2f);
-            case LeanTweenType.easeInOutSine: return -0.5f * (Mathf.Cos(Mathf.PI * t) - 1f);
-            default: return t;
-        }
     }
 }

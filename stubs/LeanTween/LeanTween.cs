@@ -37,19 +37,6 @@ public static class LeanTween
         tweens.RemoveAll(d => d.uniqueId == uniqueId);
     }
 
-    /// <summary>
-    /// Drops every tween of go (no onComplete).
-    /// </summary>
-    public static void cancel(GameObject go)
-    {
-        tweens.RemoveAll(d => d.target == go);
-    }
-
-    public static bool isTweening(GameObject go)
-    {
-        return tweens.Exists(d => d.target == go);
-    }
-
     private static LTDescr Add(GameObject go, float time)
     {
         if (updater == null)

@@ -1,12 +1,6 @@
-// Stand-in for LeanTween's LeanTweenType: the easing curves.
+// Stand-in for LeanTween's LeanTweenType: the easing curves (those the game uses).
 public enum LeanTweenType
 {
-    notUsed,
     linear,
-    easeOutQuad,
-    easeInQuad,
-    easeInOutQuad,
-    easeInSine,
-    easeOutSine,
     easeInOutSine,
 }

@@ -19,10 +19,6 @@ public class EventDelegate
     // Not copied by Instantiate; a copy rebuilds it from mTarget and mMethodName.
     private Callback mCallback;
 
-    private EventDelegate()
-    {
-    }
-
     public EventDelegate(Callback call)
     {
         mCallback = call;
@@ -40,7 +36,7 @@ public class EventDelegate
         mMethodName = methodName;
     }
 
-    public void Execute()
+    private void Execute()
     {
         if (mCallback == null && mTarget != null)
         {

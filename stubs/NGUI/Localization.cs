@@ -39,12 +39,6 @@ public static class Localization
         }
     }
 
-    public static bool Exists(string key)
-    {
-        Load();
-        return key != null && mTexts.ContainsKey(key);
-    }
-
     /// <summary>
     /// The text of key in the current language (the first language's if that cell is empty), or key itself.
     /// </summary>

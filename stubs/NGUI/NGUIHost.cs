@@ -31,9 +31,7 @@ public static class NGUIHost
         UIDragDropItem drag = item.GetComponent<UIDragDropItem>();
         if (drag == null || !drag.enabled)
             return false;
-        item.SendMessage("OnDragStart", SendMessageOptions.DontRequireReceiver);
         target.SendMessage("OnDrop", item, SendMessageOptions.DontRequireReceiver);
-        item.SendMessage("OnDragEnd", SendMessageOptions.DontRequireReceiver);
         return true;
     }
 }

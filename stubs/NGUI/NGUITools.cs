@@ -20,28 +20,4 @@ public static class NGUITools
         }
         return go;
     }
-
-    /// <summary>
-    /// A new empty child of parent.
-    /// </summary>
-    public static GameObject AddChild(GameObject parent)
-    {
-        GameObject go = new GameObject();
-        if (parent != null)
-        {
-            Transform t = go.transform;
-            t.parent = parent.transform;
-            t.localPosition = Vector3.zero;
-            t.localRotation = Quaternion.identity;
-            t.localScale = Vector3.one;
-            go.layer = parent.layer;
-        }
-        return go;
-    }
-
-    public static void SetActive(GameObject go, bool state)
-    {
-        if (go != null)
-            go.SetActive(state);
-    }
 }

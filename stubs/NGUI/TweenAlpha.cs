@@ -1,4 +1,4 @@
-// Stand-in for NGUI's TweenAlpha: tweens the alpha of the widget on its object.
+// Stand-in for NGUI's TweenAlpha: tweens the alpha of its object's widget (kept here in value).
 using UnityEngine;
 
 public class TweenAlpha : UITweener
@@ -6,24 +6,12 @@ public class TweenAlpha : UITweener
     public float from = 1f;
     public float to = 1f;
 
-    private float mValue = 1f;
-
     /// <summary>
-    /// The alpha last set; also kept when the object has no widget.
+    /// The alpha last set.
     /// </summary>
-    public float value
-    {
-        get { return mValue; }
-        set
-        {
-            mValue = value;
-            UIWidget widget = GetComponent<UIWidget>();
-            if (widget != null)
-                widget.alpha = value;
-        }
-    }
+    public float value = 1f;
 
-    protected override void OnUpdate(float factor, bool isFinished)
+    protected override void OnUpdate(float factor)
     {
         value = Mathf.Lerp(from, to, factor);
     }

@@ -16,7 +16,7 @@ public class UIButton : MonoBehaviour
     /// </summary>
     public bool isEnabled = true;
 
-    protected virtual void OnClick()
+    private void OnClick()
     {
         if (!isEnabled || !isActiveAndEnabled)
             return;

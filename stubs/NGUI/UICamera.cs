@@ -24,9 +24,4 @@ public class UICamera : MonoBehaviour
     {
         list.Remove(this);
     }
-
-    private void OnDestroy()
-    {
-        list.Remove(this);
-    }
 }

@@ -1,5 +1,7 @@
-// Stand-in for NGUI's UILabel: a widget that keeps the text set on it.
-public class UILabel : UIWidget
+// Stand-in for NGUI's UILabel: keeps the text set on it.
+using UnityEngine;
+
+public class UILabel : MonoBehaviour
 {
     public string text = string.Empty;
 }

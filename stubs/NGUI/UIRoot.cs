@@ -1,4 +1,5 @@
-// Stand-in for NGUI's UIRoot: the top of a UI hierarchy; every live root is in UIRoot.list.
+// Stand-in for NGUI's UIRoot: the top of a UI hierarchy; every enabled root is in UIRoot.list (from its
+// OnEnable, which follows its Awake at once, so it is there for other objects' Awake).
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -6,29 +7,14 @@ public class UIRoot : MonoBehaviour
 {
     public static List<UIRoot> list = new List<UIRoot>();
 
-    private void Awake()
-    {
-        Register();
-    }
-
     private void OnEnable()
     {
-        Register();
+        if (!list.Contains(this))
+            list.Add(this);
     }
 
     private void OnDisable()
     {
         list.Remove(this);
-    }
-
-    private void OnDestroy()
-    {
-        list.Remove(this);
-    }
-
-    private void Register()
-    {
-        if (!list.Contains(this))
-            list.Add(this);
     }
 }

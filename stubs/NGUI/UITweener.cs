@@ -6,11 +6,6 @@ using UnityEngine;
 public abstract class UITweener : MonoBehaviour
 {
     /// <summary>
-    /// The tween whose onFinished list is running.
-    /// </summary>
-    public static UITweener current;
-
-    /// <summary>
     /// Seconds to wait after Play before the tween moves.
     /// </summary>
     public float delay;
@@ -27,15 +22,6 @@ public abstract class UITweener : MonoBehaviour
     private bool mStarted;
     private float mDelayLeft;
 
-    /// <summary>
-    /// Progress from the start (0) to the end (1).
-    /// </summary>
-    public float tweenFactor
-    {
-        get { return mFactor; }
-        set { mFactor = Mathf.Clamp01(value); }
-    }
-
     public void PlayForward()
     {
         Play(true);
@@ -46,7 +32,7 @@ public abstract class UITweener : MonoBehaviour
         Play(false);
     }
 
-    public void Play(bool forward)
+    private void Play(bool forward)
     {
         mDirection = forward ? 1f : -1f;
         mStarted = false;
@@ -60,12 +46,7 @@ public abstract class UITweener : MonoBehaviour
     {
         mStarted = false;
         mFactor = mDirection < 0f ? 1f : 0f;
-        Sample(mFactor, false);
-    }
-
-    public void Sample(float factor, bool isFinished)
-    {
-        OnUpdate(Mathf.Clamp01(factor), isFinished);
+        OnUpdate(mFactor);
     }
 
     public void AddOnFinished(EventDelegate del)
@@ -104,29 +85,17 @@ public abstract class UITweener : MonoBehaviour
         }
 
         mFactor += duration > 0f ? mDirection * delta / duration : mDirection;
-        if (mDirection > 0f ? mFactor < 1f : mFactor > 0f)
-        {
-            Sample(mFactor, false);
-            return;
-        }
-
+        bool finished = mDirection > 0f ? mFactor >= 1f : mFactor <= 0f;
         mFactor = Mathf.Clamp01(mFactor);
-        Sample(mFactor, true);
+        OnUpdate(mFactor);
+        if (!finished)
+            return;
         enabled = false;
-        UITweener previous = current;
-        current = this;
-        try
-        {
-            EventDelegate.Execute(onFinished);
-        }
-        finally
-        {
-            current = previous;
-        }
+        EventDelegate.Execute(onFinished);
     }
 
     /// <summary>
     /// Shows the tween at factor (0 = from, 1 = to).
     /// </summary>
-    protected abstract void OnUpdate(float factor, bool isFinished);
+    protected abstract void OnUpdate(float factor);
 }

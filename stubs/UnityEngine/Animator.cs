@@ -22,10 +22,6 @@ namespace UnityEngine
     {
     }
 
-    public class RuntimeAnimatorController : Object
-    {
-    }
-
     public class StateMachineBehaviour : ScriptableObject
     {
         public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
@@ -37,7 +33,6 @@ namespace UnityEngine
         public List<AnimatorControllerParameter> declaredParameters = new List<AnimatorControllerParameter>();
         public List<string> layerNames = new List<string> { "Base Layer" }; // stand-in only
 
-        public RuntimeAnimatorController runtimeAnimatorController;
         readonly Dictionary<string, object> values = new Dictionary<string, object>();
         readonly HashSet<string> warned = new HashSet<string>();
 
@@ -73,7 +68,6 @@ namespace UnityEngine
         public void SetFloat(string name, float value) { Set(name, value); }
         public void SetInteger(string name, int value) { Set(name, value); }
         public bool GetBool(string name) { return Get<bool>(name); }
-        public float GetFloat(string name) { return Get<float>(name); }
         public int GetInteger(string name) { return Get<int>(name); }
 
         public void Play(string stateName) { Play(stateName, -1); }

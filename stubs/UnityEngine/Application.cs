@@ -9,14 +9,9 @@ namespace UnityEngine
 {
     public enum RuntimePlatform
     {
-        OSXEditor = 0,
-        OSXPlayer = 1,
         WindowsPlayer = 2,
-        WindowsEditor = 7,
-        IPhonePlayer = 8,
         Android = 11,
-        LinuxPlayer = 13,
-        WebGLPlayer = 17
+        LinuxPlayer = 13
     }
 
     public enum SystemLanguage
@@ -35,14 +30,10 @@ namespace UnityEngine
             "af", "ar", "eu", "be", "bg", "ca", "zh", "cs", "da", "nl", "en", "et", "fo", "fi", "fr", "de", "el", "he",
             "hu", "is", "id", "it", "ja", "ko", "lv", "lt", "nb", "pl", "pt", "ro", "ru", "sh", "sk", "sl", "es", "sv", "th", "tr", "uk", "vi" };
 
-        public static bool isPlaying { get { return true; } }
-
         public static RuntimePlatform platform
         {
             get { return Environment.OSVersion.Platform == PlatformID.Win32NT ? RuntimePlatform.WindowsPlayer : RuntimePlatform.LinuxPlayer; }
         }
-
-        public static string loadedLevelName { get { return Engine.currentScene ?? ""; } }
 
         public static void LoadLevel(string name)
         {
@@ -106,8 +97,6 @@ namespace UnityEngine
     {
         readonly byte[] content;
 
-        public TextAsset(string text) { content = Encoding.UTF8.GetBytes(text ?? ""); }
-
         internal TextAsset(byte[] content) { this.content = content; }
 
         public string text
@@ -118,8 +107,6 @@ namespace UnityEngine
                 return bom ? Encoding.UTF8.GetString(content, 3, content.Length - 3) : Encoding.UTF8.GetString(content);
             }
         }
-
-        public byte[] bytes { get { return content; } }
 
         public override string ToString() { return text; }
     }
@@ -143,14 +130,6 @@ namespace UnityEngine
 
         public static T Load<T>(string path) where T : Object { return Load(path) as T; }
 
-        public static Object Load(string path, Type systemTypeInstance)
-        {
-            Object o = Load(path);
-            return o != null && systemTypeInstance.IsInstanceOfType(o) ? o : null;
-        }
-
         public static ResourceRequest LoadAsync(string path) { return new ResourceRequest(Load(path)); }
-
-        public static ResourceRequest LoadAsync<T>(string path) where T : Object { return new ResourceRequest(Load<T>(path)); }
     }
 }

@@ -10,19 +10,11 @@ namespace UnityEngine
         public float orthographicSize = 5f;
         public float fieldOfView = 60f;
         public float nearClipPlane = 0.3f;
-        public float farClipPlane = 1000f;
-        public float depth;
-        public Color backgroundColor = Color.black;
         Rect viewport = new Rect(0, 0, 1, 1);
 
         public static Camera main
         {
-            get { return allCameras.FirstOrDefault(c => c.gameObject.tag == "MainCamera"); }
-        }
-
-        public static Camera[] allCameras
-        {
-            get { return Engine.ActiveComponents().OfType<Camera>().Where(c => c.enabled && !c.destroyed).ToArray(); }
+            get { return Engine.ActiveComponents().OfType<Camera>().FirstOrDefault(c => c.enabled && !c.destroyed && c.tag == "MainCamera"); }
         }
 
         /// <summary>Normalized viewport rectangle.</summary>
@@ -93,18 +85,6 @@ namespace UnityEngine
             Vector3 v = WorldToViewportPoint(position);
             Rect p = pixelRect;
             return new Vector3(p.x + v.x * p.width, p.y + v.y * p.height, v.z);
-        }
-
-        public Vector3 ScreenToViewportPoint(Vector3 position)
-        {
-            Rect p = pixelRect;
-            return new Vector3((position.x - p.x) / p.width, (position.y - p.y) / p.height, position.z);
-        }
-
-        public Vector3 ViewportToScreenPoint(Vector3 position)
-        {
-            Rect p = pixelRect;
-            return new Vector3(p.x + position.x * p.width, p.y + position.y * p.height, position.z);
         }
         #endregion
     }

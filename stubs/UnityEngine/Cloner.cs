@@ -12,9 +12,9 @@ namespace UnityEngine
     {
         const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
         const int MaxDepth = 10;
-        static readonly Type[] engineBases = { typeof(Object), typeof(Component), typeof(Behaviour), typeof(MonoBehaviour), typeof(Transform), typeof(RectTransform), typeof(ScriptableObject) };
+        static readonly Type[] engineBases = { typeof(Object), typeof(Component), typeof(Behaviour), typeof(MonoBehaviour), typeof(Transform), typeof(ScriptableObject) };
 
-        internal static Object Clone(Object original, Transform parent, bool placed, Vector3 position, Quaternion rotation)
+        internal static Object Clone(Object original)
         {
             if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
             Component comp = original as Component;
@@ -28,29 +28,12 @@ namespace UnityEngine
             }
 
             Dictionary<Object, Object> map = new Dictionary<Object, Object>();
-            bool asset = parent != null && parent.gameObject.isAsset;
-            Engine.creatingAsset = asset;
-            GameObject root;
-            try
-            {
-                root = CopyTree(go.transform, map);
-            }
-            finally
-            {
-                Engine.creatingAsset = false;
-            }
+            GameObject root = CopyTree(go.transform, map);
             foreach (KeyValuePair<Object, Object> p in map.ToList())
                 if (p.Key is Component && !(p.Key is Transform)) CopyFields(p.Key, p.Value, map);
             root.name = go.name + "(Clone)";
-            if (parent != null) root.transform.SetParent(parent, false);
-            if (placed)
-            {
-                root.transform.position = position;
-                root.transform.rotation = rotation;
-            }
-            if (!asset)
-                foreach (Transform t in root.transform.Subtree().ToList())
-                    if (!t.gameObject.destroyed && t.gameObject.activeInHierarchy) Engine.Activate(t.gameObject);
+            foreach (Transform t in root.transform.Subtree().ToList())
+                if (!t.gameObject.destroyed && t.gameObject.activeInHierarchy) Engine.Activate(t.gameObject);
             return map[original];
         }
 
@@ -61,14 +44,7 @@ namespace UnityEngine
             d.tag = s.tag;
             d.layer = s.layer;
             if (!s.activeSelf) d.SetActive(false);
-            if (src.GetType() != typeof(Transform)) d.AddComponent(src.GetType());
             Transform dt = d.transform;
-            RectTransform srt = src as RectTransform;
-            if (srt != null)
-            {
-                ((RectTransform)dt).sizeDelta = srt.sizeDelta;
-                ((RectTransform)dt).pivot = srt.pivot;
-            }
             dt.localPosition = src.localPosition;
             dt.localRotation = src.localRotation;
             dt.localScale = src.localScale;

@@ -51,13 +51,9 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
-    public abstract class CustomYieldInstruction : IEnumerator
+    public abstract class CustomYieldInstruction
     {
         public abstract bool keepWaiting { get; }
-
-        public object Current { get { return null; } }
-        public bool MoveNext() { return keepWaiting; }
-        public void Reset() { }
     }
 
     public class AsyncOperation : YieldInstruction
@@ -65,7 +61,6 @@ namespace UnityEngine
         internal int readyFrame;
 
         public bool isDone { get { return Time.frameCount >= readyFrame; } }
-        public float progress { get { return isDone ? 1f : 0f; } }
     }
 
     public class ResourceRequest : AsyncOperation

@@ -19,7 +19,7 @@ namespace UnityEngine
         internal static readonly List<GameObject> live = new List<GameObject>();
         internal static readonly List<PendingInvoke> invokes = new List<PendingInvoke>();
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
-        static readonly List<KeyValuePair<Object, float>> toDestroy = new List<KeyValuePair<Object, float>>();
+        static readonly List<Object> toDestroy = new List<Object>();
         internal static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
         internal static readonly Dictionary<string, Object> prefabs = new Dictionary<string, Object>();
         internal static string pendingScene;
@@ -75,7 +75,7 @@ namespace UnityEngine
         }
 
         /// <summary>After a reparent: activate or deactivate the subtree whose activeInHierarchy changed.</summary>
-        internal static void ActivationChanged(Transform t, bool wasActive)
+        internal static void ActivationChanged(Transform t)
         {
             foreach (Transform d in t.Subtree().ToList())
             {
@@ -96,9 +96,9 @@ namespace UnityEngine
         #endregion
 
         #region Destroy
-        internal static void QueueDestroy(Object obj, float due)
+        internal static void QueueDestroy(Object obj)
         {
-            if (!toDestroy.Any(p => ReferenceEquals(p.Key, obj))) toDestroy.Add(new KeyValuePair<Object, float>(obj, due));
+            if (!toDestroy.Any(o => ReferenceEquals(o, obj))) toDestroy.Add(obj);
         }
 
         internal static void DestroyNow(Object obj)
@@ -171,8 +171,6 @@ namespace UnityEngine
                 if (mb.started && !mb.destroyed && mb.isActiveAndEnabled) Messages.Call(mb, "Update");
             RunInvokes();
             RunCoroutines();
-            foreach (MonoBehaviour mb in Behaviours())
-                if (mb.started && !mb.destroyed && mb.isActiveAndEnabled) Messages.Call(mb, "LateUpdate");
             RunDestroys();
             if (pendingScene != null) LoadPendingScene();
         }
@@ -226,17 +224,16 @@ namespace UnityEngine
             if (!more || c.done) { c.done = true; return; }
             object y = c.routine.Current;
             IEnumerator nested = y as IEnumerator;
-            if (nested != null && !(y is CustomYieldInstruction)) y = c.owner.StartCoroutine(nested);
+            if (nested != null) y = c.owner.StartCoroutine(nested);
             c.Wait(y);
         }
 
         static void RunDestroys()
         {
-            foreach (KeyValuePair<Object, float> p in toDestroy.ToList())
+            foreach (Object o in toDestroy.ToList())
             {
-                if (p.Value > Time.time) continue;
-                toDestroy.Remove(p);
-                DestroyNow(p.Key);
+                toDestroy.Remove(o);
+                DestroyNow(o);
             }
         }
 

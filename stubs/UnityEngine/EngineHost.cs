@@ -36,7 +36,7 @@ namespace UnityEngine
             Step(0f);
         }
 
-        /// <summary>One frame: Time, Start for new behaviours, Update, Invoke timers, coroutines, LateUpdate, end-of-frame Destroy, pending scene load.</summary>
+        /// <summary>One frame: Time, Start for new behaviours, Update, Invoke timers, coroutines, end-of-frame Destroy, pending scene load.</summary>
         public static void Step(float deltaTime) { Engine.Step(deltaTime); }
 
         /// <summary>Destroys every live object; keeps registrations and assets; resets Time, Input, the current scene and GUI state.</summary>

@@ -8,12 +8,10 @@ namespace UnityEngine
     public sealed class GameObject : Object
     {
         internal readonly List<Component> components = new List<Component>();
-        internal Transform transformComponent;
+        internal readonly Transform transformComponent;
         internal bool isAsset;
         internal bool dontDestroyOnLoad;
         bool active = true;
-
-        public GameObject() : this("New Game Object") { }
 
         public GameObject(string name)
         {
@@ -23,11 +21,6 @@ namespace UnityEngine
             transformComponent.owner = this;
             components.Add(transformComponent);
             if (!isAsset) Engine.live.Add(this);
-        }
-
-        public GameObject(string name, params Type[] components) : this(name)
-        {
-            foreach (Type t in components) AddComponent(t);
         }
 
         public Transform transform { get { return transformComponent; } }
@@ -44,8 +37,6 @@ namespace UnityEngine
                 return active && (p == null || p.gameObject.activeInHierarchy);
             }
         }
-
-        public bool CompareTag(string t) { return tag == t; }
 
         public void SetActive(bool value)
         {
@@ -70,8 +61,6 @@ namespace UnityEngine
             foreach (RequireComponent rc in componentType.GetCustomAttributes(typeof(RequireComponent), true))
                 foreach (Type req in new[] { rc.m_Type0, rc.m_Type1 })
                     if (req != null && !req.IsAbstract && GetComponent(req) == null) AddComponent(req);
-            if (typeof(Transform).IsAssignableFrom(componentType))
-                return componentType == transformComponent.GetType() ? transformComponent : ReplaceTransform(componentType);
             Component c = (Component)Activator.CreateInstance(componentType, true);
             c.owner = this;
             components.Add(c);
@@ -79,24 +68,11 @@ namespace UnityEngine
             return c;
         }
 
-        Component ReplaceTransform(Type type)
-        {
-            Transform old = transformComponent;
-            Transform t = (Transform)Activator.CreateInstance(type, true);
-            t.owner = this;
-            t.CopyFrom(old);
-            old.destroyed = true;
-            components[0] = transformComponent = t;
-            return t;
-        }
-
         public T GetComponent<T>() { return components.OfType<T>().FirstOrDefault(); }
 
         public Component GetComponent(Type type) { return components.FirstOrDefault(type.IsInstanceOfType); }
 
         public T[] GetComponents<T>() { return components.OfType<T>().ToArray(); }
-
-        public Component[] GetComponents(Type type) { return components.Where(type.IsInstanceOfType).ToArray(); }
 
         public T GetComponentInChildren<T>(bool includeInactive = false) { return GetComponentsInChildren<T>(includeInactive).FirstOrDefault(); }
 
@@ -106,23 +82,10 @@ namespace UnityEngine
                 .Where(t => includeInactive || t.gameObject.activeInHierarchy)
                 .SelectMany(t => t.gameObject.components.OfType<T>()).ToArray();
         }
-
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = transformComponent; t != null; t = t.parent)
-            {
-                if (!t.gameObject.activeInHierarchy) continue;
-                T c = t.gameObject.GetComponent<T>();
-                if (c != null) return c;
-            }
-            return default(T);
-        }
         #endregion
 
         #region Messages
         public void SendMessage(string methodName) { SendMessage(methodName, Messages.NoArg, SendMessageOptions.RequireReceiver); }
-
-        public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
 
         public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, Messages.NoArg, options); }
 
@@ -138,17 +101,10 @@ namespace UnityEngine
         #endregion
 
         #region Find
-        public static GameObject Find(string name)
-        {
-            return Engine.live.FirstOrDefault(g => !g.destroyed && g.name == name && g.activeInHierarchy);
-        }
-
         public static GameObject[] FindGameObjectsWithTag(string tag)
         {
             return Engine.live.Where(g => !g.destroyed && g.tag == tag && g.activeInHierarchy).ToArray();
         }
-
-        public static GameObject FindWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
         #endregion
     }
 }

@@ -31,8 +31,8 @@ namespace UnityEngine
     {
         class ButtonState
         {
-            public bool held, pendingDown, pendingUp;
-            public int downFrame = -1, upFrame = -1;
+            public bool held, pendingDown;
+            public int downFrame = -1;
         }
 
         static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
@@ -47,8 +47,6 @@ namespace UnityEngine
             return axes.TryGetValue(axisName, out v) ? v : 0f;
         }
 
-        public static float GetAxisRaw(string axisName) { return GetAxis(axisName); }
-
         public static bool GetButton(string buttonName)
         {
             ButtonState s;
@@ -61,36 +59,21 @@ namespace UnityEngine
             return buttons.TryGetValue(buttonName, out s) && s.downFrame == Time.frameCount;
         }
 
-        public static bool GetButtonUp(string buttonName)
-        {
-            ButtonState s;
-            return buttons.TryGetValue(buttonName, out s) && s.upFrame == Time.frameCount;
-        }
-
-        public static bool GetMouseButton(int button) { return GetButton(MouseKey(button)); }
-        public static bool GetMouseButtonDown(int button) { return GetButtonDown(MouseKey(button)); }
-        public static bool GetMouseButtonUp(int button) { return GetButtonUp(MouseKey(button)); }
-
         public static int touchCount { get { return currentTouches.Length; } }
         public static Touch GetTouch(int index) { return currentTouches[index]; }
-        public static Touch[] touches { get { return (Touch[])currentTouches.Clone(); } }
-
-        static string MouseKey(int button) { return "\u0001mouse" + button; }
 
         #region stand-in only: input feeding
         public static void SetAxis(string axisName, float value) { axes[axisName] = value; }
 
-        /// <summary>GetButtonDown/Up are true on the next frame stepped after the change.</summary>
+        /// <summary>GetButtonDown is true on the next frame stepped after the button goes down.</summary>
         public static void SetButton(string buttonName, bool down)
         {
             ButtonState s;
             if (!buttons.TryGetValue(buttonName, out s)) buttons[buttonName] = s = new ButtonState();
             if (s.held == down) return;
             s.held = down;
-            if (down) s.pendingDown = true; else s.pendingUp = true;
+            if (down) s.pendingDown = true;
         }
-
-        public static void SetMouseButton(int button, bool down) { SetButton(MouseKey(button), down); }
 
         public static void SetTouches(params Touch[] touches) { currentTouches = touches ?? new Touch[0]; }
 
@@ -99,8 +82,7 @@ namespace UnityEngine
             foreach (ButtonState s in buttons.Values)
             {
                 if (s.pendingDown) s.downFrame = Time.frameCount;
-                if (s.pendingUp) s.upFrame = Time.frameCount;
-                s.pendingDown = s.pendingUp = false;
+                s.pendingDown = false;
             }
         }
 

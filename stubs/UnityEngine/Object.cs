@@ -1,6 +1,4 @@
 // Stands in for UnityEngine.Object: names, Instantiate (deep clone), deferred Destroy, and Unity's "destroyed equals null".
-using System;
-using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine
@@ -28,8 +26,6 @@ namespace UnityEngine
         internal virtual string GetName() { return objectName; }
         internal virtual void SetName(string value) { objectName = value ?? ""; }
 
-        public int GetInstanceID() { return instanceId; }
-
         public override string ToString() { return name + " (" + GetType().FullName + ")"; }
         public override bool Equals(object other) { return this == (other as Object) && (other == null || other is Object); }
         public override int GetHashCode() { return instanceId; }
@@ -52,27 +48,13 @@ namespace UnityEngine
         #region Instantiate / Destroy
         public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
 
-        public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Instantiate((Object)original, parent); }
+        public static Object Instantiate(Object original) { return Cloner.Clone(original); }
 
-        public static Object Instantiate(Object original) { return Cloner.Clone(original, null, false, Vector3.zero, Quaternion.identity); }
-
-        public static Object Instantiate(Object original, Transform parent) { return Cloner.Clone(original, parent, false, Vector3.zero, Quaternion.identity); }
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            return Cloner.Clone(original, null, true, position, rotation);
-        }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            return (T)Instantiate((Object)original, position, rotation);
-        }
-
-        /// <summary>Destroyed at the end of the frame (or t seconds of game time later).</summary>
-        public static void Destroy(Object obj, float t = 0f)
+        /// <summary>Destroyed at the end of the frame.</summary>
+        public static void Destroy(Object obj)
         {
             if (obj == null) return;
-            Engine.QueueDestroy(obj, Time.time + t);
+            Engine.QueueDestroy(obj);
         }
 
         public static void DestroyImmediate(Object obj)
@@ -97,11 +79,6 @@ namespace UnityEngine
             return Engine.ActiveComponents().OfType<T>().ToArray();
         }
 
-        public static Object[] FindObjectsOfType(Type type)
-        {
-            return Engine.ActiveComponents().Where(type.IsInstanceOfType).Cast<Object>().ToArray();
-        }
-
         public static T FindObjectOfType<T>() where T : Object
         {
             return Engine.ActiveComponents().OfType<T>().FirstOrDefault();
@@ -112,14 +89,5 @@ namespace UnityEngine
     /// <summary>Base of UnityEngine's asset-like objects that carry no scene state.</summary>
     public class ScriptableObject : Object
     {
-        public static T CreateInstance<T>() where T : ScriptableObject { return (T)CreateInstance(typeof(T)); }
-
-        public static ScriptableObject CreateInstance(Type type)
-        {
-            ScriptableObject so = (ScriptableObject)Activator.CreateInstance(type, true);
-            Messages.Call(so, "Awake");
-            Messages.Call(so, "OnEnable");
-            return so;
-        }
     }
 }

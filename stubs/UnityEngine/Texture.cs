@@ -6,28 +6,17 @@ using System.IO.Compression;
 
 namespace UnityEngine
 {
-    public enum TextureFormat
-    {
-        Alpha8 = 1,
-        ARGB4444 = 2,
-        RGB24 = 3,
-        RGBA32 = 4,
-        ARGB32 = 5
-    }
-
     public class Texture : Object
     {
-        public virtual int width { get; protected set; }
-        public virtual int height { get; protected set; }
+        public int width { get; protected set; }
+        public int height { get; protected set; }
     }
 
     public class Texture2D : Texture
     {
         Color[] pixels;
 
-        public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
-
-        public Texture2D(int width, int height, TextureFormat format, bool mipmap)
+        public Texture2D(int width, int height)
         {
             this.width = width;
             this.height = height;
@@ -50,11 +39,6 @@ namespace UnityEngine
             return pixels[y * width + x];
         }
 
-        public void SetPixel(int x, int y, Color color)
-        {
-            if (x >= 0 && y >= 0 && x < width && y < height) pixels[y * width + x] = color;
-        }
-
         /// <summary>Uploads to the GPU in Unity; here it only counts.</summary>
         public void Apply() { applyCount++; }
 
@@ -75,23 +59,10 @@ namespace UnityEngine
 
     public class RenderTexture : Texture
     {
-        public RenderTexture(int width, int height, int depth)
-        {
-            this.width = width;
-            this.height = height;
-        }
     }
 
     public class Shader : Object
     {
-        static readonly Dictionary<string, Shader> found = new Dictionary<string, Shader>();
-
-        public static Shader Find(string name)
-        {
-            Shader s;
-            if (!found.TryGetValue(name, out s)) found[name] = s = new Shader { name = name };
-            return s;
-        }
     }
 
     public class Material : Object
@@ -104,10 +75,6 @@ namespace UnityEngine
 
         public void SetVector(string name, Vector4 value) { properties[name] = value; }
         public void SetTexture(string name, Texture value) { properties[name] = value; }
-        public void SetFloat(string name, float value) { properties[name] = value; }
-        public Vector4 GetVector(string name) { object v; return properties.TryGetValue(name, out v) && v is Vector4 ? (Vector4)v : default(Vector4); }
-        public Texture GetTexture(string name) { object v; return properties.TryGetValue(name, out v) ? v as Texture : null; }
-        public float GetFloat(string name) { object v; return properties.TryGetValue(name, out v) && v is float ? (float)v : 0f; }
     }
 
     public static class Graphics

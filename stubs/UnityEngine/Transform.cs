@@ -1,5 +1,4 @@
 // Stands in for UnityEngine.Transform and RectTransform: hierarchy and translation/rotation/scale maths.
-using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
@@ -15,17 +14,6 @@ namespace UnityEngine
         Vector3 localScl = Vector3.one;
 
         internal Transform() { }
-
-        internal void CopyFrom(Transform old)
-        {
-            localPos = old.localPos;
-            localRot = old.localRot;
-            localScl = old.localScl;
-            parentTransform = old.parentTransform;
-            if (parentTransform != null) parentTransform.children[parentTransform.children.IndexOf(old)] = this;
-            children.AddRange(old.children);
-            foreach (Transform c in children) c.parentTransform = this;
-        }
 
         #region Hierarchy
         public Transform parent
@@ -56,7 +44,7 @@ namespace UnityEngine
             }
             if (newParent != null && newParent.gameObject.isAsset && !gameObject.isAsset) Engine.MakeAsset(this);
             else if (!gameObject.isAsset && !gameObject.destroyed && wasActive != gameObject.activeInHierarchy)
-                Engine.ActivationChanged(this, wasActive);
+                Engine.ActivationChanged(this);
         }
 
         static float Div(float a, float b) { return b == 0 ? a : a / b; }
@@ -67,28 +55,8 @@ namespace UnityEngine
         }
 
         public int childCount { get { return children.Count; } }
-        public Transform GetChild(int index) { return children[index]; }
 
         public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
-
-        public Transform Find(string n)
-        {
-            Transform cur = this;
-            foreach (string part in n.Split('/'))
-            {
-                cur = cur.children.FirstOrDefault(c => c.name == part);
-                if (cur == null) return null;
-            }
-            return cur;
-        }
-
-        public bool IsChildOf(Transform p)
-        {
-            for (Transform t = this; t != null; t = t.parentTransform) if (t == p) return true;
-            return false;
-        }
-
-        public int GetSiblingIndex() { return parentTransform != null ? parentTransform.children.IndexOf(this) : 0; }
 
         /// <summary>This transform and every descendant, parents first.</summary>
         internal IEnumerable<Transform> Subtree()
@@ -103,7 +71,6 @@ namespace UnityEngine
         public Vector3 localPosition { get { return localPos; } set { localPos = value; } }
         public Quaternion localRotation { get { return localRot; } set { localRot = value; } }
         public Vector3 localScale { get { return localScl; } set { localScl = value; } }
-        public Vector3 localEulerAngles { get { return localRot.eulerAngles; } set { localRot = Quaternion.Euler(value); } }
 
         public Vector3 position
         {
@@ -117,16 +84,10 @@ namespace UnityEngine
             set { localRot = parentTransform != null ? Quaternion.Inverse(parentTransform.rotation) * value : value; }
         }
 
-        public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-
         public Vector3 lossyScale
         {
             get { return parentTransform != null ? Vector3.Scale(parentTransform.lossyScale, localScl) : localScl; }
         }
-
-        public Vector3 up { get { return rotation * Vector3.up; } }
-        public Vector3 right { get { return rotation * Vector3.right; } }
-        public Vector3 forward { get { return rotation * Vector3.forward; } }
 
         public Vector3 TransformPoint(Vector3 p)
         {
@@ -140,9 +101,6 @@ namespace UnityEngine
             v = Quaternion.Inverse(localRot) * (v - localPos);
             return new Vector3(Div(v.x, localScl.x), Div(v.y, localScl.y), Div(v.z, localScl.z));
         }
-
-        public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-        public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
         #endregion
     }
 

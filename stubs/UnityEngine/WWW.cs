@@ -9,20 +9,15 @@ using System.Threading;
 
 namespace UnityEngine
 {
-    public class WWW : CustomYieldInstruction, IDisposable
+    public class WWW : CustomYieldInstruction
     {
         readonly string requestUrl;
         volatile bool finished;
         byte[] body = new byte[0];
         string failure;
         Dictionary<string, string> headers = new Dictionary<string, string>();
-        HttpWebRequest request;
 
         public WWW(string url) : this(url, null, null) { }
-
-        public WWW(string url, byte[] postData) : this(url, postData, null) { }
-
-        public WWW(string url, WWWForm form) : this(url, form.data, form.headers) { }
 
         public WWW(string url, byte[] postData, Dictionary<string, string> headers)
         {
@@ -31,10 +26,8 @@ namespace UnityEngine
             new Thread(() => Run(postData, sent)) { IsBackground = true, Name = "WWW " + url }.Start();
         }
 
-        public string url { get { return requestUrl; } }
         public bool isDone { get { return finished; } }
         public override bool keepWaiting { get { return !finished; } }
-        public float progress { get { return finished ? 1f : 0f; } }
 
         /// <summary>Null on success, else the failure ("404 Not Found" for an HTTP status).</summary>
         public string error { get { return finished ? failure : null; } }
@@ -47,12 +40,6 @@ namespace UnityEngine
             if (!texture.LoadImage(bytes)) Debug.LogError("WWW: the downloaded data is not an image this texture can load: " + requestUrl);
         }
 
-        public void Dispose()
-        {
-            HttpWebRequest r = request;
-            if (r != null && !finished) r.Abort();
-        }
-
         void Run(byte[] postData, Dictionary<string, string> sent)
         {
             try
@@ -63,7 +50,7 @@ namespace UnityEngine
                     body = File.ReadAllBytes(uri.LocalPath);
                     return;
                 }
-                HttpWebRequest r = request = (HttpWebRequest)WebRequest.Create(uri);
+                HttpWebRequest r = (HttpWebRequest)WebRequest.Create(uri);
                 r.Method = postData != null ? "POST" : "GET";
                 foreach (KeyValuePair<string, string> h in sent)
                 {
@@ -126,8 +113,6 @@ namespace UnityEngine
 
         public void AddField(string fieldName, string value) { fields.Add(new KeyValuePair<string, string>(fieldName, value ?? "")); }
 
-        public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
-
         /// <summary>The fields as application/x-www-form-urlencoded bytes.</summary>
         public byte[] data
         {
@@ -136,11 +121,6 @@ namespace UnityEngine
                 string s = string.Join("&", fields.Select(f => Uri.EscapeDataString(f.Key) + "=" + Uri.EscapeDataString(f.Value)).ToArray());
                 return Encoding.UTF8.GetBytes(s);
             }
-        }
-
-        public Dictionary<string, string> headers
-        {
-            get { return new Dictionary<string, string> { { "Content-Type", "application/x-www-form-urlencoded" } }; }
         }
     }
 }

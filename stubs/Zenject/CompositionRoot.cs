@@ -19,23 +19,21 @@ namespace ModestTree.Zenject
     {
         public MonoInstaller[] Installers;
 
-        public DiContainer Container { get; private set; }
-
         void Awake()
         {
-            Container = new DiContainer();
+            var container = new DiContainer();
             if (Installers != null)
             {
                 foreach (var installer in Installers)
                 {
-                    installer.Container = Container;
+                    installer.Container = container;
                     installer.InstallBindings();
                 }
             }
             // One object may be bound under several contracts (e.g. IFinishScenario and
             // IInitializable): it is initialized once, tracked by reference.
             var initialized = new List<IInitializable>();
-            foreach (var initializable in Container.ResolveAll<IInitializable>())
+            foreach (var initializable in container.ResolveAll<IInitializable>())
             {
                 if (initialized.Exists(i => ReferenceEquals(i, initializable)))
                     continue;

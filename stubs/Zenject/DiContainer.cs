@@ -68,26 +68,21 @@ namespace ModestTree.Zenject
 
         public T Resolve<T>(object id = null)
         {
-            return (T)Resolve(typeof(T), id);
-        }
-
-        public object Resolve(Type type, object id = null)
-        {
-            return Resolve(type, id, null);
+            return (T)Resolve(typeof(T), id, null);
         }
 
         object Resolve(Type type, object id, Type building)
         {
             object value;
             if (!TryResolve(type, id, out value))
-                throw new ZenjectResolveException("Unable to resolve " + type + (id != null ? " (" + id + ")" : "")
+                throw new InvalidOperationException("Unable to resolve " + type + (id != null ? " (" + id + ")" : "")
                     + (building != null ? " while building " + building : ""));
             return value;
         }
 
         // The last matching binding wins, so a scope binding made later hides an outer one.
         // A List<T> with no binding of its own is filled with every binding of T.
-        public bool TryResolve(Type type, object id, out object value)
+        bool TryResolve(Type type, object id, out object value)
         {
             for (int i = bindings.Count - 1; i >= 0; i--)
             {
@@ -115,7 +110,7 @@ namespace ModestTree.Zenject
         }
 
         // Every binding of the type, whatever its identifier, in binding order.
-        public List<object> ResolveAll(Type type)
+        List<object> ResolveAll(Type type)
         {
             return bindings.Where(b => b.Contract == type).ToList().Select(b => b.GetValue(this)).ToList();
         }
@@ -134,7 +129,7 @@ namespace ModestTree.Zenject
         {
             var ctor = type.GetConstructors().OrderByDescending(c => c.GetParameters().Length).FirstOrDefault();
             if (ctor == null)
-                throw new ZenjectResolveException("Unable to instantiate " + type + ": no public constructor");
+                throw new InvalidOperationException("Unable to instantiate " + type + ": no public constructor");
             var used = new List<int>();
             var values = ctor.GetParameters().Select(p =>
             {
@@ -239,12 +234,6 @@ namespace ModestTree.Zenject
             return this;
         }
 
-        public BindingBuilder<T> AsTransient()
-        {
-            binding.Single = false;
-            return this;
-        }
-
         // Identifiers are compared with object.Equals, so boxed enums match.
         public BindingBuilder<T> As(object id)
         {
@@ -297,20 +286,11 @@ namespace ModestTree.Zenject
             this.container = container;
         }
 
-        public BindingBuilder<T> Bind<T>()
-        {
-            return new BindingBuilder<T>(Track(container.AddBinding(typeof(T))));
-        }
-
         public ValueBinder<T> BindValue<T>()
         {
-            return new ValueBinder<T>(Track(container.AddBinding(typeof(T))));
-        }
-
-        Binding Track(Binding binding)
-        {
+            var binding = container.AddBinding(typeof(T));
             added.Add(binding);
-            return binding;
+            return new ValueBinder<T>(binding);
         }
 
         public void Dispose()

@@ -22,7 +22,7 @@ namespace ModestTree.Zenject
 
         public T Create(params object[] args)
         {
-            var go = (GameObject)Object.Instantiate(prefab);
+            var go = Object.Instantiate(prefab);
             foreach (var mb in go.GetComponentsInChildren<MonoBehaviour>(true))
                 container.Inject(mb, args);
             var component = go.GetComponent<T>();

@@ -31,11 +31,4 @@ namespace ModestTree.Zenject
     {
         T Create(params object[] args);
     }
-
-    public class ZenjectResolveException : Exception
-    {
-        public ZenjectResolveException(string message) : base(message)
-        {
-        }
-    }
 }
