@@ -4,7 +4,6 @@ using System.Linq;
 using MVVMUtils;
 using ModestTree.Zenject;
 using UnityEngine;
-using Assets.scripts.inGame.units.UnitSets;
 
 /// <summary>
 /// One side of a battle: its base, resources, unit creators, skill slots, assistant and extra units.
@@ -19,9 +18,6 @@ public class ControlPanel : MonoBehaviour, IModelView
 
     [Inject]
     IModelViewFactoryController<Buff> buffFactory;
-
-    [Inject]
-    IUnitSet unitSet;
 
     [Inject(InGameConstants.UnitFieldMarker.visibleField)]
     Transform visibleForUnitsField;
@@ -217,8 +213,8 @@ public class ControlPanel : MonoBehaviour, IModelView
 
     #region implementation
     /// <summary>
-    /// A heal goes to the most hurt own unit (not the base); any other skill to the enemy unit nearest
-    /// to this side, else the enemy base. False when there is no such target.
+    /// A heal goes to the most hurt own unit (not the base); any other skill to the enemy the panel's
+    /// aim finder picks (the nearest to this side's base within its reach). False when there is no such target.
     /// </summary>
     bool skillTarget(Skill skill, out Vector3 target)
     {
@@ -232,11 +228,10 @@ public class ControlPanel : MonoBehaviour, IModelView
         }
         else
         {
-            List<Unit> enemies = unitSet.units.Where(u => u != null && !u.IsDead && (u.groupId & groupId) == 0).ToList();
-            unit = enemies.Where(u => !(u is BaseUnit))
-                .OrderBy(u => (u.transform.position - from).sqrMagnitude).FirstOrDefault();
-            if (unit == null)
-                unit = enemies.FirstOrDefault(u => u is BaseUnit);
+            // The panel's own aim finder looks from the base, as a unit's looks from the unit.
+            if (aimFinder.owner != myBase)
+                aimFinder.init(myBase);
+            unit = aimFinder.findAim();
         }
         target = unit != null ? unit.transform.position : from;
         return unit != null;
