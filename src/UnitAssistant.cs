@@ -77,6 +77,7 @@ public class UnitAssistant : Unit
 				return;
 			}
 			this.isLockSetTarget = value;
+			if (this.IsLockSetTargetChanged != null) this.IsLockSetTargetChanged(this);
 		}
 	}
 	private bool isLockSetTarget;

@@ -206,5 +206,12 @@ public class SkillsAndPetTests
         Assert.NotEmpty(seen);
         Assert.All(seen, u => Assert.Equal(1, u.groupId));
         Assert.True(aiPet.rangeWeapon.lastFireTime > 3);
+
+        // Locking its target setting takes the AI pet's sight away; unlocking gives it back.
+        Panel(2).IsLockAssistantSetTarget = true;
+        Play.Do("frames 1");
+        Assert.Empty(aiPet.SightProvider.currentSights);
+        Panel(2).IsLockAssistantSetTarget = false;
+        Assert.Single(aiPet.SightProvider.currentSights);
     }
 }
