@@ -115,7 +115,7 @@ public class NetworkRequest : InGThreadReturner.ThreadJumper
                 if (pr.Value == null)
                 {
                     logSB.Append("null");
-                    logSB.Append("null");
+                    logFileSB.Append("null");
                 }
                 else if (pr.Value.Length > 2000)
                 {

@@ -160,6 +160,7 @@ public class UnitView : MonoBehaviour, IView
             healthBar.transform.position = healthBarPosition.position;
 
             healthBar.setStartHealth(unit.startHealth);
+            healthBar.unitHealth = unit.health; // a unit hurt before this Start (a lesson's weakened units)
         }
 
         OnEnrageChanged(unit);

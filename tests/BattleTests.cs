@@ -189,9 +189,12 @@ public class BattleTests
         var ai = Quiet();
         var sniper = Spawn(me, 2, 0);
         var brute = Spawn(ai, 1, 1.5f);
+        var hurt = Spawn(me, 0, -10);
+        hurt.damage(null, new Bullet.Damage(0, 0, 0, 0, 20));
         Play.Do("frames 1");
 
-        // The health bar follows health.
+        // The health bar follows health, also for a unit hurt before its view started (a lesson's weakened units).
+        Assert.Equal(hurt.health.ToString(), hurt.GetComponentInChildren<SimpleUnitHealthBar>().healthCounter.text);
         var bar = brute.GetComponentInChildren<SimpleUnitHealthBar>();
         Assert.Equal("150", bar.healthCounter.text);
         brute.damage(null, new Bullet.Damage(0, 0, 0, 0, 30));

@@ -93,7 +93,13 @@ public class NetworkAndTasksTests : IDisposable
         request.send(null, new NetworkRequestDelegate(a => failures.Add(a), () => failures.Add("null url")));
         Assert.Equal(new[] { "null url" }, failures);
 
-        NetworkRequestManager.getInstance().getNetworkRequestInstance().send("http://127.0.0.1:" + FreePort() + "/", new NetworkRequestDelegate(a => failures.Add(a), () => failures.Add("refused")));
+        TextWriter console = Console.Out;
+        var log = new StringWriter();
+        Console.SetOut(log);
+        try { NetworkRequestManager.getInstance().getNetworkRequestInstance().send("http://127.0.0.1:" + FreePort() + "/", new Dictionary<string, string> { { "k", null } }, new NetworkRequestDelegate(a => failures.Add(a), () => failures.Add("refused"))); }
+        finally { Console.SetOut(console); }
+        Assert.Contains("[k] => null", log.ToString());
+        Assert.DoesNotContain("nullnull", log.ToString());
         StepUntil(() => failures.Count == 2);
         Assert.Equal("refused", failures[1]);
     }
