@@ -28,7 +28,7 @@ namespace Host
             "wait <seconds>                 run frames (1/30 s) until that much real time passed\n" +
             "frames <n>                     run n frames\n" +
             "show                           the screen: active objects with labels, toggles, bars, buttons, texts, units,\n" +
-            "                               a lesson's highlight and finger, buffs, resources; GUI texts\n" +
+            "                               a lesson's highlight and finger, buffs, hit marks, resources; GUI texts\n" +
             "gui <text>                     press an OnGUI button by its text\n" +
             "scene                          current scene name\n" +
             "help | quit";
@@ -346,6 +346,8 @@ namespace Host
                     sb.AppendFormat(Inv, " [resources {0:0}/{1}]", ((ResourceFactory)c).Value, ((ResourceFactory)c).ResourceLimit);
                 else if (c is Buff)
                     sb.AppendFormat(Inv, " [buff at {0:0.0#}]", c.transform.localPosition.x);
+                else if (c is HitOnUnitView)
+                    sb.AppendFormat(Inv, " [hit mark at ({0:0.0}, {1:0.0})]", c.transform.position.x, c.transform.position.y);
             }
             return sb.ToString();
         }

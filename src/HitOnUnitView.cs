@@ -25,7 +25,6 @@ public class HitOnUnitView : MonoBehaviour
 			// hitAnybody.
 			anim.Play( perfomance >= 0.9f ? anim09_1 : anim0_09 );
 		}
-		else _destroySelf(); // no clip to end with the _destroySelf event: back to the pool at once
 	}
 
 	//==================================

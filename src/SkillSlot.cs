@@ -4,9 +4,9 @@ using UnityEngine;
 
 /// <summary>
 /// Holds one skill of a panel and takes the player's input for it at its anchor (a HUD object with a
-/// UIButton, on it or below it). A click on the button arms the slot and the next touch gives the
-/// target point in the world; a skill that needs no target is used at once. A locked slot ignores
-/// input.
+/// UIButton, on it or below it, shown or not yet). A click on the button arms the slot (and disarms
+/// the panel's other slots) and the next touch gives the target point in the world; a skill that
+/// needs no target is used at once. A locked slot ignores input.
 /// </summary>
 public class SkillSlot : MonoBehaviour, IModelView
 {
@@ -65,8 +65,8 @@ public class SkillSlot : MonoBehaviour, IModelView
             return;
         button = anchor.GetComponent<UIButton>();
         if (button == null)
-            button = anchor.GetComponentInChildren<UIButton>();
-        bar = anchor.GetComponentInChildren<UIProgressBar>();
+            button = anchor.GetComponentInChildren<UIButton>(true);
+        bar = anchor.GetComponentInChildren<UIProgressBar>(true);
         if (button != null)
             button.onClick.Add(new EventDelegate(onButtonClick));
     }
@@ -76,7 +76,11 @@ public class SkillSlot : MonoBehaviour, IModelView
         if (locked || skill == null || !skill.isReady)
             return;
         if (skill.needsTarget)
+        {
+            foreach (SkillSlot other in transform.parent.GetComponentsInChildren<SkillSlot>())
+                other.armed = false;
             armed = true;
+        }
         else
             useSkill(skill.transform.position);
     }

@@ -210,13 +210,17 @@ public class BattleTests
         // The sniper's debug lines: armour, cooldown, bullet damage.
         Assert.Contains("DebugWidget(Clone) { Line1 [text \"arm:0/0/0/0\"]; Line2 [text \"wpn:2.5\"]; Line3 [text \"blt:25/0/0/0/0\"]; }", Play.Show());
 
-        // Each shot marks the hit on the target 0.3 toward the shooter; the mark goes back to the pool, reused.
-        Play.Do("wait 6");
+        // Each shot marks the hit on the target 0.3 toward the shooter while its clip plays; at the clip's end
+        // the mark goes back to the pool, and the next shot reuses it.
+        for (var shot = 0; shot < 2; shot++)
+        {
+            var screen = "";
+            for (var i = 0; i < 150 && !screen.Contains("[hit mark"); i++)
+                screen = Play.Do("frames 1", "show");
+            Assert.Contains("[hit mark at (1.2, 30.0)]", screen);
+            Play.Do("wait 0.5");
+            Assert.False(EngineHost.SceneRoots().Single(g => g.GetComponent<HitOnUnitView>() != null).activeSelf);
+        }
         Assert.True(brute.health < 120);
-        var marks = EngineHost.SceneRoots().Where(g => g.GetComponent<HitOnUnitView>() != null).ToList();
-        Assert.Single(marks);
-        Assert.False(marks[0].activeSelf);
-        Assert.Equal(1.2f, marks[0].transform.position.x, 3);
-        Assert.Equal(30f, marks[0].transform.position.y, 3);
     }
 }

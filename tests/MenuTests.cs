@@ -53,7 +53,7 @@ public class MenuTests
 
         Play.Do("click Plus0", "click Plus0", "click Plus0");
         Assert.Equal("0", Text("Points/Value"));
-        Assert.Equal(2f / 23f, Play.Find<UIProgressBar>("Slot0/Power").value, 3);
+        Assert.Equal(2f / 9f, Play.Find<UIProgressBar>("Slot0/Power").value, 3);
         Assert.True(Shown("Hint2"));
         Play.Do("click Minus0");
         Assert.Equal("1", Text("Points/Value"));

@@ -62,8 +62,10 @@ public class SkillsAndPetTests
         Assert.Equal(2, friends.Length);
         foreach (var f in friends)
             f.damage(null, new Bullet.Damage(0, 0, 0, 0, 30));
-        Play.Do("click Skill1Btn", At(friends[0].transform.position), "touch end");
+        // Armed after the mines, the heal takes the touch alone.
+        Play.Do("click Skill3Btn", "click Skill1Btn", At(friends[0].transform.position), "touch end");
         Assert.All(friends, f => Assert.Equal(f.startHealth, f.health));
+        Assert.Equal(1f, Play.Find<UIProgressBar>("Skill3Btn/Cooldown").value);
         Assert.True(Play.Find<UIProgressBar>("Skill1Btn/Cooldown").value < 0.1f);
         friends[0].damage(null, new Bullet.Damage(0, 0, 0, 0, 10));
         Play.Do("click Skill1Btn", At(friends[0].transform.position), "touch end");
@@ -139,7 +141,7 @@ public class SkillsAndPetTests
         Assert.True(Vector2.Distance(point, enemy.transform.position) > Vector2.Distance(point, before));
         Assert.Equal(1.5f, friend.speedMultiplier);
 
-        // The runner lesson: the base's jump in slot 4 is locked at first.
+        // The runner lesson: the base's jump in slot 4, hidden at first, is locked at first; once shown its bar shows the cooldown.
         Play.Start();
         Play.Do("wait 1");
         ComponentProvider.GetProviderComponent<LobbyToInGamePasser>().setInGameModelFromPrefab(new Assets.scripts.lobby.InGameModelLoader().LoadInGameModel("Tutorial_5_Runner"));
@@ -154,6 +156,7 @@ public class SkillsAndPetTests
         fly.locked = false;
         Play.Do("click Skill4Btn", "wait 0.5");
         Assert.Equal(2.5f, me.myBase.transform.position.y, 2);
+        Assert.True(Play.Find<UIProgressBar>("Skill4Btn/Cooldown").value < 1f);
         Play.Do("click Skill4Btn", "wait 0.5");
         Assert.Equal(2.5f, me.myBase.transform.position.y, 2);
         fly.skill.ResetCooldown();

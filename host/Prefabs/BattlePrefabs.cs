@@ -160,10 +160,14 @@ namespace Host
             return bar;
         }
 
-        /// <summary>Where a hit landed; with no hit clip (and its end event) it goes back to the pool at once.</summary>
+        /// <summary>Where a hit landed; its two clips end with _destroySelf, which sends it back to the pool.</summary>
         private static HitOnUnitView HitMark()
         {
-            return Kit.Add<HitOnUnitView>(Kit.Prefab("HitMark"));
+            var go = Kit.Prefab("HitMark");
+            var anim = Kit.Add<Animation>(go);
+            foreach (var clip in new[] { "hitAnybody", "hitTarget" })
+                anim.clips.Add(new AnimationClip { name = clip, length = 0.5f, endEvent = "_destroySelf" });
+            return Kit.Add<HitOnUnitView>(go);
         }
 
         private static UnitDebugInfoWidget DebugWidget()

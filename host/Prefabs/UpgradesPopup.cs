@@ -33,7 +33,7 @@ namespace Host
                 popup._skillSlotViews[i] = SkillSlot(slots, i);
             popup._assistantSlotView = Kit.Add<AssistantSlotView>(Kit.Go("PetSlot", go));
             Kit.Set(popup._assistantSlotView, "selectedLabel", Kit.Label(popup._assistantSlotView.gameObject, "Selected", ""));
-            popup._maxSkillSlotPower = 24;
+            popup._maxSkillSlotPower = 10;
 
             var skills = Kit.Go("Skills", go);
             foreach (var id in Catalog.SkillIds)

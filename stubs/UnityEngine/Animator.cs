@@ -1,4 +1,5 @@
-// Stands in for UnityEngine.Animator, Animation and their helper types: parameters and played states are recorded, nothing is animated.
+// Stands in for UnityEngine.Animator, Animation and their helper types: parameters and played states are recorded, nothing is animated;
+// a legacy Animation's clip runs for its length and then sends its end event.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -78,14 +79,39 @@ namespace UnityEngine
         public void Update(float deltaTime) { updatedTime += deltaTime; }
     }
 
+    /// <summary>stand-in only: a legacy clip as an inspector would set it, with the function its end event calls.</summary>
+    public class AnimationClip
+    {
+        public string name;
+        public float length;
+        public string endEvent;
+    }
+
+    /// <summary>Plays a named clip for its length on scaled time; at its end the clip's end event reaches the object's scripts.</summary>
     public class Animation : Behaviour
     {
+        public List<AnimationClip> clips = new List<AnimationClip>(); // stand-in only
         public string playedClip { get; private set; } // stand-in only
+        float playedTime;
 
         public bool Play(string animation)
         {
+            if (!clips.Any(c => c.name == animation))
+                return false;
             playedClip = animation;
+            playedTime = 0;
             return true;
+        }
+
+        /// <summary>stand-in only: moved by the frame loop.</summary>
+        internal void Advance(float deltaTime)
+        {
+            AnimationClip clip = clips.FirstOrDefault(c => c.name == playedClip);
+            if (clip == null || (playedTime += deltaTime) < clip.length)
+                return;
+            playedClip = null;
+            if (clip.endEvent != null)
+                gameObject.SendMessage(clip.endEvent);
         }
     }
 }

@@ -169,6 +169,8 @@ namespace UnityEngine
             RunStarts();
             foreach (MonoBehaviour mb in Behaviours())
                 if (mb.started && !mb.destroyed && mb.isActiveAndEnabled) Messages.Call(mb, "Update");
+            foreach (Animation a in ActiveComponents().OfType<Animation>())
+                if (!a.destroyed && a.isActiveAndEnabled) a.Advance(Time.deltaTime);
             RunInvokes();
             RunCoroutines();
             RunDestroys();
