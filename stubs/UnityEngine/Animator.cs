@@ -6,8 +6,6 @@ namespace UnityEngine
 {
     public enum AnimatorControllerParameterType
     {
-        Float = 1,
-        Int = 3,
         Bool = 4,
         Trigger = 9
     }
@@ -15,7 +13,6 @@ namespace UnityEngine
     public class AnimatorControllerParameter
     {
         public string name;
-        public AnimatorControllerParameterType type;
     }
 
     public struct AnimatorStateInfo
@@ -36,9 +33,8 @@ namespace UnityEngine
         readonly Dictionary<string, object> values = new Dictionary<string, object>();
         readonly HashSet<string> warned = new HashSet<string>();
 
-        /// <summary>Last state played through Play, and the time moved by Update(dt).</summary>
+        /// <summary>Last state played through Play.</summary>
         public string playedState { get; private set; } // stand-in only
-        public float updatedTime { get; private set; }  // stand-in only
 
         public AnimatorControllerParameter[] parameters { get { return declaredParameters.ToArray(); } }
 
@@ -75,7 +71,7 @@ namespace UnityEngine
 
         public int GetLayerIndex(string layerName) { return layerNames.IndexOf(layerName); }
 
-        public void Update(float deltaTime) { updatedTime += deltaTime; }
+        public void Update(float deltaTime) { }
     }
 
     public class Animation : Behaviour

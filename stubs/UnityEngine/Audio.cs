@@ -1,5 +1,4 @@
 // Stands in for UnityEngine's audio, physics and text types: state is recorded, nothing is played or simulated.
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -9,13 +8,7 @@ namespace UnityEngine
 
     public class AudioSource : Behaviour
     {
-        /// <summary>stand-in only: clips handed to PlayClipAtPoint.</summary>
-        public static readonly List<AudioClip> PlayedAtPoint = new List<AudioClip>();
-
-        public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume = 1f)
-        {
-            PlayedAtPoint.Add(clip);
-        }
+        public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume = 1f) { }
     }
 
     public class Collider2D : Behaviour

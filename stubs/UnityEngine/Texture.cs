@@ -1,6 +1,5 @@
 // Stands in for UnityEngine's Texture, Texture2D (with a small PNG decoder), RenderTexture, Material, Shader and Graphics.
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
 
@@ -39,10 +38,8 @@ namespace UnityEngine
             return pixels[y * width + x];
         }
 
-        /// <summary>Uploads to the GPU in Unity; here it only counts.</summary>
-        public void Apply() { applyCount++; }
-
-        public int applyCount { get; private set; } // stand-in only
+        /// <summary>Uploads to the GPU in Unity; here it does nothing.</summary>
+        public void Apply() { }
 
         /// <summary>Decodes an 8-bit, non-interlaced PNG (grey, RGB, palette, grey+alpha, RGBA) and resizes the texture to it.</summary>
         public bool LoadImage(byte[] data)
@@ -67,22 +64,16 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        readonly Dictionary<string, object> properties = new Dictionary<string, object>();
+        public Material(Shader shader) { }
 
-        public Material(Shader shader) { this.shader = shader; }
-
-        public Shader shader { get; set; }
-
-        public void SetVector(string name, Vector4 value) { properties[name] = value; }
-        public void SetTexture(string name, Texture value) { properties[name] = value; }
+        public void SetVector(string name, Vector4 value) { }
+        public void SetTexture(string name, Texture value) { }
     }
 
     public static class Graphics
     {
-        public static int blitCount { get; private set; } // stand-in only
-
-        /// <summary>Nothing is rendered; the call is counted.</summary>
-        public static void Blit(Texture source, RenderTexture dest, Material mat) { blitCount++; }
+        /// <summary>Nothing is rendered.</summary>
+        public static void Blit(Texture source, RenderTexture dest, Material mat) { }
     }
 
     internal static class PngDecoder

@@ -51,8 +51,7 @@ namespace UnityEngine
 
         static Screen() { width = 1280; height = 720; }
 
-        // stand-in only: the optional fullscreen lets host/ call SetResolution(w, h)
-        public static void SetResolution(int width, int height, bool fullscreen = false)
+        public static void SetResolution(int width, int height)
         {
             Screen.width = width;
             Screen.height = height;

@@ -66,9 +66,9 @@ namespace ModestTree.Zenject
             bindings.Remove(binding);
         }
 
-        public T Resolve<T>(object id = null)
+        public T Resolve<T>()
         {
-            return (T)Resolve(typeof(T), id, null);
+            return (T)Resolve(typeof(T), null, null);
         }
 
         object Resolve(Type type, object id, Type building)

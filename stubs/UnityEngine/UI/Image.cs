@@ -3,12 +3,6 @@ namespace UnityEngine.UI
 {
     public class Image : MonoBehaviour
     {
-        float fill = 1f;
-
-        public float fillAmount
-        {
-            get { return fill; }
-            set { fill = Mathf.Clamp01(value); }
-        }
+        public float fillAmount { set { } }
     }
 }
