@@ -7,8 +7,6 @@ namespace UnityEngine
 {
     public enum AnimatorControllerParameterType
     {
-        Float = 1,
-        Int = 3,
         Bool = 4,
         Trigger = 9
     }
@@ -16,7 +14,6 @@ namespace UnityEngine
     public class AnimatorControllerParameter
     {
         public string name;
-        public AnimatorControllerParameterType type;
     }
 
     public struct AnimatorStateInfo
@@ -37,9 +34,8 @@ namespace UnityEngine
         readonly Dictionary<string, object> values = new Dictionary<string, object>();
         readonly HashSet<string> warned = new HashSet<string>();
 
-        /// <summary>Last state played through Play, and the time moved by Update(dt).</summary>
+        /// <summary>Last state played through Play.</summary>
         public string playedState { get; private set; } // stand-in only
-        public float updatedTime { get; private set; }  // stand-in only
 
         public AnimatorControllerParameter[] parameters { get { return declaredParameters.ToArray(); } }
 
@@ -76,7 +72,7 @@ namespace UnityEngine
 
         public int GetLayerIndex(string layerName) { return layerNames.IndexOf(layerName); }
 
-        public void Update(float deltaTime) { updatedTime += deltaTime; }
+        public void Update(float deltaTime) { }
     }
 
     /// <summary>stand-in only: a legacy clip as an inspector would set it, with the function its end event calls.</summary>
