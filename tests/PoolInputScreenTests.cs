@@ -268,7 +268,7 @@ public class PoolInputScreenTests
     [Fact]
     public void ButtonAnimatorFollowsStateAndSoundEventsAreSent()
     {
-        Animator animator = Kit.Declare(Make<Animator>("btn"), AnimatorControllerParameterType.Bool, "isReady", "isPress");
+        Animator animator = Kit.Declare(Make<Animator>("btn"), "isReady", "isPress");
         var button = animator.gameObject.AddComponent<NGUIButtonAnimatorController>();
         button.isReady = true;
         button.onPressDown();

@@ -40,7 +40,7 @@ namespace Host
             {
                 layout._unitCreatorBtn[i] = Kit.Button(controls, "Unit" + (i + 1) + "Btn");
                 layout._unitCreatorBar[i] = Kit.Bar(layout._unitCreatorBtn[i].gameObject, "Bar");
-                layout._unitAvailableAnim[i] = Kit.Declare(Kit.Add<Animator>(layout._unitCreatorBtn[i].gameObject), AnimatorControllerParameterType.Bool, "available");
+                layout._unitAvailableAnim[i] = Kit.Declare(Kit.Add<Animator>(layout._unitCreatorBtn[i].gameObject), "available");
             }
             layout._skillSlotPos = new Transform[5];
             for (var i = 0; i < 5; i++)
@@ -185,7 +185,7 @@ namespace Host
         {
             var go = Kit.Prefab("PetRail");
             var rail = Kit.Add<SRMaskPetRailsLayout>(go);
-            Kit.Set(rail, "animator", Kit.Declare(Kit.Add<Animator>(go), AnimatorControllerParameterType.Bool, "grab"));
+            Kit.Set(rail, "animator", Kit.Declare(Kit.Add<Animator>(go), "grab"));
             Kit.Set(rail, "warmingLabel", Kit.Add<TextMesh>(Kit.Go("Heat", go)));
             Kit.Set(rail, "warmingBar", Kit.Go("HeatBar", go).transform);
             return rail;
@@ -223,7 +223,7 @@ namespace Host
         public static GameObject Accent()
         {
             var go = Kit.Prefab("Accent");
-            Kit.Declare(Kit.Add<Animator>(go), AnimatorControllerParameterType.Bool, "show");
+            Kit.Declare(Kit.Add<Animator>(go), "show");
             Kit.Add<Folower>(Kit.Go("Ring", go));
             return go;
         }

@@ -5,12 +5,6 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum AnimatorControllerParameterType
-    {
-        Bool = 4,
-        Trigger = 9
-    }
-
     public class AnimatorControllerParameter
     {
         public string name;
