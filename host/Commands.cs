@@ -22,7 +22,7 @@ namespace Host
             "press <name> | release <name>  NGUI press down / up\n" +
             "drag <item> <target>           drop a drag-and-drop item on a target\n" +
             "touch <x> <y> [began|moved|ended] | touch end   one touch (held until ended)\n" +
-            "mouse <x> <y>                  mouse position\n" +
+            "mouse <x> <y> [down|up]        move the mouse, hold / release its button\n" +
             "key <button> <0|1>             hold / release an input button\n" +
             "axis <name> <value>            set an input axis\n" +
             "wait <seconds>                 run frames (1/30 s) until that much real time passed\n" +
@@ -65,22 +65,26 @@ namespace Host
             switch (cmd)
             {
                 case "click":
-                    NGUIHost.Click(Require(Arg(a, 0)));
+                    NGUIHost.Click(Reachable(Arg(a, 0)));
                     return Frames(1);
                 case "press":
-                    NGUIHost.Press(Require(Arg(a, 0)), true);
+                    NGUIHost.Press(Reachable(Arg(a, 0)), true);
                     return Frames(1);
                 case "release":
-                    NGUIHost.Press(Require(Arg(a, 0)), false);
+                    NGUIHost.Press(Reachable(Arg(a, 0)), false);
                     return Frames(1);
                 case "drag":
-                    if (!NGUIHost.Drag(Require(Arg(a, 0)), Require(Arg(a, 1))))
+                    if (!NGUIHost.Drag(Reachable(Arg(a, 0)), Reachable(Arg(a, 1))))
                         throw new CommandException(a[0] + " can not be dragged");
                     return Frames(1);
                 case "touch":
                     return Touch(a);
                 case "mouse":
+                    if (a.Length > 2 && a[2] != "down" && a[2] != "up")
+                        throw new CommandException("mouse button is down or up");
                     Input.mousePosition = new Vector3(Num(a, 0), Num(a, 1), 0);
+                    if (a.Length > 2)
+                        Input.SetMouseButton(a[2] == "down");
                     return Frames(1);
                 case "key":
                     Input.SetButton(Arg(a, 0), Num(a, 1) != 0);
@@ -202,6 +206,18 @@ namespace Host
             var go = Find(path);
             if (go == null)
                 throw new CommandException("no active object " + path);
+            return go;
+        }
+
+        /// <summary>
+        /// While a popup is open, NGUI takes taps only inside the topmost one (the one PopupManager has not paused).
+        /// </summary>
+        private static GameObject Reachable(string path)
+        {
+            var go = Require(path);
+            var top = UnityEngine.Object.FindObjectsOfType<Popup>().LastOrDefault(p => !p.IsPaused);
+            if (top != null && !top.GetComponentsInChildren<Transform>().Contains(go.transform))
+                throw new CommandException(path + " is behind a popup");
             return go;
         }
 

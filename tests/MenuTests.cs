@@ -179,6 +179,25 @@ public class MenuTests
     }
 
     [Fact]
+    public void TheFirstLobbyIsInTheLanguageOfLang()
+    {
+        var lang = Environment.GetEnvironmentVariable("LANG");
+        EngineHost.RegisterPrefab("Localization", new TextAsset("KEY,English,Russian\nlvl_0_1_dscr,Learn how to play.,Учись играть.\n"));
+        Environment.SetEnvironmentVariable("LANG", "ru_RU.UTF-8");
+        try
+        {
+            Play.Start();
+            Play.Do("wait 2", "click StoryBtn", "wait 1");
+            Assert.Equal("Учись играть.", Play.Find<TextMesh>("Caption").text);
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("LANG", lang);
+            EngineHost.RegisterPrefab("Localization", null);
+        }
+    }
+
+    [Fact]
     public void HowToPlayTabsAndBackAboutPopupAndLink()
     {
         Play.Start();

@@ -95,14 +95,15 @@ public class PoolInputScreenTests
         Assert.Equal("Horizontal_p2+", InputExtension.addPlayerPostfix("Horizontal+", 2));
         Assert.Equal("Jump_p1", InputExtension.addPlayerPostfix("Jump", 1));
 
-        var button = Make<Button>("btn");
+        var camera = Make<Camera>("cam");
+        camera.orthographic = true;
+        camera.tag = "MainCamera";
+        var button = Make<Button>("btn", 1);
+        button.gameObject.AddComponent<CircleCollider2D>();
         Clicks clicks = Listen(button);
-        button.SendMessage("OnMouseDown");
-        button.SendMessage("OnMouseUp");
+        Play.Do("mouse 712 360 down", "mouse 712 360 up");   // on the button: x 1 is 72 px right of the middle
         Assert.Equal(1, clicks.n);
-        button.SendMessage("OnMouseDown");
-        button.SendMessage("OnMouseExit");
-        button.SendMessage("OnMouseUp");
+        Play.Do("mouse 712 360 down", "mouse 800 360", "mouse 800 360 up");
         Assert.Equal(1, clicks.n);
     }
 

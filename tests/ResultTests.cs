@@ -144,8 +144,11 @@ public class ResultTests
     {
         Enter("lvl_1_1");
         var ai = Panel(2).rFactory;
-        Play.Do("click PauseBtn", "click PauseBtn");
-        Assert.Single(EngineHost.SceneRoots().SelectMany(r => r.GetComponentsInChildren<PausePopup>()));
+        Func<int> mine = () => Object.FindObjectsOfType<Unit>().Count(u => u.groupId == 1);
+        int units = mine();
+        Play.Do("click PauseBtn");
+        Assert.Equal("error: Unit1Btn is behind a popup", Host.Commands.Run("click Unit1Btn"));
+        Assert.Equal(units, mine());
         float time = Time.time, resources = ai.Value;
         Play.Do("wait 2");
         Assert.Equal(0, Time.timeScale);
@@ -155,6 +158,8 @@ public class ResultTests
         Assert.Null(Play.Find("PausePopup(Clone)"));
         Assert.Equal(1, Time.timeScale);
         Assert.True(Time.time > time + 0.9f);
+        Play.Do("click Unit1Btn");
+        Assert.Equal(units + 1, mine());
 
         var output = Output("click PauseBtn", "click RestartBtn", "wait 1");
         Assert.Contains("Analytics: BattleCompleted {Winner=Player2", output);

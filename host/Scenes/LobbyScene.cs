@@ -13,7 +13,6 @@ namespace Host
         {
             Cameras.MainCamera();
             var ui = Cameras.UIRoot();
-            Kit.Add<LocalizationSelector>(Kit.Root("LocalizationSelector"));
             Kit.Add<LobbyToInGamePasserCleaner>(Kit.Root("PasserCleaner"));
             Kit.Add<DataTest>(Kit.Root("DataTest"));
 

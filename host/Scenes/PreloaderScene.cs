@@ -1,5 +1,7 @@
 // The host's part: the "Preloader" scene (what Unity would load from Preloader.unity): the persistent
-// provider of shared services, and the Preloader that moves on to the lobby.
+// provider of shared services, the language chosen before any text is set, and the Preloader that moves
+// on to the lobby.
+using Assets.scripts.ZenviTia.Controllers;
 using UnityEngine;
 
 namespace Host
@@ -17,6 +19,7 @@ namespace Host
             Kit.Add<GameSettings>(provider);
             Object.DontDestroyOnLoad(provider);
 
+            Kit.Add<LocalizationSelector>(Kit.Root("LocalizationSelector"));
             Kit.Add<Preloader>(Kit.Root("Preloader"));
 
             Kit.ActivateRoots();

@@ -54,6 +54,17 @@ public static class Localization
         return string.IsNullOrEmpty(text) ? key : text;
     }
 
+    /// <summary>
+    /// stand-in only: forgets the texts, so the next call reads the "Localization" asset again (a new launch).
+    /// </summary>
+    internal static void Unload()
+    {
+        mLoaded = false;
+        mLanguages = new string[0];
+        mTexts.Clear();
+        mLanguageIndex = -1;
+    }
+
     private static void Load()
     {
         if (mLoaded)

@@ -99,6 +99,8 @@ namespace UnityEngine
 
         internal TextAsset(byte[] content) { this.content = content; }
 
+        public TextAsset(string text) : this(Encoding.UTF8.GetBytes(text)) { }
+
         public string text
         {
             get

@@ -18,13 +18,21 @@ namespace UnityEngine
         }
     }
 
-    public class Collider2D : Behaviour
+    public abstract class Collider2D : Behaviour
     {
+        public abstract bool OverlapPoint(Vector2 point);
     }
 
     public class CircleCollider2D : Collider2D
     {
         public float radius = 0.5f;
+
+        public override bool OverlapPoint(Vector2 point)
+        {
+            Vector3 scale = transform.lossyScale;
+            float r = radius * Mathf.Max(Mathf.Abs(scale.x), Mathf.Abs(scale.y));
+            return ((Vector2)transform.position - point).sqrMagnitude <= r * r;
+        }
     }
 
     public class PhysicsMaterial2D : Object

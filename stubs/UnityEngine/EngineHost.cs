@@ -39,10 +39,11 @@ namespace UnityEngine
         /// <summary>One frame: Time, Start for new behaviours, Update, Invoke timers, coroutines, end-of-frame Destroy, pending scene load.</summary>
         public static void Step(float deltaTime) { Engine.Step(deltaTime); }
 
-        /// <summary>Destroys every live object; keeps registrations and assets; resets Time, Input, the current scene and GUI state.</summary>
+        /// <summary>Destroys every live object; keeps registrations and assets; resets Time, Input, the current scene, GUI state and the loaded Localization.</summary>
         public static void Reset()
         {
             Engine.Reset();
+            Localization.Unload();
             QuitRequested = false;
             clickedGUI.Clear();
             GUITexts.Clear();

@@ -1,5 +1,7 @@
-// Stands in for UnityEngine.Input, Touch and TouchPhase: values are fed by host/ or tests.
+// Stands in for UnityEngine.Input, Touch and TouchPhase: values are fed by host/ or tests; the mouse messages
+// Unity sends to the 2D collider under the mouse (OnMouseDown/Up/Enter/Exit) go out at the start of each frame.
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -38,6 +40,8 @@ namespace UnityEngine
         static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
         static readonly Dictionary<string, ButtonState> buttons = new Dictionary<string, ButtonState>();
         static Touch[] currentTouches = new Touch[0];
+        static bool mouseHeld, mouseWasHeld;
+        static GameObject mouseDownOn, mouseOver;
 
         public static Vector3 mousePosition { get; set; } // setter: stand-in only
 
@@ -77,6 +81,9 @@ namespace UnityEngine
 
         public static void SetTouches(params Touch[] touches) { currentTouches = touches ?? new Touch[0]; }
 
+        /// <summary>Holds or releases the left mouse button.</summary>
+        public static void SetMouseButton(bool down) { mouseHeld = down; }
+
         internal static void BeginFrame()
         {
             foreach (ButtonState s in buttons.Values)
@@ -84,6 +91,38 @@ namespace UnityEngine
                 if (s.pendingDown) s.downFrame = Time.frameCount;
                 s.pendingDown = false;
             }
+            SendMouseEvents();
+        }
+
+        /// <summary>
+        /// As Unity before Update: OnMouseDown to the object whose active 2D collider is under the mouse (nearest the
+        /// orthographic main camera) when the button goes down, OnMouseUp to that object when it is released, wherever
+        /// the mouse is; OnMouseExit and OnMouseEnter when the object under the mouse changes.
+        /// </summary>
+        static void SendMouseEvents()
+        {
+            Camera camera = Camera.main;
+            Collider2D hit = camera == null ? null : Object.FindObjectsOfType<Collider2D>()
+                .Where(c => c.enabled && c.OverlapPoint(camera.ScreenToWorldPoint(mousePosition))).OrderBy(c => c.transform.position.z).FirstOrDefault();
+            GameObject over = hit != null ? hit.gameObject : null;
+            if (mouseHeld && !mouseWasHeld && over != null) Send(mouseDownOn = over, "OnMouseDown");
+            if (!mouseHeld)
+            {
+                Send(mouseDownOn, "OnMouseUp");
+                mouseDownOn = null;
+            }
+            if (over != mouseOver)
+            {
+                Send(mouseOver, "OnMouseExit");
+                Send(over, "OnMouseEnter");
+            }
+            mouseOver = over;
+            mouseWasHeld = mouseHeld;
+        }
+
+        static void Send(GameObject go, string message)
+        {
+            if (go != null) go.SendMessage(message, SendMessageOptions.DontRequireReceiver);
         }
 
         internal static void Reset()
@@ -92,6 +131,8 @@ namespace UnityEngine
             buttons.Clear();
             currentTouches = new Touch[0];
             mousePosition = Vector3.zero;
+            mouseHeld = mouseWasHeld = false;
+            mouseDownOn = mouseOver = null;
         }
         #endregion
     }
