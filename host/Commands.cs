@@ -342,6 +342,12 @@ namespace Host
                         ? " [finger drags from " + OnScreen(Private<Vector3>(finger, "fingerSrc")) + " to " + OnScreen(Private<Vector3>(finger, "fingerDst")) + "]"
                         : " [finger taps at " + OnScreen(c.transform.position) + "]");
                 }
+                else if (c is HelperControlPanelView)
+                {
+                    var view = (HelperControlPanelView)c;
+                    var on = view.helperControlPanel.playerLvlLayout.unitCreatorBtn.FirstOrDefault(b => b.transform.position + view.arrowPosShift == view.arrow.position);
+                    sb.AppendFormat(" [arrow{0} at {1}]", on != null ? " on " + on.name : "", OnScreen(view.arrow.position));
+                }
                 else if (c is ResourceFactory)
                     sb.AppendFormat(Inv, " [resources {0:0}/{1}]", ((ResourceFactory)c).Value, ((ResourceFactory)c).ResourceLimit);
                 else if (c is Buff)

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Assets.scripts.inGame.inGamePipeline;
 using UnityEngine;
@@ -125,9 +126,16 @@ public class TutorialTests
         var from = pet.transform.position;
         var at = Camera.main.WorldToScreenPoint(from);
         Play.Do("touch " + (int)at.x + " " + (int)at.y, "touch " + (int)at.x + " " + (int)(at.y - 100) + " moved",
-            "touch " + (int)at.x + " " + (int)(at.y - 200) + " moved", "touch end");
+            "touch " + (int)at.x + " " + (int)(at.y - 200) + " moved");
         Assert.True(pet.transform.position.y < from.y - 1);
-        Win(typeof(UltraSkillTutorialProcessingScenario));
+        Says("tutor_pet_attackMsg");
+        // The held pet has shot both units; one fast swipe throws it, and alone it brings the base below its mark.
+        at = Camera.main.WorldToScreenPoint(pet.transform.position);
+        Play.Do("touch end", "touch " + (int)at.x + " " + (int)at.y, "touch " + (int)(at.x - 90) + " " + (int)at.y + " moved",
+            "touch " + (int)(at.x - 180) + " " + (int)at.y + " moved", "touch end");
+        Says("tutor_pet_finishMsg");
+        Next();
+        Until(() => Lesson() == typeof(UltraSkillTutorialProcessingScenario) && Side(2).myBase != null);
 
         Says("tutor_ulta_startMsg");
         Stopped();
@@ -151,6 +159,28 @@ public class TutorialTests
         Assert.Equal(1f, Time.timeScale);
         Win(null);
         Assert.Equal("Tutorial_6_Battle(Clone)", ComponentProvider.GetProviderComponent<LobbyToInGamePasser>().currentInGameModel.name);
+    }
+
+    [Fact]
+    public void In_the_battle_after_the_lessons_the_helpers_arrow_goes_to_each_unit_button_it_picks_and_it_adds_no_units()
+    {
+        StartTutorial();
+        Play.Do("wait 1");
+        foreach (var next in new[] { typeof(SkillTutorialProcessingScenario), typeof(AssistantTutorialProcessingScenario),
+            typeof(UltraSkillTutorialProcessingScenario), typeof(RunnerTutorialProcessingScenario), null })
+            Win(next);
+        var helper = Object.FindObjectOfType<HelperControlPanel>();
+        var picks = new List<string>();
+        helper.fakeCreateUnitEventHandler += i => picks.Add("[arrow on Unit" + (i + 1) + "Btn at");
+        Play.Do("click Unit1Btn");
+        Assert.Single(Object.FindObjectsOfType<Unit>(), u => u.groupId == 1 && u.unitModel.unitViewType == "soldier");
+        for (var n = 1; n <= 8; n++)
+        {
+            Until(() => picks.Count >= n);
+            Assert.Contains(picks.Last(), Play.Show());
+        }
+        Assert.True(picks.Distinct().Count() > 1);
+        Assert.Empty(helper.myUnits);
     }
 
     [Fact]

@@ -38,7 +38,7 @@ namespace Host
             layout._unitAvailableAnim = new Animator[4];
             for (var i = 0; i < 4; i++)
             {
-                layout._unitCreatorBtn[i] = Kit.Button(controls, "Unit" + (i + 1) + "Btn");
+                layout._unitCreatorBtn[i] = Kit.Clicks(Kit.Go("Unit" + (i + 1) + "Btn", controls, -0.6f + 0.4f * i, -0.8f), null);
                 layout._unitCreatorBar[i] = Kit.Bar(layout._unitCreatorBtn[i].gameObject, "Bar");
                 layout._unitAvailableAnim[i] = Kit.Declare(Kit.Add<Animator>(layout._unitCreatorBtn[i].gameObject), AnimatorControllerParameterType.Bool, "available");
             }

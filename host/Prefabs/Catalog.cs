@@ -206,6 +206,21 @@ namespace Host
             return model;
         }
 
+        /// <summary>
+        /// The helper (the player's group, no base, no skills): it picks unit buttons as an AI would, with the player's
+        /// resource growth and prices, and its view points at each one it picks.
+        /// </summary>
+        public static HelperControlPanelModel Helper()
+        {
+            var model = new HelperControlPanelModel { groupId = 1, controlPanelViewType = "helper", iterCallT = 3f };
+            model.resourcesFactoryModel = new ResourceFactoryModel { rValue0 = 20, dRValue0 = 5, maxRValue = 80, t = 1f };
+            model.unitCreatorModels = Creators(1f);
+            model.additionalVisibleUnitModels = new List<UnitModel>();
+            model.additionalInvisibleUnitModels = new List<UnitModel>();
+            model.aimFinderModel = new AimFinderModel { radius = 20f };
+            return model;
+        }
+
         private static void Side(ControlPanelModel model, int baseHealth, float power)
         {
             model.baseUnitModel = Base(baseHealth);

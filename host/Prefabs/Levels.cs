@@ -13,8 +13,8 @@ namespace Host
         public const string SurvivalName = "Level_survival";
 
         /// <summary>
-        /// The five lessons, played in this order, then a plain battle whose win completes the tutorial
-        /// level (lvl_0_1) and unlocks the story.
+        /// The five lessons, played in this order, then a plain battle (with a helper that points at the unit
+        /// buttons) whose win completes the tutorial level (lvl_0_1) and unlocks the story.
         /// </summary>
         public static readonly string[] TutorialNames =
         {
@@ -46,7 +46,7 @@ namespace Host
                 Lesson<AssistantTutorialProcessingScenario>(), Lesson<UltraSkillTutorialProcessingScenario>(), Lesson<RunnerTutorialProcessingScenario>() };
             for (var i = 0; i < lessons.Length; i++)
                 TutorialLevel(TutorialNames[i], lessons[i], TutorialNames[i + 1]);
-            Model(TutorialNames[5], Catalog.Player(false, "rocketSkill", "healSkill"), Catalog.AI<StupidAIControlPanelModel>(0.8f, 600));
+            Model(TutorialNames[5], Catalog.Player(false, "rocketSkill", "healSkill"), Catalog.AI<StupidAIControlPanelModel>(0.8f, 600), Catalog.Helper());
         }
 
         /// <summary>A level prefab (registered under its name) with its sides, the player first.</summary>
@@ -106,7 +106,8 @@ namespace Host
 
         /// <summary>
         /// A lesson: the player has all the tools it teaches (rocket and heal skills, the base's jump in slot 4 of 5,
-        /// the ultra skill and a pet); the AI side is driven by the lesson and holds a base killer in the runner.
+        /// the ultra skill and a pet, upgraded in the pet lesson so that its one throw beats the lesson's last unit and
+        /// brings the enemy base below 90 %); the AI side is driven by the lesson and holds a base killer in the runner.
         /// </summary>
         private static void TutorialLevel(string name, BaseProcessingScenario lesson, string next)
         {
@@ -118,6 +119,8 @@ namespace Host
             var ai = Catalog.AI<StupidAIControlPanelModel>(0.7f, 600);
             if (lesson is RunnerTutorialProcessingScenario)
                 ai.additionalVisibleUnitModels.Add(Catalog.Sniper());
+            if (lesson is AssistantTutorialProcessingScenario)
+                player.assistantUnitPower = 4f;
             var model = Model(name, player, ai);
             model.nextInGameModelPrefabName = next;
             lesson.transform.parent = model.transform;

@@ -1,6 +1,7 @@
 // The host's part: the "inGame" scene (what Unity would load from inGame.unity): cameras, the NGUI
 // root, the two fields, the level layout with both sides' spawn points and HUD prefabs, and the
-// Zenject composition root with the battle installer and its prefabs.
+// Zenject composition root with the battle installer and its prefabs (the helper's view with its arrow among them).
+using System.Linq;
 using ModestTree.Zenject;
 using UnityEngine;
 
@@ -26,7 +27,9 @@ namespace Host
             layout._visibleField = field.transform;
             layout._unvisibleField = hiddenField.transform;
             layout._levelGUILayoutPrefab = levelGUI.GetComponent<LevelGUILayoutMB>();
-            layout._playerLevelLayout = new[] { Side(layout.gameObject, "PlayerSide", -1, playerGUI), Side(layout.gameObject, "AISide", 1, aiGUI) };
+            // A helper side (third, where a level has one) points at the player's buttons, so it shares the player's layout.
+            var player = Side(layout.gameObject, "PlayerSide", -1, playerGUI);
+            layout._playerLevelLayout = new[] { player, Side(layout.gameObject, "AISide", 1, aiGUI), player };
 
             var rootGo = Kit.Root("CompositionRoot");
             var context = Kit.Add<InGameCompositonContext>(rootGo);
@@ -76,7 +79,10 @@ namespace Host
             petBody = BattlePrefabs.Body<UnitAssistant>("UnitAssistant");
             cloud = BattlePrefabs.MessageCloud().gameObject;
             unitViews = BattlePrefabs.UnitViews();
-            panelViews = BattlePrefabs.PanelViews();
+            var helper = Kit.Add<HelperControlPanelView>(Kit.Prefab("HelperPanelView"));
+            helper.arrow = Kit.Go("Arrow", helper.gameObject).transform;
+            helper.arrowPosShift = new Vector3(0, 0.15f, 0);
+            panelViews = BattlePrefabs.PanelViews().Concat(new[] { new InGameCompositonContext.NamedPrefab { name = "helper", prefab = helper.gameObject } }).ToArray();
             modules = BattlePrefabs.Modules();
         }
     }
