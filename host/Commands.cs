@@ -28,7 +28,8 @@ namespace Host
             "wait <seconds>                 run frames (1/30 s) until that much real time passed\n" +
             "frames <n>                     run n frames\n" +
             "show                           the screen: active objects with labels, toggles, bars, buttons, texts, units,\n" +
-            "                               a lesson's highlight and finger, buffs, hit marks, resources; GUI texts\n" +
+            "                               a lesson's highlight and finger, the helper's arrow, buffs, hit marks,\n" +
+            "                               resources; GUI texts\n" +
             "gui <text>                     press an OnGUI button by its text\n" +
             "scene                          current scene name\n" +
             "help | quit";

@@ -18,8 +18,6 @@ public class HelperControlPanel : StupidAIControlPanel
         if ( fakeCreateUnitEventHandler != null )
             fakeCreateUnitEventHandler(uIndex);
     }
-    // Its creators only price its picks: disabled, they neither take the player's button clicks nor set its bars.
-    public override void run() { base.run(); unitCreators.ForEach(c => c.enabled = false); }
     public override void useSkill(int sIndex) { }
     public override void useUltraSkill(int usIndex) { }
     #endregion api

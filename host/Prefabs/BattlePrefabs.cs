@@ -38,7 +38,7 @@ namespace Host
             layout._unitAvailableAnim = new Animator[4];
             for (var i = 0; i < 4; i++)
             {
-                layout._unitCreatorBtn[i] = Kit.Clicks(Kit.Go("Unit" + (i + 1) + "Btn", controls, -0.6f + 0.4f * i, -0.8f), null);
+                layout._unitCreatorBtn[i] = UnitButton(controls, i);
                 layout._unitCreatorBar[i] = Kit.Bar(layout._unitCreatorBtn[i].gameObject, "Bar");
                 layout._unitAvailableAnim[i] = Kit.Declare(Kit.Add<Animator>(layout._unitCreatorBtn[i].gameObject), "available");
             }
@@ -57,10 +57,30 @@ namespace Host
             return layout;
         }
 
-        /// <summary>The AI side's anchors: skill slots only, nothing to click.</summary>
-        public static PlayerGUILayoutMB AIGUI()
+        /// <summary>Unit button i of a row along the bottom of the screen.</summary>
+        private static UIButton UnitButton(GameObject controls, int i)
         {
-            var go = Kit.Prefab("AIGUI");
+            return Kit.Clicks(Kit.Go("Unit" + (i + 1) + "Btn", controls, -0.6f + 0.4f * i, -0.8f), null);
+        }
+
+        /// <summary>
+        /// The helper's anchors: hidden unit buttons where the player's are, for its arrow to point at (its creators
+        /// take no click of the player's).
+        /// </summary>
+        public static PlayerGUILayoutMB HelperGUI()
+        {
+            var layout = AIGUI("HelperGUI");
+            var controls = Kit.Hidden("Controls", layout.gameObject);
+            layout._unitCreatorBtn = new UIButton[4];
+            for (var i = 0; i < 4; i++)
+                layout._unitCreatorBtn[i] = UnitButton(controls, i);
+            return layout;
+        }
+
+        /// <summary>The AI side's anchors: skill slots only, nothing to click.</summary>
+        public static PlayerGUILayoutMB AIGUI(string name = "AIGUI")
+        {
+            var go = Kit.Prefab(name);
             var layout = Kit.Add<PlayerGUILayoutMB>(go);
             layout._uiRoot = go.transform;
             layout._skillSlotPos = new Transform[5];

@@ -10,7 +10,7 @@ namespace Host
     public static class InGameScene
     {
         /// <summary>Prefab assets the scene's fields point at (made once; assets outlive scene loads).</summary>
-        private static GameObject playerGUI, aiGUI, levelGUI, unitBody, baseBody, petBody, cloud;
+        private static GameObject playerGUI, aiGUI, helperGUI, levelGUI, unitBody, baseBody, petBody, cloud;
         private static InGameCompositonContext.NamedPrefab[] unitViews, panelViews, modules;
 
         public static void Build()
@@ -27,9 +27,11 @@ namespace Host
             layout._visibleField = field.transform;
             layout._unvisibleField = hiddenField.transform;
             layout._levelGUILayoutPrefab = levelGUI.GetComponent<LevelGUILayoutMB>();
-            // A helper side (third, where a level has one) points at the player's buttons, so it shares the player's layout.
-            var player = Side(layout.gameObject, "PlayerSide", -1, playerGUI);
-            layout._playerLevelLayout = new[] { player, Side(layout.gameObject, "AISide", 1, aiGUI), player };
+            layout._playerLevelLayout = new[]
+            {
+                Side(layout.gameObject, "PlayerSide", -1, playerGUI), Side(layout.gameObject, "AISide", 1, aiGUI),
+                Side(layout.gameObject, "HelperSide", -1, helperGUI)
+            };
 
             var rootGo = Kit.Root("CompositionRoot");
             var context = Kit.Add<InGameCompositonContext>(rootGo);
@@ -46,7 +48,7 @@ namespace Host
             Kit.ActivateRoots();
         }
 
-        /// <summary>One side's spawn points: dir -1 is the left (player), 1 the right (AI).</summary>
+        /// <summary>One side's spawn points: dir -1 is the left (player and helper), 1 the right (AI).</summary>
         private static PlayerLevelLayoutMB Side(GameObject parent, string name, int dir, GameObject gui)
         {
             var side = Kit.Add<PlayerLevelLayoutMB>(Kit.Go(name, parent));
@@ -73,6 +75,7 @@ namespace Host
                 return;
             playerGUI = BattlePrefabs.PlayerGUI().gameObject;
             aiGUI = BattlePrefabs.AIGUI().gameObject;
+            helperGUI = BattlePrefabs.HelperGUI().gameObject;
             levelGUI = BattlePrefabs.LevelGUI().gameObject;
             unitBody = BattlePrefabs.Body<Unit>("Unit");
             baseBody = BattlePrefabs.BaseBody();
