@@ -99,7 +99,10 @@ namespace Host
         {
             var player = Kit.Add<ControlPanelView>(Kit.Prefab("PlayerPanelView"));
             var ai = Kit.Add<HiddenControlPanelView>(Kit.Prefab("AIPanelView"));
-            return new[] { Named("player", player.gameObject), Named("ai", ai.gameObject) };
+            var helper = Kit.Add<HelperControlPanelView>(Kit.Prefab("HelperPanelView"));
+            helper.arrow = Kit.Go("Arrow", helper.gameObject).transform;
+            helper.arrowPosShift = new Vector3(0, 0.15f, 0);
+            return new[] { Named("player", player.gameObject), Named("ai", ai.gameObject), Named("helper", helper.gameObject) };
         }
 
         #endregion

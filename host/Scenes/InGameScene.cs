@@ -1,7 +1,6 @@
 // The host's part: the "inGame" scene (what Unity would load from inGame.unity): cameras, the NGUI
 // root, the two fields, the level layout with both sides' spawn points and HUD prefabs, and the
-// Zenject composition root with the battle installer and its prefabs (the helper's view with its arrow among them).
-using System.Linq;
+// Zenject composition root with the battle installer and its prefabs.
 using ModestTree.Zenject;
 using UnityEngine;
 
@@ -82,10 +81,7 @@ namespace Host
             petBody = BattlePrefabs.Body<UnitAssistant>("UnitAssistant");
             cloud = BattlePrefabs.MessageCloud().gameObject;
             unitViews = BattlePrefabs.UnitViews();
-            var helper = Kit.Add<HelperControlPanelView>(Kit.Prefab("HelperPanelView"));
-            helper.arrow = Kit.Go("Arrow", helper.gameObject).transform;
-            helper.arrowPosShift = new Vector3(0, 0.15f, 0);
-            panelViews = BattlePrefabs.PanelViews().Concat(new[] { new InGameCompositonContext.NamedPrefab { name = "helper", prefab = helper.gameObject } }).ToArray();
+            panelViews = BattlePrefabs.PanelViews();
             modules = BattlePrefabs.Modules();
         }
     }
