@@ -347,7 +347,7 @@ namespace Host
                     sb.AppendFormat(" [text \"{0}\"]", ((TextMesh)c).text);
                 else if (c is Unit)
                     sb.Append(DescribeUnit((Unit)c));
-                else if (c is Folower && c.transform.localScale.x > 0)
+                else if (c is Folower && c.transform.localScale.x > 0 && c.transform.parent.GetComponent<Animator>().GetBool("show"))
                 {
                     var target = Private<Transform>(c, "target");
                     sb.AppendFormat(" [highlight on {0} at {1}]", target != null ? target.name : "", OnScreen(c.transform.position));

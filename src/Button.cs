@@ -138,22 +138,24 @@ public class Button : MonoBehaviour, Clickable
 
         if (axisNames != null && axisNames.Length > 0)
         {
+            bool wasAllAxisOk = true;
             for (int i = 0; i < axisNames.Length; i++)
             {
-                // Each axis fires once per crossing into its direction. It must return to zero or
-                // the opposite side before it can fire again. axisDirs must be at least as long as
-                // axisNames.
+                // The axes fire once when all of them are in their directions, whichever came
+                // first. One must return to zero or the opposite side before they can fire again.
+                // axisDirs must be at least as long as axisNames.
                 if (Input.GetAxis(axisNames[i]) * axisDirs[i] <= 0)
                 {
                     prevAxisOk[i] = false;
                     return;
                 }
-                if (prevAxisOk[i])
-                {
-                    return;
-                }
+                wasAllAxisOk &= prevAxisOk[i];
 
                 prevAxisOk[i] = true;
+            }
+            if (wasAllAxisOk)
+            {
+                return;
             }
 
             foreach (OnClickListener l in ls)

@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Collections.Generic;
+using System.Runtime.CompilerServices;
 using UnityEngine;
 
 /*
@@ -52,19 +53,23 @@ public class InGThreadReturner : MonoBehaviour
     {
         public GThreadSynchronizeInvoke(InGThreadReturner threadReturner)
         {
+            this.threadReturner = threadReturner;
             threadReturner.addJumper(this);
         }
 
-        private Delegate method;
-        private object[] args;
-        private bool _isDone = false;
+        private readonly InGThreadReturner threadReturner;
+        //calls from other threads wait here until the main thread runs them
+        private readonly Queue<KeyValuePair<Delegate, object[]>> calls = new Queue<KeyValuePair<Delegate, object[]>>();
 
         public IAsyncResult BeginInvoke(Delegate method, object[] args)
         {
-            this.method = method;
-            this.args = args;
+            lock (calls)
+            {
+                calls.Enqueue(new KeyValuePair<Delegate, object[]>(method, args));
+            }
 
-            _isDone = true;
+            //threadReturner drops a jumper once it has run, so each call hands it on again
+            threadReturner.addJumper(this);
             return null;
         }
 
@@ -86,12 +91,32 @@ public class InGThreadReturner : MonoBehaviour
         //---
         public bool isDone()
         {
-            return _isDone;
+            lock (calls)
+            {
+                return calls.Count > 0;
+            }
         }
 
         public void inGThread()
         {
-            method.DynamicInvoke(args);
+            KeyValuePair<Delegate, object[]>[] pending;
+            lock (calls)
+            {
+                pending = calls.ToArray();
+                calls.Clear();
+            }
+
+            foreach (var call in pending)
+            {
+                try
+                {
+                    call.Key.DynamicInvoke(call.Value);
+                }
+                catch (Exception e)
+                {
+                    Debug.LogException(e);
+                }
+            }
         }
     }
 
@@ -117,6 +142,8 @@ public class InGThreadReturner : MonoBehaviour
         return self;
     }
 
+    //addJumper is also called from other threads (GThreadSynchronizeInvoke.BeginInvoke), so it never runs during Update
+    [MethodImpl(MethodImplOptions.Synchronized)]
     public void addJumper(ThreadJumper newTJumper)
     {
         if (newTJumper == null) return;
@@ -125,6 +152,7 @@ public class InGThreadReturner : MonoBehaviour
         newTJumpers.Add(newTJumper);
     }
 
+    [MethodImpl(MethodImplOptions.Synchronized)]
     void Update()
     {
         if (newTJumpers.Count > 0)

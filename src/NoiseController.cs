@@ -17,7 +17,7 @@ public class NoiseController : MonoBehaviour
     public int _noiseTextureDownsample = 4;
 
     /// <summary>
-    /// Created lazily. It stays null when no shader is assigned, and then the image is not blitted.
+    /// Created lazily. It stays null when no shader is assigned, and then the image passes through unchanged.
     /// </summary>
     private Material noiseMat
     {
@@ -63,7 +63,8 @@ public class NoiseController : MonoBehaviour
         if (_noiseMat != null)
         {
             // DestroyImmediate is used because the component also runs in edit mode, where Destroy
-            // is not allowed.
+            // is not allowed. The noise texture is the material's own, so it goes with it.
+            DestroyImmediate(_noiseMat.GetTexture("_NoiseTex"));
             DestroyImmediate(_noiseMat);
         }
 
@@ -77,6 +78,10 @@ public class NoiseController : MonoBehaviour
             //we use _params xy to pass random offset then sample in noiseTex to dis rondom
             noiseMat.SetVector("_params", new Vector4(Random.value, Random.value, _noiseLevel, 0));
             Graphics.Blit(srcTexture, dstTexture, noiseMat);
+        }
+        else
+        {
+            Graphics.Blit(srcTexture, dstTexture);
         }
     }
 
@@ -106,6 +111,7 @@ public class NoiseController : MonoBehaviour
         // color takes effect.
         if (_noiseMat != null)
         {
+            DestroyImmediate(_noiseMat.GetTexture("_NoiseTex"));
             DestroyImmediate(_noiseMat);
         }
         _noiseMat = createMaterial();

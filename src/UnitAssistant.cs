@@ -173,13 +173,13 @@ public class UnitAssistant : Unit
 	}
 
 	/// <summary>
-	/// Radius is the distance from Anchor to the spawn position, so SetAnchor must be called before
+	/// Radius is the distance in the 2D plane from Anchor to the spawn position, so SetAnchor must be called before
 	/// Start.
 	/// </summary>
 	protected override void Start()
 	{
 		this.startPos = this.cachedTransform.position;
-		this.radiusSqrt = (this.Anchor - this.startPos).sqrMagnitude;
+		this.radiusSqrt = ((Vector2)(this.Anchor - this.startPos)).sqrMagnitude;
 		this.Radius = Mathf.Sqrt(this.radiusSqrt);
 		
 		base.Start();

@@ -197,7 +197,7 @@ public class UnitAssistantView : UnitView
     {
         if (unitAssistant.controlType != UnitAssistant.ControlType.freeMovement)
         {
-            base.UpdateScaleOnX();
+            base.UpdateRotation();
         }
     }
 

@@ -120,9 +120,9 @@ public class UnitView : MonoBehaviour, IView
             hitOnUnitView.transform.position = transform.position +
                 (unitAgressorView.transform.position - transform.position).normalized*hitOnUnitViewDistance;
 
-            // Vector2.Angle is unsigned (0..180), so aggressors above and below the same
-            // horizontal line give the same rotation.
-            var angle = Vector2.Angle(
+            // A signed angle (-180..180), so an aggressor below the victim turns the effect
+            // downward, toward it.
+            var angle = Vector2.SignedAngle(
                 Vector2.right,
                 unitAgressorView.transform.position - transform.position
             );

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -144,6 +145,14 @@ public class NetworkAndTasksTests : IDisposable
         StepUntil(() => invoked != 0);
         Assert.Equal(7, invoked);
         Assert.Equal(mainThread, back);
+
+        // Later calls, two of them from two threads before one frame, each come back with their own argument.
+        var got = new List<int>();
+        var callers = new[] { 8, 9 }.Select(x => new Thread(() => sync.BeginInvoke(new Action<int>(got.Add), new object[] { x }))).ToList();
+        callers.ForEach(t => t.Start());
+        callers.ForEach(t => t.Join());
+        StepUntil(() => got.Count == 2);
+        Assert.Equal(new[] { 8, 9 }, got.OrderBy(x => x));
     }
 
     [Fact]

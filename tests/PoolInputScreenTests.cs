@@ -141,6 +141,16 @@ public class PoolInputScreenTests
             EngineHost.Step(0.1f);
         }
         Assert.Equal(2, axisClicks.n);  // once per crossing into the negative side
+
+        var pair = Make<Button>("pair");
+        pair.axisNames = new[] { "Kick", "Jump" };
+        pair.axisDirs = new[] { -1, 1 };
+        Clicks pairClicks = Listen(pair);
+        EngineHost.Step(0.1f);
+        Input.SetAxis("Jump", 1);
+        EngineHost.Step(0.1f);
+        EngineHost.Step(0.1f);
+        Assert.Equal(1, pairClicks.n);  // once when the second axis joins the first, whichever came first
     }
 
     #endregion

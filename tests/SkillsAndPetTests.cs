@@ -216,5 +216,12 @@ public class SkillsAndPetTests
         Assert.Empty(aiPet.SightProvider.currentSights);
         Panel(2).IsLockAssistantSetTarget = false;
         Assert.Single(aiPet.SightProvider.currentSights);
+
+        // Thrown into the fight it has no sight, and unlocking gives it none.
+        aiPet.controlType = UnitAssistant.ControlType.freeMovement;
+        Panel(2).IsLockAssistantSetTarget = true;
+        Panel(2).IsLockAssistantSetTarget = false;
+        Play.Do("frames 1");
+        Assert.Empty(aiPet.SightProvider.currentSights);
     }
 }

@@ -115,6 +115,9 @@ public class TutorialTests
         Play.Do("click Skill1Btn", "touch " + ScreenAt(target.transform.position), "touch end", "wait 1");
         Assert.Null(Msg());
         Assert.Equal(1f, Time.timeScale);
+        // The pet, the skill slot and the four unit buttons are all highlighted at once.
+        Says("tutor_skill_useAllMsg");
+        Assert.Equal(6, Play.Show().Split(new[] { "[highlight on" }, StringSplitOptions.None).Length - 1);
         Win(typeof(AssistantTutorialProcessingScenario));
 
         Says("tutor_pet_startMsg");

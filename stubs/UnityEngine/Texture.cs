@@ -1,5 +1,6 @@
 // Stands in for UnityEngine's Texture, Texture2D (with a small PNG decoder), RenderTexture, Material, Shader and Graphics.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
 
@@ -64,16 +65,25 @@ namespace UnityEngine
 
     public class Material : Object
     {
+        readonly Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
+
         public Material(Shader shader) { }
 
         public void SetVector(string name, Vector4 value) { }
-        public void SetTexture(string name, Texture value) { }
+        public void SetTexture(string name, Texture value) { textures[name] = value; }
+
+        public Texture GetTexture(string name)
+        {
+            Texture value;
+            return textures.TryGetValue(name, out value) ? value : null;
+        }
     }
 
     public static class Graphics
     {
         /// <summary>Nothing is rendered.</summary>
         public static void Blit(Texture source, RenderTexture dest, Material mat) { }
+        public static void Blit(Texture source, RenderTexture dest) { }
     }
 
     internal static class PngDecoder

@@ -20,6 +20,7 @@ namespace UnityEngine
         public static float Dot(Vector2 a, Vector2 b) { return a.x * b.x + a.y * b.y; }
         public static float Distance(Vector2 a, Vector2 b) { return (a - b).magnitude; }
         public static float Angle(Vector2 from, Vector2 to) { return Vector3.Angle(from, to); }
+        public static float SignedAngle(Vector2 from, Vector2 to) { return from.x * to.y - from.y * to.x < 0 ? -Angle(from, to) : Angle(from, to); }
         public static Vector2 MoveTowards(Vector2 current, Vector2 target, float maxDelta)
         {
             Vector2 d = target - current; float m = d.magnitude;

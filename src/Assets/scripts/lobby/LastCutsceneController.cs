@@ -148,9 +148,9 @@ namespace Assets.scripts.lobby
         }
 
         /// <summary>
-        /// Fills the labels starting from firstHelperIndex and returns the next index, or -1 once a
-        /// label goes past the end; e.g. 5 names on 3 labels give pages 0-2, then 3-4 with one
-        /// blank.
+        /// Fills the labels starting from firstHelperIndex and returns the next index, or -1 once the
+        /// names run out; e.g. 5 names on 3 labels give pages 0-2, then 3-4 with one blank, and 6
+        /// names give pages 0-2 and 3-5.
         /// </summary>
         private int FillHelperLabels(int firstHelperIndex)
         {
@@ -172,7 +172,7 @@ namespace Assets.scripts.lobby
                 }
             }
 
-            return index;
+            return index < helpers.Length ? index : -1;
         }
 
 

@@ -119,7 +119,10 @@ namespace Assets.scripts.inGame.inGamePipeline
                     winnerControlPanels.Add(aCp);
                 }
                 else
+                {
+                    losserGroupIds.Add(aCp.groupId);
                     losserControlPanels.Add(aCp);
+                }
             });
         }
         protected virtual void onGameCompleted(ControlPanel cp)

@@ -473,13 +473,9 @@ namespace Assets.scripts.inGame.inGamePipeline
 		{
 			var newAccent = freeAccent[0];
 
-			// The show animation starts only for the first highlight taken from the pool. Later
-			// highlights rely on the animator already being in the shown state.
-			if (busyAccent.Count <= 0)
-			{
-				var anim = accentAnimators[newAccent];
-				anim.SetBool("show", true);
-			}
+			// Each highlight has its own animator, so each one taken from the pool is shown.
+			var anim = accentAnimators[newAccent];
+			anim.SetBool("show", true);
 
 			freeAccent.RemoveAt(0);
 			busyAccent.Add(newAccent);

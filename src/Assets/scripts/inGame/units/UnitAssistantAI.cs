@@ -159,7 +159,7 @@ namespace Assets.scripts.inGame.units
 		private void OnIsLockSetTarget() {
 			if (this.assistant.IsLockSetTarget) {
 				this.TurnOffSighting();
-			} else {
+			} else if (this.assistant.controlType == UnitAssistant.ControlType.fixedPos) {
 				this.TryCreateSight();
 			}
 		}
