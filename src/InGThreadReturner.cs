@@ -142,7 +142,8 @@ public class InGThreadReturner : MonoBehaviour
         return self;
     }
 
-    //addJumper is also called from other threads (GThreadSynchronizeInvoke.BeginInvoke), so it never runs during Update
+    //addJumper is also called from other threads (GThreadSynchronizeInvoke.BeginInvoke),
+    //so it never runs during Update
     [MethodImpl(MethodImplOptions.Synchronized)]
     public void addJumper(ThreadJumper newTJumper)
     {

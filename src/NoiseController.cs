@@ -17,7 +17,8 @@ public class NoiseController : MonoBehaviour
     public int _noiseTextureDownsample = 4;
 
     /// <summary>
-    /// Created lazily. It stays null when no shader is assigned, and then the image passes through unchanged.
+    /// Created lazily. It stays null when no shader is assigned, and then the image passes through
+    /// unchanged.
     /// </summary>
     private Material noiseMat
     {

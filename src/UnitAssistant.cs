@@ -173,8 +173,8 @@ public class UnitAssistant : Unit
 	}
 
 	/// <summary>
-	/// Radius is the distance in the 2D plane from Anchor to the spawn position, so SetAnchor must be called before
-	/// Start.
+	/// Radius is the distance in the 2D plane from Anchor to the spawn position, so SetAnchor must be
+	/// called before Start.
 	/// </summary>
 	protected override void Start()
 	{
