@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-/// <summary>Jobs 9 (battle: sides, units and their rules) and 17 (unit views), in story levels 1 and 5.</summary>
+/// <summary>The battle (sides, units and their rules) and the unit views, in story levels 1 and 5.</summary>
 public class BattleTests
 {
     /// <summary>Unlocks every level (DataTest's button), restarts, starts the level from the lobby; returns the player's panel.</summary>

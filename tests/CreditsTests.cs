@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-/// <summary>Job 16: the credits the last story level's win moves to, with the finish popup.</summary>
+/// <summary>The credits the last story level's win moves to, with the finish popup.</summary>
 public class CreditsTests
 {
     /// <summary>The helper file LastCutsceneController reads: English only when no language is set.</summary>

@@ -8,7 +8,7 @@ using UnityEngine;
 using Utils.SingletonComponentProvider;
 using Xunit;
 
-/// <summary>Jobs 5 (upgrades popup), 6 (sound and music), 7 (language) and 8 (menu popups and links).</summary>
+/// <summary>The upgrades popup, sound and music, language, and the menu popups and links.</summary>
 public class MenuTests
 {
     static bool Shown(string path) { return Play.Find(path) != null; }

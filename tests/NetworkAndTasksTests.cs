@@ -9,7 +9,7 @@ using System.Threading;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 19 (network requests) and 20 (background work).</summary>
+/// <summary>Network requests and background work.</summary>
 public class NetworkAndTasksTests : IDisposable
 {
     // A 3x2 RGB PNG: top row red, green, blue; bottom row white, black, black.

@@ -7,7 +7,7 @@ using Host;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 21 (object pool), 22 (input helpers) and 23 (camera and screen helpers).</summary>
+/// <summary>The object pool, the input helpers and the camera and screen helpers.</summary>
 public class PoolInputScreenTests
 {
     class Pooled : PoolableMonoBehaviour

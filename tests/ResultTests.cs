@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-/// <summary>Jobs 12 (survival), 13 (story result) and 14 (pause), played from the lobby.</summary>
+/// <summary>Survival, the story result and pause, played from the lobby.</summary>
 public class ResultTests
 {
     private string save;

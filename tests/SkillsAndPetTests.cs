@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-/// <summary>Jobs 10 (skills from their slots) and 11 (the pet), played in story levels and the runner lesson.</summary>
+/// <summary>Skills from their slots and the pet, played in story levels and the runner lesson.</summary>
 public class SkillsAndPetTests
 {
     /// <summary>Opens a story level with every level unlocked (DataTest's button), drops the items on their slots, plays.</summary>

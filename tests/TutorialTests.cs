@@ -7,7 +7,7 @@ using Utils.SingletonComponentProvider;
 using Xunit;
 using Object = UnityEngine.Object;
 
-/// <summary>Job 15: the five lessons, played from the lobby's tutorial button.</summary>
+/// <summary>The five lessons, played from the lobby's tutorial button.</summary>
 public class TutorialTests
 {
     private static string L(string key) { return Localization.Get(key); }
