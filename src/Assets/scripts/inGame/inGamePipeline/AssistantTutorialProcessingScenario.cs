@@ -23,8 +23,8 @@ namespace Assets.scripts.inGame.inGamePipeline
 
 			preWinPhrases = new List<string>() { Localization.Get("tutor_pet_finishMsg") };
 			StopEnemyAI();
-			// -1 sets every bit, so all input is locked until the tutorial unlocks specific bits.
-			LockPlayerInput(-1);
+			// All sets every bit, so all input is locked until the tutorial unlocks specific bits.
+			LockPlayerInput(PlayerInput.All);
 			Invoke(TutorEnter, 3);
 		}
 
@@ -104,7 +104,7 @@ namespace Assets.scripts.inGame.inGamePipeline
 			weapon.RestoringTime *= 0.5f;
 			weapon.RestoringDelay *= 0.5f;
 			weapon.WarmingChanged += OnAssistantWeaponWarmingChanged;
-			UnlockPlayerInput(1 << 16);
+			UnlockPlayerInput(PlayerInput.PetMove);
 		}
 
 		private void OnAssistantWeaponWarmingChanged(AssistantWeapon sender, float prevWarmin)
@@ -151,7 +151,7 @@ namespace Assets.scripts.inGame.inGamePipeline
 		private void OnUnitDestroyed2(Unit sender)
 		{
 			sender.Destroyed -= OnUnitDestroyed2;
-			LockPlayerInput(1 << 16);
+			LockPlayerInput(PlayerInput.PetMove);
 			Invoke(ShowSecondMessage, 2);
 		}
 
@@ -161,7 +161,7 @@ namespace Assets.scripts.inGame.inGamePipeline
 
 			AssistantWeapon weapon = playerControlPanel.assistant.rangeWeapon;
 			weapon.WarmingChanged -= OnAssistantWeaponWarmingChanged;
-			UnlockPlayerInput(1 << 15);
+			UnlockPlayerInput(PlayerInput.PetSwitchMode);
 
 			Vector3 petPos = UICamera.mainCamera.ScreenToWorldPoint(Camera.main.WorldToScreenPoint(playerControlPanel.assistant.transform.position));
 			ShowGesture(petPos, petPos + Vector3.left * 0.5f, 0.3f);

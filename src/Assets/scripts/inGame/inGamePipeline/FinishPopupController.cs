@@ -29,7 +29,7 @@ namespace Assets.scripts.inGame.inGamePipeline
                 {
                     var winPopup = aPopup as WinPopup;
                     winPopup.init(context.lvlModel, context.GotStars, context.GotUpgradePoints, context.AvailableUpgradePoints,
-                                  context.PlayerStatistaics, context.AilnStatistics);
+                                  context.PlayerStatistaics, context.AiStatistics);
                 },
                 delegate(Popup aPopup)
                 {

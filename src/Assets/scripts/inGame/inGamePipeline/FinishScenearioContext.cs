@@ -8,7 +8,7 @@ namespace Assets.scripts.inGame.inGamePipeline
     /// </summary>
     public class FinishScenearioContext
     {
-        public List<InGameStatistic> AilnStatistics { get; set; }
+        public List<InGameStatistic> AiStatistics { get; set; }
         public List<InGameStatistic> PlayerStatistaics { get; set; }
         public int AvailableUpgradePoints { get; set; }
         public int GotStars { get; set; }

@@ -13,8 +13,8 @@ namespace Assets.scripts.inGame.inGamePipeline
 		{
 			base.OnLvlRunned();
 
-			// Only bits 12 and 13 are locked at the start; the rest of the input stays usable.
-			LockPlayerInput(1 << 12 | 1 << 13);
+			// Only Skill4 and Skill5 are locked at the start; the rest of the input stays usable.
+			LockPlayerInput(PlayerInput.Skill4 | PlayerInput.Skill5);
 
 			Invoke(ShowMessage1, 9);
 		}		
@@ -55,8 +55,8 @@ namespace Assets.scripts.inGame.inGamePipeline
 		private void ShowMessage2()
 		{		
 			SetTimeScale(0);
-			// All input is locked, and ShowMessage3 then reopens only bit 12 for the skill.
-			LockPlayerInput(-1);
+			// All input is locked, and ShowMessage3 then reopens only Skill4 for the skill.
+			LockPlayerInput(PlayerInput.All);
 			ShowMessageToPlayer(Localization.Get("tutor_runner_trashMsg"));
 
 			Invoke(() =>
@@ -82,7 +82,7 @@ namespace Assets.scripts.inGame.inGamePipeline
 			Transform targetAim = levelLayout.playerLevelLayout[0].skillSlotPos[3];
 			AddAccentOnWhatever(targetAim, 1, true);
 			ShowGesture(targetAim.position);
-			UnlockPlayerInput(1 << 12);
+			UnlockPlayerInput(PlayerInput.Skill4);
 			playerControlPanel.skillSlots[3].skill.UsingStartedEvent += OnUseSkill;
 		}
 
@@ -92,8 +92,8 @@ namespace Assets.scripts.inGame.inGamePipeline
 			HideMessageToPlayer();
 			HideAccentOnWhatever();
 			HideGesture();
-			// Passing -1 unlocks every input bit.
-			UnlockPlayerInput(-1);
+			// Passing All unlocks every input bit.
+			UnlockPlayerInput(PlayerInput.All);
 			// Half speed leaves time to watch the skill hit.
 			SetTimeScale(0.5f);
 			enemyControlPanel.myBase.GotDamage+=OnDamageBigAss;

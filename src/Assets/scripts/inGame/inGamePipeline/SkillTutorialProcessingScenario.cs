@@ -22,7 +22,7 @@ namespace Assets.scripts.inGame.inGamePipeline
 			// level start.
 			healSkillWeapon = (SimpleWeapon)((WeaponSkill)playerControlPanel.skillSlots[1].skill).weapon;
 			StopEnemyAI();
-			LockPlayerInput(-1);
+			LockPlayerInput(PlayerInput.All);
 			FirstUnitPack();
 		}
 
@@ -90,7 +90,7 @@ namespace Assets.scripts.inGame.inGamePipeline
 			Transform targetAim = levelLayout.playerLevelLayout[0].skillSlotPos[0];
 			ShowGesture(targetAim.position, UICamera.mainCamera.ScreenToWorldPoint(Camera.main.WorldToScreenPoint(unitRocketTarget.transform.position)), 1);
 			ShowMessageToPlayer(Localization.Get("tutor_skill_rocketMsg"));
-			UnlockPlayerInput(1 << 9);
+			UnlockPlayerInput(PlayerInput.Skill1);
 			playerControlPanel.skillSlots[0].skill.ResetCooldown();
 			// SkillPass is held on only while the scripted skill use is pending.
 			playerControlPanel.myBase.SkillPass = true;
@@ -135,9 +135,9 @@ namespace Assets.scripts.inGame.inGamePipeline
 			HideNextButton();
 			HideMessageToPlayer();
 			HideAccentOnWhatever();
-			// Every input is unlocked except bits 17 and 10; bit 10 is opened later for the heal
+			// Every input is unlocked except PauseButton and Skill2; Skill2 is opened later for the heal
 			// lesson.
-			UnlockPlayerInput(-1 & ~(1 << 17 | 1 << 10));
+			UnlockPlayerInput(PlayerInput.All & ~(PlayerInput.PauseButton | PlayerInput.Skill2));
 			SetTimeScale(1);
 			enemyControlPanel.rFactory.Value = 0;
 			RunEnemyAI();
@@ -171,8 +171,8 @@ namespace Assets.scripts.inGame.inGamePipeline
 		private void ShowSecondMessage(Unit almostDeathUnit)
 		{
 			SetTimeScale(0);
-			LockPlayerInput(-1);
-			UnlockPlayerInput(1 << 10); 
+			LockPlayerInput(PlayerInput.All);
+			UnlockPlayerInput(PlayerInput.Skill2); 
 			Vector3 skillPos = levelLayout.playerLevelLayout[0].skillSlotPos[1].position;
 			ShowGesture(skillPos, UICamera.mainCamera.ScreenToWorldPoint(Camera.main.WorldToScreenPoint(almostDeathUnit.transform.position)), 1);
 			ShowMessageToPlayer(Localization.Get("tutor_skill_healMsg"));
@@ -181,20 +181,20 @@ namespace Assets.scripts.inGame.inGamePipeline
 			
 			playerControlPanel.myBase.SkillPass = true;
 			
-			playerControlPanel.skillSlots[1].skill.UsingStartedEvent += OnHillUsing;
+			playerControlPanel.skillSlots[1].skill.UsingStartedEvent += OnHealUsing;
 		}
 
 
-		private void OnHillUsing(Skill sender)
+		private void OnHealUsing(Skill sender)
 		{
-			sender.UsingStartedEvent -= OnHillUsing;
+			sender.UsingStartedEvent -= OnHealUsing;
 			playerControlPanel.myBase.SkillPass = false;			
 			HideMessageToPlayer();
 			HideGesture();
 			SetTimeScale(1);
 			enemyControlPanel.rFactory.Value = 0;
-			// Everything is unlocked except bit 17, which stays locked for the rest of the lesson.
-			UnlockPlayerInput(-1 & ~(1 << 17));
+			// Everything is unlocked except PauseButton, which stays locked for the rest of the lesson.
+			UnlockPlayerInput(PlayerInput.All & ~PlayerInput.PauseButton);
 		}
 	}
 }

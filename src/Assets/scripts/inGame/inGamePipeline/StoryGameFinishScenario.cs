@@ -103,7 +103,7 @@ namespace Assets.scripts.inGame.inGamePipeline
 			{
 				var finishScenearioContext=new FinishScenearioContext()
 				{
-					AilnStatistics=inGameCycleController.inGameStatistics.Where(stat=>losserControlPanels.Contains(stat.controlPanel)).ToList(),
+					AiStatistics=inGameCycleController.inGameStatistics.Where(stat=>losserControlPanels.Contains(stat.controlPanel)).ToList(),
 					PlayerStatistaics=inGameCycleController.inGameStatistics.Where(stat=>winnerControlPanels.Contains(stat.controlPanel)).ToList(),
 					AvailableUpgradePoints=availableUpgradePoints,
 					GotStars=stars,

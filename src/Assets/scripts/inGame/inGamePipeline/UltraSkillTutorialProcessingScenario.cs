@@ -18,7 +18,7 @@ namespace Assets.scripts.inGame.inGamePipeline
 		System.Action ultraSkillAwaitingCallback;
 		Skill targetUltraSkill;
 
-		EventDelegate ed1;
+		EventDelegate ultraSkillPressDelegate;
       
 		protected override void OnLvlRunned()
 		{
@@ -197,13 +197,13 @@ namespace Assets.scripts.inGame.inGamePipeline
 			SetTimeScale(0);
 
 			// The handler is kept in a field so that onUltraSkill can remove exactly this one.
-			ed1 = new EventDelegate(onUltraSkill);
-			levelLayout.playerLevelLayout[0].ultraSkillBtn[0].button.GetComponent<UIEventTrigger>().onPress.Add(ed1);
+			ultraSkillPressDelegate = new EventDelegate(onUltraSkill);
+			levelLayout.playerLevelLayout[0].ultraSkillBtn[0].button.GetComponent<UIEventTrigger>().onPress.Add(ultraSkillPressDelegate);
 		}
 
 		private void onUltraSkill()
 		{
-			levelLayout.playerLevelLayout[0].ultraSkillBtn[0].button.GetComponent<UIEventTrigger>().onPress.Remove(ed1);
+			levelLayout.playerLevelLayout[0].ultraSkillBtn[0].button.GetComponent<UIEventTrigger>().onPress.Remove(ultraSkillPressDelegate);
 			
 			HideMessageToPlayer();
 			HideAccentOnWhatever();

@@ -33,8 +33,8 @@ namespace Assets.scripts.inGame.inGamePipeline
 
         private bool IsShowAssistantNote;
 
-        private EventDelegate ed1;
-        private EventDelegate ed2;
+        private EventDelegate wrongUnitDelegate;
+        private EventDelegate rightUnitDelegate;
         private bool isRightUnit;
         private Dictionary<UIButton, List<EventDelegate>> unitButtonHandlers = new Dictionary<UIButton, List<EventDelegate>>();
 
@@ -44,8 +44,8 @@ namespace Assets.scripts.inGame.inGamePipeline
             preWinPhrases = new List<string> {Localization.Get("tutor_unit_finishMsg")};
 
             StopEnemyAI();
-            // -1 locks every input; individual buttons are unlocked later as each step needs them.
-            LockPlayerInput(-1);
+            // All locks every input; individual buttons are unlocked later as each step needs them.
+            LockPlayerInput(PlayerInput.All);
             Invoke(TutorEnter, 1);
         }
 
@@ -165,8 +165,8 @@ namespace Assets.scripts.inGame.inGamePipeline
             // weapon has no warming yet.
             if (playerControlPanel.assistant != null && playerControlPanel.assistant.controlType == UnitAssistant.ControlType.fixedPos && !IsMessage())
             {
-                var ass = playerControlPanel.assistant.rangeWeapon;
-                if (ass.Warming <= float.Epsilon)
+                var weapon = playerControlPanel.assistant.rangeWeapon;
+                if (weapon.Warming <= float.Epsilon)
                 {
                     ShowMessageToPlayer(Localization.Get("tutor_unit_petNoteMsg"));
                     Invoke(() =>
@@ -212,11 +212,11 @@ namespace Assets.scripts.inGame.inGamePipeline
             Invoke(() =>
             {
                 SetTimeScale(0);
-                UnlockPlayerInput(30);
+                UnlockPlayerInput(PlayerInput.Unit1 | PlayerInput.Unit2 | PlayerInput.Unit3 | PlayerInput.Unit4);
                 ShowMessageToPlayer(Localization.Get("tutor_unit_secondPackMsg"));
 
-                ed1 = new EventDelegate(OnWrongUnit);
-                ed2 = new EventDelegate(OnRightUnit);
+                wrongUnitDelegate = new EventDelegate(OnWrongUnit);
+                rightUnitDelegate = new EventDelegate(OnRightUnit);
                 // The original handlers are copied before the buttons are cleared so OnRightUnit
                 // can restore them.
                 unitButtonHandlers.Add(levelLayout.playerLevelLayout[0].unitCreatorBtn[0],
@@ -229,17 +229,17 @@ namespace Assets.scripts.inGame.inGamePipeline
                     new List<EventDelegate>(levelLayout.playerLevelLayout[0].unitCreatorBtn[3].onClick));
 
                 levelLayout.playerLevelLayout[0].unitCreatorBtn[0].onClick.Clear();
-                levelLayout.playerLevelLayout[0].unitCreatorBtn[0].onClick.Add(ed1);
+                levelLayout.playerLevelLayout[0].unitCreatorBtn[0].onClick.Add(wrongUnitDelegate);
 
                 levelLayout.playerLevelLayout[0].unitCreatorBtn[1].onClick.Clear();
-                levelLayout.playerLevelLayout[0].unitCreatorBtn[1].onClick.Add(ed1);
+                levelLayout.playerLevelLayout[0].unitCreatorBtn[1].onClick.Add(wrongUnitDelegate);
 
                 levelLayout.playerLevelLayout[0].unitCreatorBtn[2].onClick.Clear();
-                levelLayout.playerLevelLayout[0].unitCreatorBtn[2].onClick.Add(ed1);
+                levelLayout.playerLevelLayout[0].unitCreatorBtn[2].onClick.Add(wrongUnitDelegate);
 
                 // Button 3 keeps its own handlers and only gains the right-unit callback; the
                 // other three only report a wrong choice.
-                levelLayout.playerLevelLayout[0].unitCreatorBtn[3].onClick.Add(ed2);
+                levelLayout.playerLevelLayout[0].unitCreatorBtn[3].onClick.Add(rightUnitDelegate);
 
             }, 1);
             
@@ -279,7 +279,7 @@ namespace Assets.scripts.inGame.inGamePipeline
             SetTimeScale(1);
             AudioSource.PlayClipAtPoint(_rightSound, Camera.main.transform.position, 0.5f);
 
-            UnlockPlayerInput(-131073);
+            UnlockPlayerInput(PlayerInput.All & ~PlayerInput.PauseButton);
             // The enemy starts the free part of the lesson with no resource.
             enemyControlPanel.rFactory.Value = 0;
             RunEnemyAI();
