@@ -22,7 +22,7 @@ public class BaseUnitFlySkill : ActionSkill
     /// <summary>
     /// Returns the first match; objects with the tag but no BaseUnit are logged and skipped.
     /// </summary>
-    public static BaseUnit findBaseUnitByGameObjectTag(int groupBit, string baseUnitGameObjectTag = "baseUnit")
+    public static BaseUnit findBaseUnitByGameObjectTag(int groupBit, string baseUnitGameObjectTag = BaseUnit.BaseUnitTag)
     {
         var gobjs = GameObject.FindGameObjectsWithTag(baseUnitGameObjectTag);
 

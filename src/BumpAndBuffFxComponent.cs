@@ -20,7 +20,7 @@ public class BumpAndBuffFxComponent : MonoBehaviour
     void OnUsing(Skill sender)
     {
         // Detached from the skill, so the effect outlives and does not follow it.
-        Transform fx = Instantiate(fxPrefab) as Transform;
+        Transform fx = Instantiate(fxPrefab);
         fx.transform.position = transform.position;
         fx.parent = null;
         // Mirrored on x for skills on the negative-x side, so the effect faces the other way.

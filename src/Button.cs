@@ -7,7 +7,7 @@ using System.Collections.Generic;
 /// </summary>
 public class Button : MonoBehaviour, Clickable
 {
-    List<OnClickListener> ls = new List<OnClickListener>();
+    List<OnClickListener> listeners = new List<OnClickListener>();
 
     private Animator animator;
     private bool isClickDown = false;
@@ -51,7 +51,7 @@ public class Button : MonoBehaviour, Clickable
         // A press that is dragged out and released outside does not click.
         if (isClickDown && isInside)
         {
-            foreach (OnClickListener l in ls)
+            foreach (OnClickListener l in listeners)
             {
                 l.onClick(gameObject);
             }
@@ -88,7 +88,7 @@ public class Button : MonoBehaviour, Clickable
     {
         if (l != null)
         {
-            ls.Add(l);
+            listeners.Add(l);
         }
     }
 
@@ -96,7 +96,7 @@ public class Button : MonoBehaviour, Clickable
     {
         if (l != null)
         {
-            ls.Remove(l);
+            listeners.Remove(l);
         }
     }
 
@@ -128,7 +128,7 @@ public class Button : MonoBehaviour, Clickable
                 }
             }
 
-            foreach (OnClickListener l in ls)
+            foreach (OnClickListener l in listeners)
             {
                 l.onClick(gameObject);
             }
@@ -158,7 +158,7 @@ public class Button : MonoBehaviour, Clickable
                 return;
             }
 
-            foreach (OnClickListener l in ls)
+            foreach (OnClickListener l in listeners)
             {
                 l.onClick(gameObject);
             }

@@ -107,13 +107,13 @@ public class ControlPanelFactory<ModelT> : BaseModelViewFactory<ModelT, ControlP
             for (int i = 0; i < controlPanelModel.unitCreatorModels.Count; i++)
             {
                 UnitCreatorModel tmpCreatorModel = controlPanelModel.unitCreatorModels[i];
-                Transform[] spawningTransforms = layout.unitSpawningPos[i].Select(_tr =>
+                Transform[] spawningTransforms = layout.unitSpawningPos[i].Select(template =>
                     {
                         // Each spawn point is cloned, and the clone keeps the template's world
                         // position while it is reparented under the base or the panel.
-                        Transform spawningTransform = Object.Instantiate(_tr);
+                        Transform spawningTransform = Object.Instantiate(template);
                         spawningTransform.parent = controlPanel.myBase != null ? controlPanel.myBase.transform : controlPanel.transform;
-                        spawningTransform.position = _tr.position;
+                        spawningTransform.position = template.position;
                         return spawningTransform;
                     }).ToArray();
                 // Button, bar and animator are optional per creator; a missing or too short layout

@@ -152,8 +152,8 @@ public class DataStorage
     {
       data.Add(pair.Key, new Dictionary<string, Data>());
       // Dictionary.Add throws on a duplicate Id, so every Id must be unique within its type.
-      foreach (var _data in pair.Value)
-        data[pair.Key].Add(_data.Id, _data);
+      foreach (var entry in pair.Value)
+        data[pair.Key].Add(entry.Id, entry);
     }
     
     // Links can only be resolved after every dictionary is filled, since a level may name one

@@ -53,7 +53,7 @@ public class Finger :MonoBehaviour
 			isTweenCompleted = false;
 			// Estimated time keeps the tween moving while timeScale is 0, as it is during tutorial
 			// pauses.
-			LTDescr anim = LeanTween.move(gameObject, fingerDst, moveTime).setEase(LeanTweenType.easeInOutSine).setUseEstimatedTime(true).setDelay(0.5f).setOnComplete(OnTweenCompleted);
+			LeanTween.move(gameObject, fingerDst, moveTime).setEase(LeanTweenType.easeInOutSine).setUseEstimatedTime(true).setDelay(0.5f).setOnComplete(OnTweenCompleted);
 			while (!isTweenCompleted)
 				yield return null;
 			

@@ -16,7 +16,7 @@ public class InGameLoadingController : MonoBehaviour
     protected SceneLoaderManager        sceneLoaderManager;
 
     private PopupManager                popupManager;
-    private Queue<ControlPanelModel>    contolPanelOnTunning    = new Queue<ControlPanelModel>();
+    private Queue<ControlPanelModel>    panelModelsToUpgrade    = new Queue<ControlPanelModel>();
 
     protected virtual void Awake()
     {
@@ -25,7 +25,7 @@ public class InGameLoadingController : MonoBehaviour
         sceneLoaderManager = Utils.SingletonComponentProvider.ComponentProvider.GetProviderComponent<SceneLoaderManager>();
 
         // Triggers must be assigned in the inspector; ones added later are never subscribed.
-        _inGameLoadingTriggers.ForEach(pointer => pointer.InGameLoadingRequestEvent += 
+        _inGameLoadingTriggers.ForEach(trigger => trigger.InGameLoadingRequestEvent += 
             onInGameLoadingRequestEvent);
     }
     protected virtual void onInGameLoadingRequestEvent(InGameLoadingTrigger sender)
@@ -41,12 +41,12 @@ public class InGameLoadingController : MonoBehaviour
         passer.currentInGameModel.controlPanelModels.ForEach(cpModel =>
         {
             if (cpModel.upgradesPopup)
-                contolPanelOnTunning.Enqueue(cpModel);
+                panelModelsToUpgrade.Enqueue(cpModel);
         });
         
         // With no panel asking for upgrades the scene loads at once.
-        if (contolPanelOnTunning.Count > 0)
-            openUpgradesPopup(contolPanelOnTunning.Dequeue());
+        if (panelModelsToUpgrade.Count > 0)
+            openUpgradesPopup(panelModelsToUpgrade.Dequeue());
         else
             loadInGame();
     }
@@ -84,14 +84,14 @@ public class InGameLoadingController : MonoBehaviour
     {
         if (isGoToInGame)
         {
-            if (contolPanelOnTunning.Count > 0)
-                openUpgradesPopup(contolPanelOnTunning.Dequeue());
+            if (panelModelsToUpgrade.Count > 0)
+                openUpgradesPopup(panelModelsToUpgrade.Dequeue());
             else
                 loadInGame();
         }
         else
         {
-            contolPanelOnTunning.Clear();
+            panelModelsToUpgrade.Clear();
             passer.clearInGameModel();
         }
     }

@@ -42,8 +42,7 @@ public class LevelLayoutMB : MonoBehaviour, ILevelGUILayout, ILevelLayout
         if (_levelGUILayoutPrefab != null)
         {
             // Requires at least one NGUI UIRoot in the scene before Awake.
-            UIRoot uiRoot = UIRoot.list[0];
-            levelGUILayout = NGUITools.AddChild(uiRoot.gameObject, _levelGUILayoutPrefab.gameObject).GetComponent<LevelGUILayoutMB>();
+            levelGUILayout = NGUITools.AddChild(UIRoot.list[0].gameObject, _levelGUILayoutPrefab.gameObject).GetComponent<LevelGUILayoutMB>();
         }
     }
 

@@ -25,14 +25,14 @@ public class MineSetterWeapon : SimpleWeapon
 		{
 			base.model = value;
 
-			mineSetterWeaponModelModel = (MineSetterWeaponModel)value;
+			mineSetterWeaponModel = (MineSetterWeaponModel)value;
 
-			radiusSetting = mineSetterWeaponModelModel.radiusSetting;
-			mineCount = mineSetterWeaponModelModel.mineCount;
+			radiusSetting = mineSetterWeaponModel.radiusSetting;
+			mineCount = mineSetterWeaponModel.mineCount;
 		}
 	}
 
-    public MineSetterWeaponModel mineSetterWeaponModelModel { get; private set; }
+    public MineSetterWeaponModel mineSetterWeaponModel { get; private set; }
     public float radiusSetting { get; private set; }
     public int mineCount { get; private set; }
 
@@ -45,7 +45,7 @@ public class MineSetterWeapon : SimpleWeapon
 		base.onChangePower(prevPower);
 		// The power curve is rounded to whole mines; Mathf.Round sends halves to the even number,
 		// so 2.5 gives 2 and 3.5 gives 4.
-		mineCount = (int)Mathf.Round(mineSetterWeaponModelModel.mineCountOnPower(power));
+		mineCount = (int)Mathf.Round(mineSetterWeaponModel.mineCountOnPower(power));
 	}
 
 	public void fire(Vector2 dst)
@@ -53,17 +53,17 @@ public class MineSetterWeapon : SimpleWeapon
 		for (int i = 0; i < mineCount; ++i)
 		{
 			Vector3 dstMineInRadius = dst;
-			float weaponRotation = UnityEngine.Random.value * 360.0f;
+			float mineAngle = UnityEngine.Random.value * 360.0f;
 			// Distance is uniform from 0 to radiusSetting, so mines fall denser near the centre
 			// than near the rim.
 			float mineRadius = UnityEngine.Random.value * radiusSetting;
-			Vector3 bullerCenterPositionVector = new Vector3(Mathf.Cos(weaponRotation * Mathf.Deg2Rad), Mathf.Sin(weaponRotation * Mathf.Deg2Rad)); //new directions of mines
-			bullerCenterPositionVector *= mineRadius; //vector length = mine radius
-			dstMineInRadius += bullerCenterPositionVector;
+			Vector3 mineOffset = new Vector3(Mathf.Cos(mineAngle * Mathf.Deg2Rad), Mathf.Sin(mineAngle * Mathf.Deg2Rad)); //new directions of mines
+			mineOffset *= mineRadius; //vector length = mine radius
+			dstMineInRadius += mineOffset;
 
-			Bullet bullet = bulletFactory.create(mineSetterWeaponModelModel.bulletModel); //create new mine
+			Bullet bullet = bulletFactory.create(mineSetterWeaponModel.bulletModel); //create new mine
 			bullet.power = startBulletPower;
-			((Transform)bullet.transform).position = dstMineInRadius;
+			bullet.transform.position = dstMineInRadius;
 
 			bullet.run(this, lastTarget);
 		}

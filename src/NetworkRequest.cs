@@ -75,7 +75,7 @@ public class NetworkRequest : InGThreadReturner.ThreadJumper
         
         //fix headers dictionary
         logSB.Append(" headers: ");
-        Dictionary<string, string> h = new Dictionary<string, string>();
+        Dictionary<string, string> wwwHeaders = new Dictionary<string, string>();
 
         foreach (DictionaryEntry he in headers)
         {
@@ -84,23 +84,23 @@ public class NetworkRequest : InGThreadReturner.ThreadJumper
             logSB.Append(he.Value);
             logSB.Append(" ");
 
-            h.Add(he.Key.ToString(), he.Value.ToString());
+            wwwHeaders.Add(he.Key.ToString(), he.Value.ToString());
         }
         
         StringBuilder logFileSB = new StringBuilder(logSB.ToString());
 
-        WWWForm f = null;
+        WWWForm form = null;
 
         if (postParams != null)
         {
-            f = new WWWForm();
+            form = new WWWForm();
 
             logSB.Append(" postParams: ");
             logFileSB.Append(" postParams: ");
 
             foreach (KeyValuePair<string, string> pr in postParams)
             {
-                f.AddField(pr.Key, pr.Value);
+                form.AddField(pr.Key, pr.Value);
 
                 logSB.Append(" [");
                 logFileSB.Append(" [");
@@ -136,7 +136,7 @@ public class NetworkRequest : InGThreadReturner.ThreadJumper
         #endif
         writeLog(logFileSB.ToString());
         
-        _www = new WWW(url, (f != null)?f.data:null, h);
+        _www = new WWW(url, (form != null)?form.data:null, wwwHeaders);
 
         //this is a must!
         //В некоторых версиях WWW.isDone никогда не возвращает true.
@@ -185,8 +185,7 @@ public class NetworkRequest : InGThreadReturner.ThreadJumper
         }
         
 
-        string answer;
-        answer = _www.text;
+        string answer = _www.text;
 
         logSB.Append(" headers: ");
         logFileSB.Append(" headers: ");

@@ -31,8 +31,7 @@ public class SRMaskPetRailsLayout : PetRailsLayout
 			// about 636.6, 0.001 about 0.0016.
 			warming = Mathf.Clamp(warming, 0.001f, 0.999f);
 			var scale = warmingBar.localScale;
-			var newScale = new Vector3(scale.x, Mathf.Tan(warming * Mathf.PI / 2), scale.z);
-			warmingBar.localScale = newScale;
+			warmingBar.localScale = new Vector3(scale.x, Mathf.Tan(warming * Mathf.PI / 2), scale.z);
 		}
 	}
 

@@ -18,7 +18,7 @@ public class SimpleUnitHealthBar : UnitHealthBar
         {
             // Lerp clamps the ratio to 0..1, so overheal or negative health cannot stretch or flip
             // the bar; 30 of 120 gives 0.25.
-            healthBar.localScale = new Vector3(Mathf.Lerp(0, 1, ((float)currentHealth / (float)_startHealth)), healthBar.localScale.y, healthBar.localScale.z);
+            healthBar.localScale = new Vector3(Mathf.Lerp(0, 1, ((float)currentHealth / _startHealth)), healthBar.localScale.y, healthBar.localScale.z);
         }
     }
 }

@@ -13,7 +13,7 @@ public class StoryInGameLoadingController : InGameLoadingController
         var levelPointer = sender.GetComponent<LvlModelPointer>();
         if (levelPointer == null)
         {
-            Debug.Log(String.Format("InGameLoadingTrigger has not LvlModelPointer!"));
+            Debug.Log("InGameLoadingTrigger has not LvlModelPointer!");
             return;
         }
 

@@ -40,8 +40,8 @@ public class Tile : MonoBehaviour
 
     if (hardPrefab != null)
     {
-      Transform go = Instantiate(hardPrefab) as Transform;
-      go.parent = transform;
+      Transform hardInstance = Instantiate(hardPrefab);
+      hardInstance.parent = transform;
     }
 
     _shown = true;
@@ -118,15 +118,15 @@ public class TileViewer : MonoBehaviour
   {
     // Converts the half height into a half width using the pixel aspect. For example, a size of 5
     // at 1920x1080 gives 5 / 1080 * 1920 = 8.89.
-    float ws = GetComponent<Camera>().orthographicSize / GetComponent<Camera>().pixelHeight * GetComponent<Camera>().pixelWidth;
-    float hs = GetComponent<Camera>().orthographicSize;
+    float halfWidth = GetComponent<Camera>().orthographicSize / GetComponent<Camera>().pixelHeight * GetComponent<Camera>().pixelWidth;
+    float halfHeight = GetComponent<Camera>().orthographicSize;
 
-    ws *= widening;
-    hs *= widening;
+    halfWidth *= widening;
+    halfHeight *= widening;
     
     foreach (Tile tile in tiles)
     {
-      if (tile.isVisible(transform.position, ws, hs))
+      if (tile.isVisible(transform.position, halfWidth, halfHeight))
       {
         tile.show();
       }

@@ -179,8 +179,8 @@ public class UnitAssistant : Unit
 	protected override void Start()
 	{
 		this.startPos = this.cachedTransform.position;
-		this.radiusSqrt = ((Vector2)(this.Anchor - this.startPos)).sqrMagnitude;
-		this.Radius = Mathf.Sqrt(this.radiusSqrt);
+		this.sqrRadius = ((Vector2)(this.Anchor - this.startPos)).sqrMagnitude;
+		this.Radius = Mathf.Sqrt(this.sqrRadius);
 		
 		base.Start();
 
@@ -189,7 +189,7 @@ public class UnitAssistant : Unit
 		this._gamepadHorizontalAxisName = InputExtension.addPlayerPostfix(UnitAssistant.gamepadHorizontalAxisName, groupId);
 		// rangeWeapon must already be assigned by the factory, or this throws.
 		this.cachedRangeWeaponTransform = this.rangeWeapon.transform;
-		this.rangeWeapon.init((Unit)this);
+		this.rangeWeapon.init(this);
 	}
 	
 	protected override void _Start()
@@ -354,7 +354,7 @@ public class UnitAssistant : Unit
 	private void UpdatePosition(Vector3 touchScreenPos) {
 		if (this.isLockGrab) { return; }
 		
-		this.cachedTransform.position = GetPosition(ScreenPosToWorldPos(touchScreenPos));
+		this.cachedTransform.position = GetTouchPositionOnCircle(ScreenPosToWorldPos(touchScreenPos));
 	}
 	
 	private Vector3 ScreenPosToWorldPos(Vector3 screenPos) {
@@ -450,7 +450,7 @@ public class UnitAssistant : Unit
 		float posY = y - this.Anchor.y;
 		// Clamping keeps the square root argument non-negative.
 		posY = Mathf.Clamp(posY, -this.Radius, this.Radius);
-		float posX = Mathf.Sqrt(this.radiusSqrt - posY * posY);
+		float posX = Mathf.Sqrt(this.sqrRadius - posY * posY);
 		if (this.startPos.x < this.Anchor.x)
 		{
 			posX = -posX;
@@ -462,7 +462,7 @@ public class UnitAssistant : Unit
 	/// Projects a touch onto the circle, mirrored onto the spawn side when the touch falls on the
 	/// other half.
 	/// </summary>
-	private Vector3 GetPosition(Vector3 touchPos)
+	private Vector3 GetTouchPositionOnCircle(Vector3 touchPos)
 	{
 		touchPos = new Vector3(touchPos.x, touchPos.y, 0);
 		var centerToTouchPosVec = touchPos - this.Anchor;
@@ -561,7 +561,7 @@ public class UnitAssistant : Unit
 	
 	private Vector3 startPos;
 	
-	private float radiusSqrt;
+	private float sqrRadius;
 
 	private Transform cachedTransform;
 

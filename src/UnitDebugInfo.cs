@@ -18,7 +18,7 @@ public class UnitDebugInfo : MonoBehaviour
 
 	void Start()
 	{
-		widget = (UnitDebugInfoWidget)UnitDebugInfoWidget.Instantiate(widgetPrefab);
+		widget = UnitDebugInfoWidget.Instantiate(widgetPrefab);
 		// The widget becomes a sibling under the same parent, at the parent's origin.
 		widget.transform.parent = this.transform.parent;
 		widget.transform.localPosition = Vector3.zero;

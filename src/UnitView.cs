@@ -140,7 +140,7 @@ public class UnitView : MonoBehaviour, IView
         // Priority gating is used only when the controller declares a "priority" parameter;
         // otherwise PlayAnim fires every trigger.
         animatorPriorityEnabled = animator != null && 
-                                  (animator.parameters.FirstOrDefault(par => string.Equals("priority", par.name)) != null);
+                                  (animator.parameters.FirstOrDefault(par => string.Equals(PriorityAnimTransaction.PriorityIntParamName, par.name)) != null);
     }
 
     protected virtual void Start()
@@ -328,7 +328,7 @@ public class UnitView : MonoBehaviour, IView
     {
         if (animator != null)
         {
-            animator.SetBool("enrage", sender.IsEnrage);
+            animator.SetBool(UnitAnimatorParams.SimpleUnitEnrage, sender.IsEnrage);
         }
     }
 
@@ -367,11 +367,11 @@ public class UnitView : MonoBehaviour, IView
         }
     }
 
-    private void UpdateHealthBar(int pHealth, int startHealth)
+    private void UpdateHealthBar(int health, int startHealth)
     {
         if (healthBar != null)
         {
-            healthBar.unitHealth = pHealth;
+            healthBar.unitHealth = health;
         }
     }
 

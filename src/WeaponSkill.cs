@@ -73,7 +73,7 @@ public class WeaponSkill : ActionSkill
         {
             if (!mineSetter.inRadius(point))
                 return false;
-            mineSetter.fire((Vector2)point);
+            mineSetter.fire(point);
             return true;
         }
 

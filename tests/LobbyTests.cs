@@ -6,7 +6,7 @@ using UnityEngine;
 using Utils.SingletonComponentProvider;
 using Xunit;
 
-/// <summary>Jobs 1 (the game starts), 2 (lobby menu), 3 (level select), 4 (start a level) and 18 (saved progress).</summary>
+/// <summary>The game starts, the lobby menu, level select, starting a level and saved progress.</summary>
 public class LobbyTests
 {
     static string NewDir() { return Path.Combine(Path.GetTempPath(), "lobbytest-" + Guid.NewGuid().ToString("N")); }
@@ -163,7 +163,7 @@ public class LobbyTests
         Play.Do("wait 2", "click StoryBtn", "wait 1", "click Level_lvl_1_1", "frames 1");
         Assert.True(Shown("UpgradesPopup(Clone)"));
         Assert.Equal("lvl_1_1", Passer.currentLvl.Id);
-        var prefab = Resources.Load(Levels.StoryPrefabName("lvl_1_1")) as GameObject;
+        var prefab = Resources.Load(Levels.LevelPrefabName("lvl_1_1")) as GameObject;
         Assert.NotSame(prefab.GetComponent<InGameModel>(), Passer.currentInGameModel);
         Play.Do("click UpgradesBackBtn");
         Assert.False(Shown("UpgradesPopup(Clone)"));

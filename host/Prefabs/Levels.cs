@@ -29,7 +29,7 @@ namespace Host
         /// <summary>Quick battles against the bot, by growing strength.</summary>
         public static readonly string[] BotLevels = { "lvl_pve_easy", "lvl_pve_medium", "lvl_pve_hard" };
 
-        public static string StoryPrefabName(string levelId)
+        public static string LevelPrefabName(string levelId)
         {
             return "Level_" + levelId.Substring(4);
         }
@@ -37,10 +37,10 @@ namespace Host
         public static void Register()
         {
             for (var i = 0; i < StoryLevelIds.Count; i++)
-                StoryLevel(StoryPrefabName(StoryLevelIds[i]), i, i == StoryLevelIds.Count - 1);
+                StoryLevel(LevelPrefabName(StoryLevelIds[i]), i, i == StoryLevelIds.Count - 1);
             SurvivalLevel();
             for (var i = 0; i < BotLevels.Length; i++)
-                BotLevel(StoryPrefabName(BotLevels[i]), i);
+                BotLevel(LevelPrefabName(BotLevels[i]), i);
 
             var lessons = new TutorialProcessingScenario[] { Lesson<UnitTutorialProcessingScenario>(), Lesson<SkillTutorialProcessingScenario>(),
                 Lesson<AssistantTutorialProcessingScenario>(), Lesson<UltraSkillTutorialProcessingScenario>(), Lesson<RunnerTutorialProcessingScenario>() };

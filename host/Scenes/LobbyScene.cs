@@ -56,7 +56,7 @@ namespace Host
             // The level buttons: the tutorial, the story, survival.
             loading._inGameLoadingTriggers = new List<InGameLoadingTrigger> { LevelButton(selector, "lvl_0_1", Levels.TutorialNames[0]) };
             foreach (var id in Levels.StoryLevelIds)
-                loading._inGameLoadingTriggers.Add(LevelButton(selector, id, Levels.StoryPrefabName(id)));
+                loading._inGameLoadingTriggers.Add(LevelButton(selector, id, Levels.LevelPrefabName(id)));
             loading._inGameLoadingTriggers.Add(LevelButton(selector, "lvl_survival", Levels.SurvivalName));
 
             // The first-run hints start once the first menu row has shown.
@@ -104,7 +104,7 @@ namespace Host
             var go = Kit.Go("Level_" + levelId, row);
             Kit.Label(go, "Title", Localization.Get(levelId + "_title"));
             var loader = Kit.Add<SceneLoaderController>(go);
-            loader._inGameModelPrefabName = Levels.StoryPrefabName(levelId);
+            loader._inGameModelPrefabName = Levels.LevelPrefabName(levelId);
             loader._lvlModelName = levelId;
             loader._hint = true;
             Kit.Clicks(go, loader.LoadInGame);

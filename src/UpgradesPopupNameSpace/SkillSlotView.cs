@@ -47,8 +47,8 @@ namespace UpgradesPopupNameSpace
         private void UpdatePowerBar () {
             // Power 1 maps to 0 and the maximum maps to 1; with a maximum of 24, power 12 gives
             // 11/23, about 0.48. A maximum of 1 would divide by zero.
-            skillPowerBar.value = (float)(skillSlot.Power - 1) / (float)(maxSkillSlotPower - 1);
-            skillStartPowerBar.value = (float)(skillSlot.StartPower - 1) / (float)(maxSkillSlotPower - 1);
+            skillPowerBar.value = (float)(skillSlot.Power - 1) / (maxSkillSlotPower - 1);
+            skillStartPowerBar.value = (float)(skillSlot.StartPower - 1) / (maxSkillSlotPower - 1);
         }
     }
 }

@@ -12,14 +12,14 @@ namespace UpgradesPopupNameSpace
         private int power;
         private readonly UpgradePointViewModel upgradePoints;
         private readonly SkillSlotData skillSlotModel;
-        private readonly int maxUpgradesPoints;
+        private readonly int maxSkillSlotPower;
 
-        public SkillSlotViewModel (SkillSlotData skillSlotModel, UpgradePointViewModel ugradePoints, int maxUpgradesPoints, SkillViewModel selectedSkill = null) : base (selectedSkill) {
+        public SkillSlotViewModel (SkillSlotData skillSlotModel, UpgradePointViewModel ugradePoints, int maxSkillSlotPower, SkillViewModel selectedSkill = null) : base (selectedSkill) {
             this.skillSlotModel = skillSlotModel;
             this.upgradePoints = ugradePoints;
             // Starts at the saved power, so no points are spent yet.
             this.power = StartPower;
-            this.maxUpgradesPoints = maxUpgradesPoints;
+            this.maxSkillSlotPower = maxSkillSlotPower;
         }
 
         public event Action<SkillSlotViewModel> PowerChangedEvent;
@@ -36,9 +36,9 @@ namespace UpgradesPopupNameSpace
             }
             set {
                 // The lower bound is the saved power. The upper bound is what the remaining points
-                // allow, capped by maxUpgradesPoints. With power 3, 2 points and a cap of 10, the
+                // allow, capped by maxSkillSlotPower. With power 3, 2 points and a cap of 10, the
                 // range is StartPower to 5.
-                value = Mathf.Clamp (value, StartPower, Math.Min (power + upgradePoints.Points, maxUpgradesPoints));
+                value = Mathf.Clamp (value, StartPower, Math.Min (power + upgradePoints.Points, maxSkillSlotPower));
 
                 if (value == power) {
                     return;
