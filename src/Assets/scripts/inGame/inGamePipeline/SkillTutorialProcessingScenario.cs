@@ -135,8 +135,8 @@ namespace Assets.scripts.inGame.inGamePipeline
 			HideNextButton();
 			HideMessageToPlayer();
 			HideAccentOnWhatever();
-			// Every input is unlocked except PauseButton and Skill2; Skill2 is opened later for the heal
-			// lesson.
+			// Every input is unlocked except PauseButton and Skill2; Skill2 is opened later
+			// for the heal lesson.
 			UnlockPlayerInput(PlayerInput.All & ~(PlayerInput.PauseButton | PlayerInput.Skill2));
 			SetTimeScale(1);
 			enemyControlPanel.rFactory.Value = 0;
