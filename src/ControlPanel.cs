@@ -214,7 +214,8 @@ public class ControlPanel : MonoBehaviour, IModelView
     #region implementation
     /// <summary>
     /// A heal goes to the most hurt own unit (not the base); any other skill to the enemy the panel's
-    /// aim finder picks (the nearest to this side's base within its reach). False when there is no such target.
+    /// aim finder picks (the nearest to this side's base within its reach). False when there is no such
+    /// target.
     /// </summary>
     bool skillTarget(Skill skill, out Vector3 target)
     {
